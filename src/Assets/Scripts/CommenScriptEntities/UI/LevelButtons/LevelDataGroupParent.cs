@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class LevelDataGroupParent : MonoBehaviour
+{
+    public LevelDataGroup_SO levelDataGroup;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ItemSelectButtonParent : MonoBehaviour
+{
+    public Items itemType;
+}

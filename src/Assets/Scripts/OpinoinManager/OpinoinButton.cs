@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class OpinoinButton : MonoBehaviour
+{
+    public void OpenPanel()
+    {
+        Singleton<OpinionPanelController>.Instance.OpenPanel();
+    }
+}

@@ -1,0 +1,50 @@
+public class BullerProofWall : Tower
+{
+    private float timeCount = 1;
+    private bool upgrade3B = false;
+    protected override void Update()
+    {
+        timeCount -= UnityEngine.Time.deltaTime;
+        if (timeCount <= 0)
+        {
+            timeCount += 1;
+            int num = (int)GetSpecialElementValue(SpecialElementType.HealthRecover);
+            if (num != 0)
+            {
+                GainHp(num);
+            }
+        }
+        base.Update();
+    }
+    public override void OnUpgrade(int level, TowerRepackType repack)
+    {
+        if(repack== TowerRepackType.Repack1 && level == 4)
+        {
+            upgrade3B = true;
+        }
+    }
+    public override void OnDegrade(int level, TowerRepackType repack)
+    {
+        if (repack == TowerRepackType.Repack1 && level == 4)
+        {
+            upgrade3B = false;
+        }
+    }
+    public override void GainHp(int value, TowerDamageType damageType, Enemy enemy = null)
+    {
+        if (value < 0 && damageType==TowerDamageType.EnemyBullet || damageType == TowerDamageType.EnemyExplose||damageType==TowerDamageType.Eletric)
+        {
+            if (upgrade3B)
+            {
+                value = 0;
+            }
+            else 
+            {
+                value = -5;
+            }
+            
+        }
+        base.GainHp(value,damageType,enemy);
+
+    }
+}

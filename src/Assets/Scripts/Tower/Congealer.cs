@@ -1,0 +1,29 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Congealer : Tower
+{
+    public List<TowerStateData_SO> towerStateData;
+
+    public List<TowerStateData_SO> towerWeatherStateData;
+
+    protected override void Awake()
+    {
+        base.Awake();
+        attackCooldown = AttackTime / 3;
+    }
+    public override IEnumerator Attack()
+    {
+        Singleton<VFXManager>.Instance.InitBulletExploseVFX(Singleton<VFXManager>.Instance.VFXData.thermalTowerExplose, transform.position, AttackRange);
+        var ary = Physics2D.OverlapCircleAll(transform.position, AttackRange, (int)TowerData.attackLayer);
+        foreach (var collider in ary)
+        {
+            var towerSelect = Level - 1;
+            collider.GetComponent<Tower>().AddState(towerStateData[towerSelect], AttackTime + 1);
+            collider.GetComponent<Tower>().AddState(towerWeatherStateData[towerSelect], AttackTime + 1);
+        }
+        AttackAnime();
+        yield return null;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class GoToTechMapButton : MonoBehaviour
+{
+    public void ToTechMap()
+    {
+        TranstionManager.Instance.SetTranstion(ConstManager.Instance.gameConstConfig.techMapSceneIndex);
+    }
+}

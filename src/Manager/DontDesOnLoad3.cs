@@ -1,0 +1,7 @@
+/// <summary>
+/// 不销毁的物体脚本
+/// </summary>
+public class DontDesOnLoad3 : Singleton<DontDesOnLoad3>
+{
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AboutButton : MonoBehaviour
+{
+    public void OpenAboutPanel()
+    {
+        AboutPanelController.Instance.OpenPanel();
+    }
+}

@@ -1,0 +1,7 @@
+public class ModUpgradeDataGroup : UpgradeDatas_SO
+{
+    public void AddUpgrade(ModUpgradeData modUpgradeData)
+    {
+        upgradeList.Add(modUpgradeData);
+    }
+}

@@ -1,0 +1,153 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class FreezeCrystal : Tower
+{
+    public LayerMask towerLayerMask;
+    public override float AttackPower
+    {
+        get
+        {
+            int extraPower = 0;
+            if (HasState("Tower_Weather_Snowy_Lv1"))
+            {
+                extraPower = 5;
+            }
+            if (HasState("Tower_Weather_Snowy_Lv2"))
+            {
+                extraPower = 10;
+            }
+            if (HasState("Tower_Weather_Snowy_Lv3"))
+            {
+                extraPower = 15;
+            }
+            if (HasState("Tower_Weather_Snowy_Lv4"))
+            {
+                extraPower = 20;
+            }
+            return (TowerData.attackPower + attackPowerEncrease + extraPower) * AttackPowerMulRate;
+        }
+    }
+    protected override void Awake()
+    {
+        base.Awake();
+    }
+    public override IEnumerator Attack()
+    {
+        int cnt = ComboCount;
+        while (cnt > 0)
+        {
+            Enemy tempEnemy = lockTarget.GetComponent<Enemy>();
+            tempEnemy.AddState(enemyState, GetSpecialElementValue(SpecialElementType.FreezeTime) - 0.1f);
+            tempEnemy.GainHp(-(int)AttackPower, true);
+            AttackAnime();
+            yield return new WaitForSeconds(ComboTime);
+            cnt--;
+            if (cnt <= 0 || TowerActiveState == TowerActiveState.Death) break;
+            SearchTarget();
+            TowerActiveState = TowerActiveState.Cooldown;
+            if (!TargetExsit(lockTarget)) break;
+        }
+    }
+    List<RefractiveCrystal> dfsVisList = new List<RefractiveCrystal>();
+    List<int> dfsVisListFromID = new List<int>();
+    List<Collider2D> dfsList = new List<Collider2D>();
+    List<int> dfsListFromID = new List<int>();
+    bool breakFlag = false;
+
+    public void DFS(RefractiveCrystal node, int id)
+    {
+        if (breakFlag) return;
+        Collider2D[] tempColliders;
+        tempColliders = Physics2D.OverlapCircleAll(node.transform.position, node.AttackRange, TowerData.attackLayer);
+        for (int i = 0; i < tempColliders.Length; i++)
+        {
+            if (CheckHide(node.transform.position, tempColliders[i].transform.position)) continue;
+            dfsList.Add(tempColliders[i]);
+            dfsListFromID.Add(id);
+            breakFlag = true;
+        }
+        if (!breakFlag)
+        {
+            IReadOnlyList<Tower> towers = MapTowerManager.Instance.GetTowerByType("RefractiveCrystal");
+            foreach (Tower temp in towers)
+            {
+                RefractiveCrystal tempN = temp.GetComponent<RefractiveCrystal>();
+                if (tempN.TowerActiveState == TowerActiveState.Death || tempN == null || dfsVisList.Contains(tempN) || Vector2.Distance(tempN.transform.position, node.transform.position) > Mathf.Max(tempN.AttackRange, node.AttackRange)) continue;
+                if (CheckHide(node.transform.position, tempN.transform.position)) continue;
+                dfsVisList.Add(tempN);
+                dfsVisListFromID.Add(id);
+                DFS(tempN, dfsVisList.Count - 1);
+                if (breakFlag) return;
+            }
+        }
+    }
+    public void DFSVFX(int id)
+    {
+        if (dfsVisListFromID[id] == -1)
+        {
+            VFXManager.Instance.InitLineVFX(VFXManager.Instance.VFXData.lineVFX, transform.position, dfsVisList[id].transform.position, 0, 0.3f, 0.05f, 0.3f);
+            return;
+        }
+        else
+        {
+            VFXManager.Instance.InitLineVFX(VFXManager.Instance.VFXData.lineVFX, dfsVisList[dfsVisListFromID[id]].transform.position, dfsVisList[id].transform.position, 0, 0.3f, 0.05f, 0.3f);
+            DFSVFX(dfsVisListFromID[id]);
+        }
+    }
+    public override void SearchTarget()
+    {
+        lockTarget = null;
+        Collider2D[] tempColliders;
+        tempColliders = Physics2D.OverlapCircleAll(transform.position, AttackRange, TowerData.attackLayer);
+        breakFlag = false;
+        dfsVisList.Clear();
+        dfsVisListFromID.Clear();
+        dfsList.Clear();
+        dfsListFromID.Clear();
+        for (int i = 0; i < tempColliders.Length; i++)
+        {
+            if (CheckHide(transform.position, tempColliders[i].transform.position)) continue;
+            dfsList.Add(tempColliders[i]);
+            dfsListFromID.Add(-1);
+            breakFlag = true;
+        }
+        if (!breakFlag)
+        {
+            IReadOnlyList<Tower> towers = MapTowerManager.Instance.GetTowerByType("RefractiveCrystal");
+            foreach (Tower temp in towers)
+            {
+                RefractiveCrystal tempN = temp.GetComponent<RefractiveCrystal>();
+                if (tempN.TowerActiveState == TowerActiveState.Death || tempN == null || dfsVisList.Contains(tempN) || Vector2.Distance(tempN.transform.position, transform.position) > Mathf.Max(tempN.AttackRange, AttackRange)) continue;
+                if (CheckHide(transform.position, tempN.transform.position)) continue;
+                dfsVisList.Add(tempN);
+                dfsVisListFromID.Add(-1);
+                DFS(tempN, dfsVisList.Count - 1);
+            }
+        }
+        int index = -1;
+        for (int i = 0; i < dfsList.Count; i++)
+        {
+            Enemy tempEnemy = dfsList[i].GetComponent<Enemy>();
+            {
+                lockTarget = dfsList[i].transform;
+                index = i;
+                if (!tempEnemy.HasState(enemyState.enemyStateName)) break;
+            }
+        }
+        if (TargetExsit(lockTarget))
+        {
+            if (dfsListFromID[index] == -1)
+            {
+                VFXManager.Instance.InitLineVFX(VFXManager.Instance.VFXData.lineVFX, transform.position, dfsList[index].transform.position, 0, 0.3f, 0.05f, 0.3f);
+            }
+            else
+            {
+                VFXManager.Instance.InitLineVFX(VFXManager.Instance.VFXData.lineVFX, dfsVisList[dfsListFromID[index]].transform.position, dfsList[index].transform.position, 0, 0.3f, 0.05f, 0.3f);
+                DFSVFX(dfsListFromID[index]);
+            }
+            TowerActiveState = TowerActiveState.Attack;
+        }
+    }
+}

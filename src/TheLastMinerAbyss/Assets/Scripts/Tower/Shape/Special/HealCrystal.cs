@@ -1,0 +1,147 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class HealCrystal : Tower
+{
+    List<RefractiveCrystal> dfsVisList = new List<RefractiveCrystal>();
+    List<int> dfsVisListFromID = new List<int>();
+    List<Collider2D> dfsList = new List<Collider2D>();
+    List<int> dfsListFromID = new List<int>();
+    float timeCount = 1;
+    bool breakFlag = false;
+    protected override void Update()
+    {
+        timeCount -= Time.deltaTime;
+        if (timeCount <= 0)
+        {
+            timeCount++;
+            int hp = (int)GetSpecialElementValue(SpecialElementType.HealthRecover);
+            if (hp != 0)
+            {
+                GainHp(hp, TowerDamageType.SelfDamage);
+            }
+        }
+        base.Update();
+    }
+    public override IEnumerator Attack()
+    {
+        lockTarget.GetComponent<Tower>().GainHp((int)GetSpecialElementValue(SpecialElementType.HealPower), TowerDamageType.Heal);
+        AttackAnime();
+        yield return null;
+    }
+    public void DFS(RefractiveCrystal node, int id)
+    {
+        if (breakFlag) return;
+        Collider2D[] tempColliders;
+        tempColliders = Physics2D.OverlapCircleAll(node.transform.position, node.AttackRange, TowerData.attackLayer);
+        for (int i = 0; i < tempColliders.Length; i++)
+        {
+            Tower tempTower = tempColliders[i].GetComponent<Tower>();
+            float hpRate = (float)tempTower.Health / tempTower.MaxHealth;
+            if (hpRate >= 1f || !tempTower.TowerData.canBeHeal) continue;
+            if (CheckHide(node.transform.position, tempColliders[i].transform.position)) continue;
+            if (hpRate < 1f)
+            {
+                breakFlag = true;
+            }
+            dfsList.Add(tempColliders[i]);
+            dfsListFromID.Add(id);
+        }
+        if (!breakFlag)
+        {
+            IReadOnlyList<Tower> towers = MapTowerManager.Instance.GetTowerByType("RefractiveCrystal");
+            foreach (Tower temp in towers)
+            {
+                RefractiveCrystal tempN = temp.GetComponent<RefractiveCrystal>();
+                if (tempN.TowerActiveState == TowerActiveState.Death || tempN == null || dfsVisList.Contains(tempN) || Vector2.Distance(tempN.transform.position, node.transform.position) >
+                    (tempN.AttackRange > node.AttackRange ? tempN.AttackRange : node.AttackRange)) continue;
+                if (CheckHide(node.transform.position, tempN.transform.position)) continue;
+                dfsVisList.Add(tempN);
+                dfsVisListFromID.Add(id);
+                DFS(tempN, dfsVisList.Count - 1);
+                if (breakFlag) return;
+            }
+        }
+    }
+    public void DFSVFX(int id)
+    {
+        if (dfsVisListFromID[id] == -1)
+        {
+            VFXManager.Instance.InitLineVFX(VFXManager.Instance.VFXData.lineVFX, transform.position, dfsVisList[id].transform.position, 0, 0.3f, 0.05f, 0.3f);
+            return;
+        }
+        else
+        {
+            VFXManager.Instance.InitLineVFX(VFXManager.Instance.VFXData.lineVFX, dfsVisList[dfsVisListFromID[id]].transform.position, dfsVisList[id].transform.position, 0, 0.3f, 0.05f, 0.3f);
+            DFSVFX(dfsVisListFromID[id]);
+        }
+    }
+    public override void SearchTarget()
+    {
+        lockTarget = null;
+        Collider2D[] tempColliders;
+        tempColliders = Physics2D.OverlapCircleAll(transform.position, AttackRange, TowerData.attackLayer);
+        breakFlag = false;
+        dfsVisList.Clear();
+        dfsVisListFromID.Clear();
+        dfsList.Clear();
+        dfsListFromID.Clear();
+        for (int i = 0; i < tempColliders.Length; i++)
+        {
+            Tower tempTower = tempColliders[i].GetComponent<Tower>();
+            float hpRate = (float)tempTower.Health / tempTower.MaxHealth;
+            if (hpRate >= 1f || !tempTower.TowerData.canBeHeal) continue;
+            if (CheckHide(transform.position, tempColliders[i].transform.position)) continue;
+            if (hpRate < 1f)
+            {
+                breakFlag = true;
+            }
+            dfsList.Add(tempColliders[i]);
+            dfsListFromID.Add(-1);
+        }
+        if (!breakFlag)
+        {
+            IReadOnlyList<Tower> towers = MapTowerManager.Instance.GetTowerByType("RefractiveCrystal");
+            foreach (Tower tempT in towers)
+            {
+                RefractiveCrystal temp = tempT.GetComponent<RefractiveCrystal>();
+                if (temp.TowerActiveState == TowerActiveState.Death || temp == null || dfsVisList.Contains(temp) || Vector2.Distance(temp.transform.position, transform.position) > (temp.AttackRange > AttackRange ? temp.AttackRange : AttackRange)) continue;
+                if (CheckHide(transform.position, temp.transform.position)) continue;
+                dfsVisList.Add(temp);
+                dfsVisListFromID.Add(-1);
+                DFS(temp, dfsVisList.Count - 1);
+            }
+        }
+        float minHpRate = 1f;
+        int index = -1;
+        for (int i = 0; i < dfsList.Count; i++)
+        {
+            Tower tempTower = dfsList[i].GetComponent<Tower>();
+            if (tempTower.Health == tempTower.MaxHealth || !tempTower.TowerData.canBeHeal) continue;
+            float hpRate = (float)tempTower.Health / tempTower.MaxHealth;
+            int hp = tempTower.Health;
+            int healPower = (int)GetSpecialElementValue(SpecialElementType.HealPower);
+            int maxHp = tempTower.MaxHealth;
+            if (hpRate < minHpRate)
+            {
+                lockTarget = dfsList[i].transform;
+                minHpRate = hpRate;
+                index = i;
+            }
+        }
+        if (TargetExsit(lockTarget))
+        {
+            if (dfsListFromID[index] == -1)
+            {
+                VFXManager.Instance.InitLineVFX(VFXManager.Instance.VFXData.lineVFX, transform.position, dfsList[index].transform.position, 0, 0.3f, 0.05f, 0.3f);
+            }
+            else
+            {
+                VFXManager.Instance.InitLineVFX(VFXManager.Instance.VFXData.lineVFX, dfsVisList[dfsListFromID[index]].transform.position, dfsList[index].transform.position, 0, 0.3f, 0.05f, 0.3f);
+                DFSVFX(dfsListFromID[index]);
+            }
+            TowerActiveState = TowerActiveState.Attack;
+        }
+    }
+}

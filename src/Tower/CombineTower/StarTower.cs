@@ -1,0 +1,49 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+public class StarTower : Tower
+{
+	protected override void Update()
+	{
+		this.timeCount -= Time.deltaTime;
+		if (this.timeCount <= 0f)
+		{
+			this.timeCount += 1f;
+			if (Singleton<LevelTimeManager>.Instance.TimeState == TimeState.Evening)
+			{
+				int specialElementValue = (int)this.GetSpecialElementValue(SpecialElementType.HealthRecover);
+				if (specialElementValue != 0)
+				{
+					this.GainHp(specialElementValue, TowerDamageType.SelfDamage, null);
+				}
+			}
+		}
+		base.Update();
+	}
+
+	public override IEnumerator Attack()
+	{
+		Collider2D[] circle = Physics2D.OverlapCircleAll(this.lockTarget.transform.position, (float)(this.BulletIntervalAngle / 10 + 2), (int)this.TowerData.attackLayer);
+		for (int i = this.ComboCount; i != 0; i--)
+		{
+			Enemy target = circle[UnityEngine.Random.Range(0, circle.Length)].GetComponent<Enemy>();
+			for (int j = 0; j < this.BulletNumber; j++)
+			{
+				UnityEngine.Random.Range(0f, 360f);
+				Vector2 vector = UnityEngine.Random.insideUnitCircle * UnityEngine.Random.Range(0f, 10f);
+				this.Shoot((Vector2)target.transform.position + vector + new Vector2(UnityEngine.Random.Range(-7f, -12f), 0f), (Vector2)target.transform.position + vector);
+			}
+			this.AttackAnime();
+			yield return new WaitForSeconds(this.ComboTime);
+		}
+		yield break;
+	}
+
+	public void Shoot(Vector2 startPos, Vector2 endPos)
+	{
+		Singleton<PoolManager>.Instance.GetObject(this.TowerData.bulletPrefab).GetComponent<Bullet>().Init(this, startPos, Vector2.right * this.BulletSpeed, (int)this.AttackPower, this.PenetrationTimes, this.BounceTimes, Vector2.Distance(startPos, endPos) / this.BulletSpeed, this.enemyState, this.stateTime);
+	}
+
+	private float timeCount = 1f;
+}

@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Tilemaps;
+
+public class SuperSecretTower : Tower
+{
+    public int autoHealthDecrease = 50;
+
+    private float timer = 1.0f;
+
+    protected override void Update()
+    {
+        timer -= Time.deltaTime;
+        if (timer < 0)
+        {
+            GainHp(-autoHealthDecrease, TowerDamageType.SelfDamage);
+            timer++;
+        }
+        base.Update();
+    }
+
+    public override void OnEnterDeath()
+    {
+        base.OnEnterDeath();
+        List<GameObject> temp = new List<GameObject>();
+        foreach (GameObject t in Singleton<ConstManager>.Instance.gameConstConfig.GetAllTowers(true))
+        {
+            temp.Add(t);
+        }
+        int index = UnityEngine.Random.Range(0, temp.Count);
+        Singleton<MapTowerManager>.Instance.BuildTower(temp[index], transform.position, false, true);
+    }
+}
