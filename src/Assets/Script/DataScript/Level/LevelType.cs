@@ -1,0 +1,6 @@
+public enum LevelType
+{
+    Compagin,
+    Branch,
+    Bouns
+}

@@ -1,0 +1,5 @@
+public enum Rewards
+{
+    Item,
+    Tower
+}

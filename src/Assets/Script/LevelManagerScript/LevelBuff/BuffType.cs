@@ -1,0 +1,24 @@
+public enum BuffType
+{
+    None,
+    SunTowerMaxLevel,
+    Eclipse,
+    Cloudy,
+    PolarNight,
+    MoneyCostRate,
+    RockCostRate,
+    TowerCDRate,
+    GainMoney,
+    GainRock,
+    HideTimeScaleButton,
+    HideTimePanel,
+    MoveLeftBounder,
+    MoveUpBounder,
+    MoveRightBounder,
+    MoveDownBounder,
+    SelectTower,
+    Snowy,
+    Windy,
+    Storm,
+    Heatwave
+}

@@ -1,0 +1,7 @@
+public enum AudioType
+{
+    BGM,
+    SE,
+    UI,
+    ME
+}

@@ -1,0 +1,5 @@
+public enum BulletState
+{
+    Flying,
+    Death
+}

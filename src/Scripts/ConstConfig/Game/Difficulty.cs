@@ -1,0 +1,8 @@
+public enum Difficulty
+{
+    Normal,
+    Hard,
+    Expert,
+    Impossible,
+    None
+}

@@ -1,0 +1,7 @@
+public enum BounderDir
+{
+    Left,
+    Up,
+    Right,
+    Down
+}

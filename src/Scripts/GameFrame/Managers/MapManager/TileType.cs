@@ -1,0 +1,11 @@
+public enum TileType
+{
+    None,
+    Ground,
+    BrokenGround,
+    Hill,
+    Sea,
+    Gold,
+    Crystal,
+    Spawner
+}

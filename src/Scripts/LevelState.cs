@@ -1,0 +1,8 @@
+public enum LevelState
+{
+    None,
+    Preparation,
+    Fight,
+    Win,
+    Lose
+}

@@ -1,0 +1,6 @@
+public enum MouseMovementMode
+{
+    AllButton,
+    LeftButton,
+    RightButton
+}

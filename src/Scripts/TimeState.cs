@@ -1,0 +1,9 @@
+public enum TimeState
+{
+    Morning,
+    Afternoon,
+    Evening,
+    Noon,
+    Day,
+    None
+}

@@ -1,0 +1,13 @@
+public enum SpecialElementType
+{
+    ExplotionRadio,
+    HealthRecover,
+    HealPower,
+    MoneyProduction,
+    MoneyProduceCooldown,
+    RockProduction,
+    RockProduceCooldown,
+    ShrapnelNumber,
+    BurnTime,
+    FreezeTime
+}

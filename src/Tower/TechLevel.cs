@@ -1,0 +1,8 @@
+public enum TechLevel
+{
+    None,
+    White,
+    Green,
+    Blue,
+    Purple
+}

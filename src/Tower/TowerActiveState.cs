@@ -1,0 +1,7 @@
+public enum TowerActiveState
+{
+    SearchTarget,
+    Attack,
+    Cooldown,
+    Death
+}

@@ -1,0 +1,12 @@
+public enum TowerDamageType
+{
+    SelfDamage,
+    Eletric,
+    Heal,
+    ReviveHeal,
+    StateHeal,
+    StateDamage,
+    EnemyBullet,
+    EnemyBody,
+    EnemyExplose
+}

@@ -1,0 +1,6 @@
+public enum TowerRepackType
+{
+    None,
+    Repack1,
+    Repack2
+}

@@ -1,0 +1,5 @@
+public enum CameraState
+{
+    Locked,
+    Free
+}

@@ -1,0 +1,8 @@
+public enum EnemyBodyType
+{
+    Small,
+    Normal,
+    Large,
+    Boss,
+    Truth
+}
