@@ -13,15 +13,11 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f, pitch = 1f;
-        public bool loop, mute, playOnAwake = true;
-        public Audio.AudioMixerGroup outputAudioMixerGroup;
+        public bool loop, mute;
         float playingUntil = -1f;
         public bool isPlaying => playingUntil >= 0f && (loop || Time.unscaledTime < playingUntil);
-        public float time;
         public void Play() => playingUntil = Time.unscaledTime + (clip == null ? 0f : clip.length);
         public void Stop() => playingUntil = -1f;
-        public void Pause() => playingUntil = -1f;
-        public void UnPause() => Play();
         public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f) { }
     }
 }
@@ -33,10 +29,5 @@ namespace UnityEngine.Audio
         readonly Dictionary<string, float> values = new Dictionary<string, float>();
         public bool SetFloat(string name, float value) { values[name] = value; return true; }
         public bool GetFloat(string name, out float value) => values.TryGetValue(name, out value);
-    }
-
-    public partial class AudioMixerGroup : Object
-    {
-        public AudioMixer audioMixer;
     }
 }

@@ -19,7 +19,6 @@ namespace UnityEngine.EventSystems
     public partial class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem) { }
-        public GameObject selectedObject => EventSystem.current.currentSelectedGameObject;
     }
 
     public partial class PointerEventData : BaseEventData
@@ -27,23 +26,19 @@ namespace UnityEngine.EventSystems
         public enum InputButton { Left, Right, Middle }
         public InputButton button;
         public Vector2 position;
-        public GameObject pointerEnter, pointerPress;
         public RaycastResult pointerCurrentRaycast;
-        public int clickCount = 1;
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
     }
 
     public struct RaycastResult
     {
         public GameObject gameObject;
-        public bool isValid => gameObject != null;
     }
 
     public partial class EventSystem : UIBehaviour
     {
         static EventSystem shared;
         readonly List<GameObject> hovered = new List<GameObject>();
-        public GameObject currentSelectedGameObject { get; private set; }
 
         /// <summary>The live EventSystem; one is made (and kept across scenes) when the scene has none.</summary>
         public static EventSystem current
@@ -61,9 +56,6 @@ namespace UnityEngine.EventSystems
                 return shared;
             }
         }
-
-        public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
-        public bool IsPointerOverGameObject() => hovered.Any(g => g != null && g.activeInHierarchy);
 
         /// <summary>The objects the pointer is over (as the host has said), the last entered first.</summary>
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
@@ -99,8 +91,7 @@ namespace UnityEngine.EventSystems
 
         PointerEventData Data(GameObject target, PointerEventData.InputButton button) => new PointerEventData(this)
         {
-            button = button, position = Input.mousePosition, pointerEnter = target, pointerPress = target,
-            pointerCurrentRaycast = new RaycastResult { gameObject = target },
+            button = button, position = Input.mousePosition, pointerCurrentRaycast = new RaycastResult { gameObject = target },
         };
 
         static void Execute<T>(GameObject target, Action<T> call) where T : IEventSystemHandler

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: renderers and render assets. Nothing is drawn; they hold what
 // the scripts set and read.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -9,11 +10,7 @@ namespace UnityEngine
         bool isEnabled = true;
         public bool enabled { get => isEnabled; set => isEnabled = value; }
         public Material material;
-        public int sortingOrder;
-        public string sortingLayerName = "Default";
-        public bool isVisible => isEnabled && gameObject.activeInHierarchy;
-        public Material sharedMaterial { get => material; set => material = value; }
-        public virtual Bounds bounds => new Bounds(transform.position, transform.lossyScale);
+        public int sortingOrder, sortingLayerID;
     }
 
     public partial class SpriteRenderer : Renderer
@@ -21,7 +18,6 @@ namespace UnityEngine
         public Sprite sprite;
         public Color color = Color.white;
         public bool flipX, flipY;
-        public Vector2 size = Vector2.one;
     }
 
     public partial class SpriteMask : Renderer
@@ -32,9 +28,6 @@ namespace UnityEngine
     public partial class LineRenderer : Renderer
     {
         Vector3[] positions = new Vector3[0];
-        public Color startColor = Color.white, endColor = Color.white;
-        public float startWidth = 1f, endWidth = 1f;
-        public bool useWorldSpace = true, loop;
         public int positionCount
         {
             get => positions.Length;
@@ -42,44 +35,35 @@ namespace UnityEngine
         }
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
         public Vector3 GetPosition(int index) => positions[index];
-        public void SetPositions(Vector3[] points) { positions = (Vector3[])points.Clone(); }
     }
 
     public partial class TrailRenderer : Renderer
     {
-        public float time = 5f;
-        public bool emitting = true;
-        public Color startColor = Color.white, endColor = Color.white;
-        public float startWidth = 1f, endWidth = 1f;
         public void Clear() { }
     }
 
     public partial class Material : Object
     {
+        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         public Color color = Color.white;
-        public Material() { }
-        public Material(Material source) { color = source.color; name = source.name; }
+        public void SetFloat(string name, float value) => floats[name] = value;
+        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
     }
 
-    public partial class Texture : Object
-    {
-        public int width, height;
-    }
-
-    public partial class Texture2D : Texture
-    {
-        public Texture2D() { }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-    }
-
+    public partial class Texture : Object { }
     public partial class RenderTexture : Texture { }
+    public partial class Sprite : Object { }
 
-    public partial class Sprite : Object
+    public static class Graphics
     {
-        public Texture2D texture;
-        public Rect rect;
-        public float pixelsPerUnit = 100f;
-        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0));
+        public static void Blit(Texture source, RenderTexture dest) { }
+        public static void Blit(Texture source, RenderTexture dest, Material mat) { }
+    }
+
+    public partial class Camera
+    {
+        public Rect rect = new Rect(0, 0, 1, 1);
+        public float depth;
     }
 }
 
@@ -88,6 +72,5 @@ namespace UnityEngine.Rendering
     public partial class SortingGroup : Behaviour
     {
         public int sortingOrder;
-        public string sortingLayerName = "Default";
     }
 }
