@@ -10,7 +10,6 @@ namespace DamageNumbersPro
         public Color color = Color.white;
         public Transform followedTarget;
         public float lifetime = 2f;
-        float age;
 
         public DamageNumber Spawn(Vector3 newPosition, float newNumber)
         {
@@ -31,18 +30,13 @@ namespace DamageNumbersPro
             DamageNumber spawned = Instantiate(this);
             spawned.gameObject.SetActive(true);
             spawned.transform.position = newPosition;
+            Destroy(spawned.gameObject, lifetime);
             return spawned;
         }
 
         public void SetColor(Color newColor)
         {
             color = newColor;
-        }
-
-        void Update()
-        {
-            age += Time.deltaTime;
-            if (age >= lifetime) Destroy(gameObject);
         }
     }
 }
