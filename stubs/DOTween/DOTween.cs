@@ -1,6 +1,7 @@
 // Replacement for DOTween (DG.Tweening): keeps the running tweens and moves them once a frame (Engine.FrameUpdated).
 using System;
 using System.Collections.Generic;
+using DG.Tweening.Core;
 using UnityEngine;
 
 namespace DG.Tweening
@@ -27,9 +28,9 @@ namespace DG.Tweening
             return tween;
         }
 
-        public static Tweener To(Action<float> setter, float startValue, float endValue, float duration)
+        public static Tweener To(DOSetter<float> setter, float startValue, float endValue, float duration)
         {
-            return To(setter, () => startValue, setter, endValue, duration, ShortcutExtensions.Lerp);
+            return To(setter, () => startValue, x => setter(x), endValue, duration, ShortcutExtensions.Lerp);
         }
 
         public static int Kill(object targetOrId, bool complete = false)
