@@ -1,0 +1,6 @@
+[System.Serializable]
+public class TowerSpecialValue
+{
+    public SpecialElementType type;
+    public float value;
+}
