@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: UnityEngine.EventSystems. There is no screen to hit: the host
-// says which UI object the pointer is over (Enter/Exit) and clicks objects by name; the pointer
-// handlers are called on the object, or on its nearest parent that has one, as Unity does.
-using System;
+// calls the pointer handlers of the object it names and tells the EventSystem which UI objects the
+// pointer is over (what RaycastAll finds).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -64,51 +63,14 @@ namespace UnityEngine.EventSystems
                 if (g != null && g.activeInHierarchy) raycastResults.Add(new RaycastResult { gameObject = g });
         }
 
-        // The host's pointer: enter, exit and click a UI object.
-        public static void PointerEnter(GameObject target)
+        /// <summary>The host says when the pointer enters or leaves a UI object.</summary>
+        public void SetPointerOver(GameObject target, bool over)
         {
-            EventSystem es = current;
-            es.hovered.Remove(target);
-            es.hovered.Add(target);
-            Execute<IPointerEnterHandler>(target, h => h.OnPointerEnter(es.Data(target, PointerEventData.InputButton.Left)));
-        }
-
-        public static void PointerExit(GameObject target)
-        {
-            EventSystem es = current;
-            es.hovered.Remove(target);
-            Execute<IPointerExitHandler>(target, h => h.OnPointerExit(es.Data(target, PointerEventData.InputButton.Left)));
-        }
-
-        public static void Click(GameObject target, PointerEventData.InputButton button = PointerEventData.InputButton.Left)
-        {
-            EventSystem es = current;
-            PointerEventData data = es.Data(target, button);
-            Execute<IPointerDownHandler>(target, h => h.OnPointerDown(data));
-            Execute<IPointerUpHandler>(target, h => h.OnPointerUp(data));
-            Execute<IPointerClickHandler>(target, h => h.OnPointerClick(data));
-        }
-
-        PointerEventData Data(GameObject target, PointerEventData.InputButton button) => new PointerEventData(this)
-        {
-            button = button, position = Input.mousePosition, pointerCurrentRaycast = new RaycastResult { gameObject = target },
-        };
-
-        static void Execute<T>(GameObject target, Action<T> call) where T : IEventSystemHandler
-        {
-            for (Transform t = target.transform; t != null; t = t.parent)
-            {
-                var handlers = t.GetComponents<T>().Where(h => !(h is Behaviour b) || b.isActiveAndEnabled).ToList();
-                if (handlers.Count == 0) continue;
-                foreach (T h in handlers) call(h);
-                return;
-            }
+            hovered.Remove(target);
+            if (over) hovered.Add(target);
         }
     }
 
-    /// <summary>Only its nested types are used (through "using static").</summary>
-    public partial class EventTrigger : MonoBehaviour
-    {
-        [Serializable] public class TriggerEvent : Events.UnityEvent<BaseEventData> { }
-    }
+    /// <summary>Named by a "using static" only.</summary>
+    public partial class EventTrigger : MonoBehaviour { }
 }

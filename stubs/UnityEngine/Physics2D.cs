@@ -260,14 +260,16 @@ namespace UnityEngine
             }
 
             List<Collider2D> live = colliders.Where(c => !c.destroyed && c.isActiveAndEnabled).ToList();
+            Bounds[] box = live.Select(c => c.bounds).ToArray();
+            Rigidbody2D[] body = live.Select(c => c.attachedRigidbody).ToArray();
             var now = new Dictionary<(Collider2D, Collider2D), (bool trigger, Vector2 point, Vector2 normal)>();
             for (int i = 0; i < live.Count; i++)
                 for (int j = i + 1; j < live.Count; j++)
                 {
+                    if (!box[i].Intersects(box[j]) || body[i] == null && body[j] == null || body[i] == body[j]) continue;
                     Collider2D a = live[i], b = live[j];
-                    Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                    if (ra == null && rb == null || ra == rb || a.gameObject == b.gameObject) continue;
-                    if (Touch(a, b, out Vector2 point, out Vector2 normal)) now[(a, b)] = (a.isTrigger || b.isTrigger, point, normal);
+                    if (a.gameObject != b.gameObject && Touch(a, b, out Vector2 point, out Vector2 normal))
+                        now[(a, b)] = (a.isTrigger || b.isTrigger, point, normal);
                 }
 
             foreach (var pair in now)
