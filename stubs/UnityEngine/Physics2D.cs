@@ -1,7 +1,6 @@
-// Stand-in for the Unity engine: plain 2D physics. Circle and box colliders (a polygon or capsule
-// as its bounds box), Rigidbody2D velocity moved each fixed step, overlap and ray queries by layer
+// Stand-in for the Unity engine: plain 2D physics. Circle and box colliders (a polygon as its
+// bounds box), Rigidbody2D velocity moved each fixed step, overlap and ray queries by layer
 // mask, and the collision and trigger messages of touching pairs. No contact solver.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -28,7 +27,6 @@ namespace UnityEngine
         public virtual Vector2 ClosestPoint(Vector2 p) => bounds.ClosestPoint(p);
         public bool OverlapPoint(Vector2 p) => (ClosestPoint(p) - p).sqrMagnitude <= 1E-8f;
         internal bool OverlapCircle(Vector2 c, float r) => (ClosestPoint(c) - c).sqrMagnitude <= r * r;
-        public bool IsTouching(Collider2D other) => Physics2D.Touch(this, other, out _, out _);
     }
 
     public partial class CircleCollider2D : Collider2D
@@ -44,12 +42,6 @@ namespace UnityEngine
     }
 
     public partial class BoxCollider2D : Collider2D
-    {
-        public Vector2 size = Vector2.one;
-        internal override Vector2 Extents => new Vector2(size.x * Mathf.Abs(transform.lossyScale.x), size.y * Mathf.Abs(transform.lossyScale.y)) * 0.5f;
-    }
-
-    public partial class CapsuleCollider2D : Collider2D
     {
         public Vector2 size = Vector2.one;
         internal override Vector2 Extents => new Vector2(size.x * Mathf.Abs(transform.lossyScale.x), size.y * Mathf.Abs(transform.lossyScale.y)) * 0.5f;
@@ -73,7 +65,6 @@ namespace UnityEngine
     public partial class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float angularVelocity;
 
         internal override void OnActiveChanged()
         {
@@ -81,9 +72,6 @@ namespace UnityEngine
             if (live && !Physics2D.bodies.Contains(this)) Physics2D.bodies.Add(this);
             else if (!live) Physics2D.bodies.Remove(this);
         }
-
-        public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
-        public float rotation { get => transform.eulerAngles.z; set => transform.rotation = Quaternion.Euler(0, 0, value); }
     }
 
     public struct ContactPoint2D
@@ -96,7 +84,6 @@ namespace UnityEngine
         public Collider2D collider { get; internal set; }
         public Collider2D otherCollider { get; internal set; }
         public Rigidbody2D rigidbody => collider.attachedRigidbody;
-        public Rigidbody2D otherRigidbody => otherCollider.attachedRigidbody;
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
         public Vector2 relativeVelocity { get; internal set; }
@@ -111,7 +98,6 @@ namespace UnityEngine
         public Vector2 point, normal;
         public float distance;
         public Transform transform => collider == null ? null : collider.transform;
-        public Rigidbody2D rigidbody => collider == null ? null : collider.attachedRigidbody;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
@@ -121,7 +107,6 @@ namespace UnityEngine
         internal static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
         /// <summary>The pairs touching after the last step: (first, second) → trigger pair.</summary>
         static readonly Dictionary<(Collider2D, Collider2D), bool> touching = new Dictionary<(Collider2D, Collider2D), bool>();
-        public static Vector2 gravity = new Vector2(0, -9.81f);
 
         static Physics2D()
         {
@@ -134,21 +119,9 @@ namespace UnityEngine
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = Physics2DAll) =>
             Live(layerMask).Where(c => c.OverlapCircle(point, radius)).ToArray();
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = Physics2DAll) =>
-            Live(layerMask).FirstOrDefault(c => c.OverlapCircle(point, radius));
-        public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = Physics2DAll)
-        {
-            var box = new Bounds(point, size);
-            return Live(layerMask).Where(c => c.bounds.Intersects(box) && BoxOverlap(c, box)).ToArray();
-        }
         public static Collider2D OverlapPoint(Vector2 point, int layerMask = Physics2DAll) =>
             Live(layerMask).FirstOrDefault(c => c.OverlapPoint(point));
-        public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = Physics2DAll) =>
-            Live(layerMask).Where(c => c.OverlapPoint(point)).ToArray();
         const int Physics2DAll = ~0;
-
-        static bool BoxOverlap(Collider2D c, Bounds box) =>
-            !(c is CircleCollider2D circle) || circle.OverlapCircle(box.ClosestPoint(circle.Center), 0f) || box.Contains(circle.Center);
 
         /// <summary>The nearest collider that the ray meets within distance.</summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = Physics2DAll)
@@ -256,7 +229,6 @@ namespace UnityEngine
             {
                 if (rb.destroyed) continue;
                 if (rb.velocity != Vector2.zero) rb.transform.position += (Vector3)(rb.velocity * dt);
-                if (rb.angularVelocity != 0) rb.transform.Rotate(0, 0, rb.angularVelocity * dt);
             }
 
             List<Collider2D> live = colliders.Where(c => !c.destroyed && c.isActiveAndEnabled).ToList();
