@@ -23,7 +23,7 @@ public class DamageNumberManager : Singleton<DamageNumberManager>
     public DamageNumber moneyProduceNumber;
     public DamageNumber rockProduceNumber;
 
-    public void CreateTitleText(string text,float fadeInTime,float duration,float fadeOutTime,float delay = 0) {
+    public void CreateTitleText(string text,float fadeInTime = 1,float duration = 3,float fadeOutTime = 1,float delay = 0) {
         if (!titleFadeText.gameObject.activeSelf)
         {
             titleFadeText.gameObject.SetActive(true);
@@ -40,7 +40,7 @@ public class DamageNumberManager : Singleton<DamageNumberManager>
         describeFadeText.AddFade(text, fadeInTime, duration, fadeOutTime,delay);
     }
 
-    public void CreateNeonNumber(Vector3 pos, Transform parent,string neonText, int neonLevel) {
+    public void CreateNeonNumber(Vector3 pos, Transform parent,string neonText, int neonLevel = 1) {
         DamageNumber number = neonNumber.Spawn(pos, parent);
         number.leftText = neonText;
         neonLevel = Mathf.Clamp(neonLevel - 1, 0, neonColors.Count - 1);
