@@ -207,7 +207,9 @@ public class Enemy : MonoBehaviour
         float angle = targetAngle;
         if (speed > 0)
         {
-            angle = Mathf.MoveTowardsAngle(Mathf.Atan2(velocity.y, velocity.x) * Mathf.Rad2Deg, targetAngle, enemyData.rotateSpeed * Time.fixedDeltaTime);
+            float currentAngle = Mathf.Atan2(velocity.y, velocity.x) * Mathf.Rad2Deg;
+            float rotateStep = enemyData.rotateSpeed * Time.fixedDeltaTime;
+            angle = currentAngle + Mathf.Clamp(Mathf.DeltaAngle(currentAngle, targetAngle), -rotateStep, rotateStep);
         }
 
         speed = Mathf.Min(speed + enemyData.acceleration * Time.fixedDeltaTime, maxSpeed);
