@@ -24,7 +24,6 @@ public class AudioManager : Singleton<AudioManager>
         foreach (AudioType audioType in Enum.GetValues(typeof(AudioType)))
         {
             AudioSource audioSource = gameObject.AddComponent<AudioSource>();
-            audioSource.playOnAwake = false;
             audioSource.outputAudioMixerGroup = audioType == AudioType.BGM || audioType == AudioType.ME ? musicGroup : soundEffectGroup;
             audioSourceDict.Add(audioType, audioSource);
         }

@@ -46,7 +46,7 @@ public class VFXManager : Singleton<VFXManager>
 
     private IEnumerator PushAfterPlay(ParticleSystem particleSystem)
     {
-        yield return new WaitUntil(() => !particleSystem.IsAlive(true));
+        yield return new WaitWhile(() => particleSystem.isPlaying);
         //已被其他脚本回收的不再回收
         if (particleSystem.gameObject.activeSelf)
         {
