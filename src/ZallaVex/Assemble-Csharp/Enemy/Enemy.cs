@@ -280,7 +280,10 @@ public class Enemy : MonoBehaviour
         CheckPathPoint();
     }
 
-    public virtual void GainHp(int value, bool canInit = true, bool byState = false)
+    /// <summary>
+    /// 受伤或回血，子弹伤害致死时生成子敌人
+    /// </summary>
+    public virtual void GainHp(int value, bool isBulletDamge = true, bool byState = false)
     {
         if (value <= 0)
         {
@@ -300,7 +303,7 @@ public class Enemy : MonoBehaviour
         Health = Mathf.Clamp(Health + value, 0, MaxHealth);
         if (Health <= 0)
         {
-            OnDeath(canInit, true);
+            OnDeath(isBulletDamge, true);
         }
     }
 
@@ -437,7 +440,7 @@ public class Enemy : MonoBehaviour
         //血量Bonus
         if (currentState.healthRecover != 0)
         {
-            GainHp(currentState.healthRecover, true, true);
+            GainHp(currentState.healthRecover, false, true);
         }
     }
 
