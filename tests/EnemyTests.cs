@@ -22,7 +22,8 @@ public class EnemyTests
         managers.AddComponent<DamageNumberManager>();
         managers.AddComponent<AudioManager>().audioData = ScriptableObject.CreateInstance<AudioData_SO>();
         VFXData_SO vfxData = ScriptableObject.CreateInstance<VFXData_SO>();
-        vfxData.enemyDeathVFXs = vfxData.enemyDamageVFXs = new[] { Prefab("VFX", typeof(ParticleSystem)) };
+        GameObject vfx = Prefab("VFX", typeof(ParticleSystem));
+        vfxData.enemyDeathVFXs = vfxData.enemyDamageVFXs = new[] { vfx, vfx, vfx, vfx, vfx };
         managers.AddComponent<VFXManager>().VFXData = vfxData;
     }
 
@@ -37,10 +38,11 @@ public class EnemyTests
         return prefab;
     }
 
-    static GameObject EnemyPrefab(string name, int baseMaxHealth)
+    static GameObject EnemyPrefab(string name, int baseMaxHealth, System.Type type = null)
     {
-        GameObject prefab = Prefab(name, typeof(Rigidbody2D), typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(Enemy));
+        GameObject prefab = Prefab(name, typeof(Rigidbody2D), typeof(SpriteRenderer), typeof(CircleCollider2D), type ?? typeof(Enemy));
         EnemyData_SO data = ScriptableObject.CreateInstance<EnemyData_SO>();
+        data.enemyBodyType = EnemyBodyType.Normal;
         data.baseMaxHealth = baseMaxHealth;
         data.maxSpeed = 5;
         data.acceleration = 50;
@@ -119,5 +121,24 @@ public class EnemyTests
 
         Assert.True(farthest > 3.5f);
         Assert.True(Vector2.Distance(enemy.transform.position, Vector2.zero) < 1);
+    }
+
+    [Fact]
+    public void TheWallFollowsItsCircleAndDiesWithIt()
+    {
+        StartBattle();
+        GameObject prefab = EnemyPrefab("Circal", 10, typeof(NormalCircal));
+        prefab.GetComponent<NormalCircal>().enemyWallPrefab = Prefab("Wall", typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(EnemyWall));
+        Enemy enemy = Spawn(prefab, new Vector3(1, 1, 0), new List<TargetPosition>());
+        EnemyWall wall = Object.FindObjectOfType<EnemyWall>();
+
+        Assert.Equal(24, wall.MaxHealth);
+        enemy.transform.position = new Vector3(2, 2, 0);
+        Engine.Step();
+        Assert.Equal(new Vector3(2, 2, 0), wall.transform.position);
+
+        enemy.GainHp(-20);
+        Assert.False(wall.gameObject.activeSelf);
+        Assert.Equal(1, Singleton<LevelDataManager>.Instance.EnemyKillCount);
     }
 }
