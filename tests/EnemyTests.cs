@@ -18,7 +18,7 @@ public class EnemyTests
         managers.AddComponent<LevelSpawnManager>();
         managers.AddComponent<LevelBuffManager>();
         managers.AddComponent<LevelDataManager>();
-        managers.AddComponent<OpinionManager>();
+        managers.AddComponent<OpinionManager>().enabled = false;
         managers.AddComponent<DamageNumberManager>();
         managers.AddComponent<AudioManager>().audioData = ScriptableObject.CreateInstance<AudioData_SO>();
         VFXData_SO vfxData = ScriptableObject.CreateInstance<VFXData_SO>();

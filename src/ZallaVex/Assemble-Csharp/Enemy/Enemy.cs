@@ -275,8 +275,7 @@ public class Enemy : MonoBehaviour
     protected virtual void OnBounce(Collision2D collision)
     {
         initSpeed = false;
-        Vector2 dir = transform.position - collision.gameObject.transform.position;
-        rigidbody2D.velocity = dir.normalized * enemyData.bounceSpeed;
+        rigidbody2D.velocity = collision.GetContact(0).normal * enemyData.bounceSpeed;
         CheckPathPoint();
     }
 
