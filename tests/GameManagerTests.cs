@@ -33,7 +33,7 @@ public class GameManagerTests
     {
         LevelData_SO levelData = ScriptableObject.CreateInstance<LevelData_SO>();
         levelData.levelPrefab = new GameObject("LevelMap");
-        levelData.levelPrefab.SetActive(false);
+        Object.DontDestroyOnLoad(levelData.levelPrefab);
         LevelDataGroup_SO group = ScriptableObject.CreateInstance<LevelDataGroup_SO>();
         group.levelDatas = new[] { levelData };
         return group;
