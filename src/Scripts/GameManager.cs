@@ -23,7 +23,7 @@ public class GameManager : Singleton<GameManager>
     public uint ceShiDLCAppId;
     public List<GameObject> supportTowers;
     [Header("关卡")]
-    public float levelOverDelay = 6f;   //关卡结束后返回地图前的等待时间
+    public float levelOverDelay = 8f;   //关卡结束后返回地图前的等待时间
 
     public bool SupporterDLC { get; private set; }
     public bool CeShiDLC { get; private set; }
