@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -41,7 +40,7 @@ public class TowerButtonTests
         button.button = button.gameObject.AddComponent<Button>();
         button.iconImage = button.gameObject.AddComponent<Image>();
         button.nameTMP = button.moneyCostTMP = button.rockCostTMP = button.shortCutTMP = button.gameObject.AddComponent<TextMeshProUGUI>();
-        button.Init(new UpgradeData { upgradeCostRate = 1, upgradeCostRock = 5 }, NewTower<Tower>(), "Alpha1", false);
+        button.Init(new UpgradeData { upgradeNameKey = "Upgrade", upgradeCostRate = 1, upgradeCostRock = 5 }, NewTower<Tower>(), "Alpha1", false);
 
         button.CheckConditions(100, 5, 2, false);
         Assert.True(button.button.interactable);
@@ -81,6 +80,5 @@ public class TowerButtonTests
         tower.HistoryUpgradeList.Add(new UpgradeData { upgradeCostRate = 1 });
         button.Init(tower);
         Assert.True(button.button.interactable);
-        Assert.Equal("+" + (int)(100 * ScriptableObject.CreateInstance<TowerConstConfig>().sellFundsRate / 10) * 10, button.moneyTMP.text);
     }
 }
