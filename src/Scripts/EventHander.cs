@@ -45,7 +45,7 @@ public class CursorEventHander
     /// 退出建造模式的事件
     /// </summary>
     public static event Action<bool> ExitBuildModeEvent;
-    public static void CallExitBuildModeEvent(bool hasbuild)
+    public static void CallExitBuildModeEvent(bool hasbuild = false)
     {
         ExitBuildModeEvent ?.Invoke(hasbuild);
     }

@@ -18,7 +18,7 @@ public class ScreenVFXManager : Singleton<ScreenVFXManager>
     public CanvasGroup fadeGroup;
 
     //屏幕闪一下颜色
-    public void Flash(Color color, float duration)
+    public void Flash(Color color, float duration = 0.06f)
     {
         flashImage.color = color;
         flashGroup.DOKill();

@@ -29,9 +29,9 @@ public class VFXManager : Singleton<VFXManager>
     }
 
     //两点之间的连线特效，从startWidth变细到endWidth后消失
-    public void InitLineVFX(GameObject prefab, Vector3 startPos, Vector3 endPos, float delay = 0, float startWidth = 0.3f, float endWidth = 0.05f, float duration = 0.3f)
+    public void InitLineVFX(GameObject prefab, Vector3 startPos, Vector3 endPos, float delay = 0, float startWidth = 0.3f, float endWidth = 0.05f, float lifeTime = 0.3f)
     {
-        StartCoroutine(LineVFX(prefab, startPos, endPos, delay, startWidth, endWidth, duration));
+        StartCoroutine(LineVFX(prefab, startPos, endPos, delay, startWidth, endWidth, lifeTime));
     }
 
     public void InitEnemyDeathVFX(EnemyBodyType enemyBodyType, Vector3 position, Vector2 direction, float scale)

@@ -541,7 +541,7 @@ public class Tower : MonoBehaviour
     {
     }
 
-    public virtual void GainHp(int value, TowerDamageType damageType, Enemy enemy = null)
+    public virtual void GainHp(int value, TowerDamageType damageType = TowerDamageType.Heal, Enemy enemy = null)
     {
         //广义增益计算，包含治疗、攻击、增益减益效果给血，注意死人不能搞宣疗，所以qte死人层不应该绑定宣疗。
         if(damageType != TowerDamageType.ReviveHeal && towerActiveState == TowerActiveState.Death) return;

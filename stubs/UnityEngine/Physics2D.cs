@@ -122,6 +122,16 @@ namespace UnityEngine
         public static Collider2D OverlapPoint(Vector2 point, int layerMask = Physics2DAll) =>
             Live(layerMask).FirstOrDefault(c => c.OverlapPoint(point));
         const int Physics2DAll = ~0;
+        /// <summary>The colliders whose point nearest the box's centre lies in the box turned by angle degrees.</summary>
+        public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = Physics2DAll)
+        {
+            Quaternion undo = Quaternion.AngleAxis(-angle, Vector3.forward);
+            return Live(layerMask).Where(c =>
+            {
+                Vector2 local = undo * (Vector3)(c.ClosestPoint(point) - point);
+                return Mathf.Abs(local.x) <= size.x / 2 + 1E-4f && Mathf.Abs(local.y) <= size.y / 2 + 1E-4f;
+            }).ToArray();
+        }
 
         /// <summary>The nearest collider that the ray meets within distance.</summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = Physics2DAll)

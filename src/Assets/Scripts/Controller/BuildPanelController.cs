@@ -126,7 +126,7 @@ public class BuildPanelController : MonoBehaviour
             buildButton.button.interactable = false;
         }
         rectTransform.localPosition = startPos;
-        GetComponent<MovePanel>().MoveOut(onComplete: () => DeleteButtons());
+        GetComponent<MovePanel>().MoveOut(onFadeComplete: () => DeleteButtons());
     }
 
 

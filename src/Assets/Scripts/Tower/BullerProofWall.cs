@@ -30,7 +30,7 @@ public class BullerProofWall : Tower
             upgrade3B = false;
         }
     }
-    public override void GainHp(int value, TowerDamageType damageType, Enemy enemy = null)
+    public override void GainHp(int value, TowerDamageType damageType = TowerDamageType.Heal, Enemy enemy = null)
     {
         if (value < 0 && damageType==TowerDamageType.EnemyBullet || damageType == TowerDamageType.EnemyExplose||damageType==TowerDamageType.Eletric)
         {

@@ -141,7 +141,7 @@ public class GameConstConfig : ScriptableObject
     /// 获取所有塔
     /// </summary>
     /// <returns></returns>
-    public List<GameObject> GetAllTowers(bool getall)
+    public List<GameObject> GetAllTowers(bool getall = false)
     {
         List<GameObject> list = new List<GameObject>();
         if ((Singleton<GameManager>.Instance.DemoVersion) && getall == false)

@@ -57,13 +57,13 @@ public static class LevelEventHander
         DisableUIEvent?.Invoke(isVictory);
     }
     // 启动新的一天
-    public static event Action<int> StartNewDayEvent;
+    public static Action<int> StartNewDayEvent;
     public static void CallStartNewDayEvent(int day)
     {
         StartNewDayEvent?.Invoke(day);
     }
     // 修改当天时间
-    public static event Action<int, TimeState> TimeStateChangeEvent;
+    public static Action<int, TimeState> TimeStateChangeEvent;
     public static void CallTimeStateChangeEvent(int day, TimeState timeState)
     {
         TimeStateChangeEvent?.Invoke(day, timeState);

@@ -109,7 +109,7 @@ public class MapTowerManager : Singleton<MapTowerManager>
     /// <param name="worldPos"></param>
     /// <param name="lenght"></param>
     /// <returns></returns>
-    public List<Tower> GetTowersBySquare(Vector2 worldPos, int lenght)
+    public List<Tower> GetTowersBySquare(Vector2 worldPos, int lenght = 1)
     {
         List<Tower> towers = new List<Tower>();
         int Ui = MapDataManager.Instance.WorldToArrayPos(worldPos).y;

@@ -30,7 +30,7 @@ public class SecretKeyChecker : MonoBehaviour
     {
         if (Singleton<GameDataManager>.Instance.IsLevelCleared("Level 5-S") && Singleton<GameManager>.Instance.SupporterDLC)
         {
-            for (int i = 0; i < Singleton<ConstManager>.Instance.gameConstConfig.hideTowers.Length; i++)
+            for (int i = 0; i < Singleton<ConstManager>.Instance.gameConstConfig.hideTowers.Count; i++)
             {
                 Singleton<GameDataManager>.Instance.GetNewTower(Singleton<ConstManager>.Instance.gameConstConfig.hideTowers[i], true);
             }
