@@ -3,6 +3,9 @@
 // Slider calls its listeners when the host clicks it or a script changes its value.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine
@@ -28,21 +31,58 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent
     {
+        /// <summary>The listeners set in the editor (here: in an asset's JSON).</summary>
+        public List<PersistentCall> calls = new List<PersistentCall>();
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
         public void RemoveListener(UnityAction call) => listeners.Remove(call);
         public void RemoveAllListeners() => listeners.Clear();
-        public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
+        public void Invoke()
+        {
+            foreach (PersistentCall c in calls.ToArray()) c.Invoke(null);
+            foreach (UnityAction a in listeners.ToArray()) a();
+        }
     }
 
     [Serializable]
     public class UnityEvent<T0>
     {
+        public List<PersistentCall> calls = new List<PersistentCall>();
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
         public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
         public void RemoveAllListeners() => listeners.Clear();
-        public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
+        public void Invoke(T0 arg0)
+        {
+            foreach (PersistentCall c in calls.ToArray()) c.Invoke(arg0);
+            foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0);
+        }
+    }
+
+    /// <summary>A listener set in the editor: "Component.Method" on the target object, with a fixed
+    /// argument (parsed to the method's parameter) or else the event's own.</summary>
+    [Serializable]
+    public class PersistentCall
+    {
+        public Object target;
+        public string method;
+        public string argument;
+
+        internal void Invoke(object eventArg)
+        {
+            string[] parts = method.Split('.');
+            object receiver = target is GameObject go
+                ? go.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == parts[0]) : target;
+            if (receiver == null) { Debug.LogError($"No {parts[0]} on {target} for {method}"); return; }
+            MethodInfo m = receiver.GetType().GetMethods().First(x => x.Name == parts[1] && x.GetParameters().Length <= 1
+                && (x.GetParameters().Length == 1) == (argument != null || eventArg != null));
+            ParameterInfo[] ps = m.GetParameters();
+            object arg = ps.Length == 0 ? null : argument == null ? eventArg
+                : ps[0].ParameterType.IsEnum ? Enum.Parse(ps[0].ParameterType, argument)
+                : Convert.ChangeType(argument, ps[0].ParameterType, CultureInfo.InvariantCulture);
+            try { m.Invoke(receiver, ps.Length == 0 ? null : new[] { arg }); }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+        }
     }
 }
 
