@@ -32,6 +32,10 @@ public class ModManager : Singleton<ModManager>
             curSaveData.activeModList = new List<string>();
         }
 
+        RegisterMod(new ExampleMod1());
+        RegisterMod(new AllTowerMod());
+        RegisterMod(new FastAnimeMod());
+        RegisterMod(new ForTheWorthyMod());
         Singleton<ModAPI>.Instance.TryInitAll();
         StartCoroutine(LoadMods());
     }
