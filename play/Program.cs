@@ -28,6 +28,9 @@ public static class Program
         GameObject persistent = Object.Instantiate(Resources.Load<GameObject>("Scenes/DontDesOnLoad"));
         persistent.name = "DontDesOnLoad";
         Object.DontDestroyOnLoad(persistent);
+        GameObject levelManagers = Object.Instantiate(Resources.Load<GameObject>("Scenes/DontDesOnLoad2"));
+        levelManagers.name = "DontDesOnLoad2";
+        Object.DontDestroyOnLoad(levelManagers);
         SceneManager.LoadScene(config.mainMenuSceneIndex);
         Engine.Step();
     }
