@@ -78,9 +78,14 @@ public static class Player
         Engine.Step();
     }
 
-    static GameObject Named(string name) =>
-        Object.FindObjectsOfType<GameObject>().FirstOrDefault(g => g.name == name)
-        ?? throw new ArgumentException("no live object named " + name);
+    /// <summary>The live object of that name; NAME#i is the i-th of several (from 0).</summary>
+    static GameObject Named(string name)
+    {
+        int hash = name.LastIndexOf('#'), index = hash > 0 ? int.Parse(name.Substring(hash + 1)) : 0;
+        if (hash > 0) name = name.Substring(0, hash);
+        return Object.FindObjectsOfType<GameObject>().Where(g => g.name == name).Skip(index).FirstOrDefault()
+            ?? throw new ArgumentException("no live object named " + name);
+    }
 
     static Type FindType(string name) =>
         AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name) ?? a.GetType("UnityEngine." + name)).FirstOrDefault(t => t != null)

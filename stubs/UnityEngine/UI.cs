@@ -74,8 +74,9 @@ namespace UnityEngine.Events
             object receiver = target is GameObject go
                 ? go.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == parts[0]) : target;
             if (receiver == null) { Debug.LogError($"No {parts[0]} on {target} for {method}"); return; }
-            MethodInfo m = receiver.GetType().GetMethods().First(x => x.Name == parts[1] && x.GetParameters().Length <= 1
-                && (x.GetParameters().Length == 1) == (argument != null || eventArg != null));
+            MethodInfo[] named = receiver.GetType().GetMethods().Where(x => x.Name == parts[1] && x.GetParameters().Length <= 1).ToArray();
+            MethodInfo m = named.FirstOrDefault(x => x.GetParameters().Length == 1 && (argument != null || eventArg != null))
+                ?? named.First(x => x.GetParameters().Length == 0);
             ParameterInfo[] ps = m.GetParameters();
             object arg = ps.Length == 0 ? null : argument == null ? eventArg
                 : ps[0].ParameterType.IsEnum ? Enum.Parse(ps[0].ParameterType, argument)
