@@ -11,6 +11,7 @@ namespace UnityEngine
 
     public partial class AudioSource : Behaviour
     {
+        public Audio.AudioMixerGroup outputAudioMixerGroup;
         public AudioClip clip;
         public float volume = 1f, pitch = 1f;
         public bool loop, mute;
@@ -24,6 +25,11 @@ namespace UnityEngine
 
 namespace UnityEngine.Audio
 {
+    public partial class AudioMixerGroup : Object
+    {
+        public AudioMixer audioMixer;
+    }
+
     public partial class AudioMixer : Object
     {
         readonly Dictionary<string, float> values = new Dictionary<string, float>();

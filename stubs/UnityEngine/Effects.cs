@@ -7,6 +7,17 @@ namespace UnityEngine
         bool playing;
         public bool playOnAwake = true;
         public bool isPlaying => playing;
+        public float duration = 5f;
+        public bool loop = true;
+        public MainModule main => new MainModule(this);
+
+        public struct MainModule
+        {
+            readonly ParticleSystem system;
+            internal MainModule(ParticleSystem system) { this.system = system; }
+            public float duration { get => system.duration; set => system.duration = value; }
+            public bool loop { get => system.loop; set => system.loop = value; }
+        }
 
         /// <summary>Plays when its object becomes active (if playOnAwake); stops when it goes inactive.</summary>
         internal override void OnActiveChanged() => playing = !destroyed && gameObject.activeInHierarchy && playOnAwake;

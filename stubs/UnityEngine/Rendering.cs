@@ -28,6 +28,7 @@ namespace UnityEngine
     public partial class LineRenderer : Renderer
     {
         Vector3[] positions = new Vector3[0];
+        public float widthMultiplier = 1f;
         public int positionCount
         {
             get => positions.Length;
