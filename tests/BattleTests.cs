@@ -1,0 +1,26 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class BattleTests
+{
+    [Fact]
+    public void FirstLevelArrowTowerKillsEnemiesAndTheDayPasses()
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory().FullName);
+        Program.Start();
+        Player.Run(new StringReader(string.Join("\n",
+            "call GameManager.LoadLevel Levels/Level1-1 0 false", "wait 3",
+            "click TowerSelectButton(Clone)", "wait 1", "click StartButton",
+            "click BuildButton(Clone)", "mouse 0.5 1.5", "down 0", "up 0", "wait 40")), TextWriter.Null);
+
+        Tower arrowTower = MapTowerManager.Instance.GetTower(new Vector2(0.5f, 1.5f));
+        Assert.Equal("ArrowTower", arrowTower.TowerData.towerName);
+        Assert.Equal(0, LevelTimeManager.Instance.CurrentDay);
+        Assert.True(LevelDataManager.Instance.EnemyKillCount > 0);
+
+        Engine.Run(22f);
+        Assert.Equal(1, LevelTimeManager.Instance.CurrentDay);
+    }
+}
