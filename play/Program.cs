@@ -31,6 +31,9 @@ public static class Program
         GameObject levelManagers = Object.Instantiate(Resources.Load<GameObject>("Scenes/DontDesOnLoad2"));
         levelManagers.name = "DontDesOnLoad2";
         Object.DontDestroyOnLoad(levelManagers);
+        GameObject battleUI = Object.Instantiate(Resources.Load<GameObject>("Scenes/DontDesOnLoad3"));
+        battleUI.name = "DontDesOnLoad3";
+        Object.DontDestroyOnLoad(battleUI);
         SceneManager.LoadScene(config.mainMenuSceneIndex);
         Engine.Step();
     }
