@@ -12,7 +12,7 @@ public class BattleTests
         Program.Start();
         Player.Run(new StringReader(string.Join("\n",
             "call GameManager.LoadLevel Levels/Level1-1 0 false", "wait 3",
-            "click TowerSelectButton(Clone)", "wait 1", "click StartButton",
+            "click TowerSelectButton(Clone)", "wait 1", "click PrepareStartButton",
             "click BuildButton(Clone)", "mouse 0.5 1.5", "down 0", "up 0", "wait 40")), TextWriter.Null);
 
         Tower arrowTower = MapTowerManager.Instance.GetTower(new Vector2(0.5f, 1.5f));
