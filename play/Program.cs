@@ -25,15 +25,12 @@ public static class Program
         SceneManager.RegisterScene(config.mapSceneIndex, () => Scene("Map"));
         SceneManager.RegisterScene(config.techMapSceneIndex, () => Scene("TechMap"));
         SceneManager.RegisterScene(config.battleSceneIndex, () => Scene("Battle"));
-        GameObject persistent = Object.Instantiate(Resources.Load<GameObject>("Scenes/DontDesOnLoad"));
-        persistent.name = "DontDesOnLoad";
-        Object.DontDestroyOnLoad(persistent);
-        GameObject levelManagers = Object.Instantiate(Resources.Load<GameObject>("Scenes/DontDesOnLoad2"));
-        levelManagers.name = "DontDesOnLoad2";
-        Object.DontDestroyOnLoad(levelManagers);
-        GameObject battleUI = Object.Instantiate(Resources.Load<GameObject>("Scenes/DontDesOnLoad3"));
-        battleUI.name = "DontDesOnLoad3";
-        Object.DontDestroyOnLoad(battleUI);
+        foreach (string name in new[] { "DontDesOnLoad", "DontDesOnLoad2", "DontDesOnLoad3" })
+        {
+            GameObject persistent = Object.Instantiate(Resources.Load<GameObject>("Scenes/" + name));
+            persistent.name = name;
+            Object.DontDestroyOnLoad(persistent);
+        }
         SceneManager.LoadScene(config.mainMenuSceneIndex);
         Engine.Step();
     }

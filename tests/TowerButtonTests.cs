@@ -53,20 +53,6 @@ public class TowerButtonTests
     }
 
     [Fact]
-    public void SunTowerCannotBeSold()
-    {
-        Managers();
-        var button = Inactive<SellButton>();
-        button.button = button.gameObject.AddComponent<Button>();
-        button.moneyTMP = button.rockTMP = button.gameObject.AddComponent<TextMeshProUGUI>();
-
-        button.Init(NewTower<Tower>());
-        Assert.True(button.button.interactable);
-        button.Init(NewTower<SunTower>());
-        Assert.False(button.button.interactable);
-    }
-
-    [Fact]
     public void DegradeNeedsAnUpgradeToUndo()
     {
         Managers();

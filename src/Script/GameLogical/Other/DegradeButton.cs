@@ -36,8 +36,8 @@ public class DegradeButton : MonoBehaviour, IPointerClickHandler
     {
         if (currentTower == null)
             return;
-        //太阳塔与未升级的塔不能降级
-        if (currentTower.HistoryUpgradeList.Count == 0 || currentTower is SunTower || currentTower is MiniSunTower)
+        //未升级的塔不能降级
+        if (currentTower.HistoryUpgradeList.Count == 0)
         {
             money = rock = 0;
             button.interactable = false;

@@ -37,8 +37,7 @@ public class SellButton : MonoBehaviour, IPointerClickHandler
         moneyTMP.text = "+" + Mathf.CeilToInt((float)currentTower.TotalMoneyCost *
             (Singleton<LevelStateManager>.Instance.IsFirstPrepare() ? 1.0f : Singleton<ConstManager>.Instance.towerConstConfig.sellFundsRate) / 10) * 10;
         rockTMP.text = "+" + currentTower.TotalRockCost;
-        //太阳塔不能出售
-        button.interactable = !(currentTower is SunTower || currentTower is MiniSunTower);
+        button.interactable = true;
     }
 
     public void OnKeyPressedEvent(string keyName)
