@@ -109,25 +109,25 @@ public class GameManager : Singleton<GameManager>
         }
     }
 
-    //记录通关，首次通关获得关卡奖励，首次通过挑战获得徽章
+    //记录通关：首次通过第一个挑战获得关卡奖励，首次通过其他挑战获得徽章（与关卡信息面板所示一致）
     private void ClearLevel()
     {
         GameDataManager gameDataManager = Singleton<GameDataManager>.Instance;
         string levelName = currentLevelDataGroup.levelNameText;
-        if (!gameDataManager.IsLevelCleared(levelName))
+        if (!gameDataManager.IsChallengeCleared(levelName, currentLevelIndex))
         {
-            if (currentLevelDataGroup.rewardType == Rewards.Tower)
+            if (currentLevelIndex != 0)
+            {
+                gameDataManager.AddStar();
+            }
+            else if (currentLevelDataGroup.rewardType == Rewards.Tower)
             {
                 gameDataManager.GetNewTower(currentLevelDataGroup.getTower);
             }
-            if (currentLevelDataGroup.rewardType == Rewards.Item)
+            else if (currentLevelDataGroup.rewardType == Rewards.Item)
             {
                 Singleton<ConstManager>.Instance.playerItemConstConfig.GetItemInfo(currentLevelDataGroup.getItem).OnItemGet();
             }
-        }
-        if (!gameDataManager.IsChallengeCleared(levelName, currentLevelIndex))
-        {
-            gameDataManager.AddStar();
         }
         gameDataManager.ClearLevel(levelName, currentLevelIndex, gameDataManager.LevelDifficulty);
     }
