@@ -130,6 +130,7 @@ public class GameManager : Singleton<GameManager>
             }
         }
         gameDataManager.ClearLevel(levelName, currentLevelIndex, gameDataManager.LevelDifficulty);
+        Singleton<AchievementManager>.Instance.CheckClearLevelAchievement(levelName, currentLevelIndex, gameDataManager.LevelDifficulty, Singleton<MapTowerManager>.Instance.BuildTowerList);
     }
 
     #endregion
