@@ -23,4 +23,27 @@ public class BattleTests
         Engine.Run(22f);
         Assert.Equal(1, LevelTimeManager.Instance.CurrentDay);
     }
+
+    [Fact]
+    public void ArrowTowerIsUpgradedThroughItsUpgradeButtonAndSold()
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory().FullName);
+        Program.Start();
+        Player.Run(new StringReader(string.Join("\n",
+            "call GameManager.LoadLevel Levels/Level1-1 0 false", "wait 3",
+            "click TowerSelectButton(Clone)", "wait 1", "click PrepareStartButton",
+            "click BuildButton(Clone)", "mouse 0.5 1.5", "down 0", "up 0", "wait 18", "click Pause",
+            "mouse 4.5 0.5", "down 0", "up 0", "click UpgradeButton(Clone)",
+            "mouse 0.5 1.5", "down 0", "up 0")), TextWriter.Null);
+        Tower arrowTower = MapTowerManager.Instance.GetTower(new Vector2(0.5f, 1.5f));
+        int money = LevelDataManager.Instance.Money;
+
+        Player.Run(new StringReader("click UpgradeButton(Clone)"), TextWriter.Null);
+        Assert.Equal(2, arrowTower.Level);
+        Assert.Equal(money - 50, LevelDataManager.Instance.Money);
+
+        Player.Run(new StringReader("click SellButton"), TextWriter.Null);
+        Assert.Equal(money - 50 + 80, LevelDataManager.Instance.Money);
+        Assert.Empty(MapTowerManager.Instance.MapTowers["ArrowTower"]);
+    }
 }
