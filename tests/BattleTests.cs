@@ -6,7 +6,7 @@ using Xunit;
 public class BattleTests
 {
     [Fact]
-    public void FirstLevelArrowTowerKillsEnemiesAndTheDayPasses()
+    public void FirstLevelArrowTowerKillsEnemiesTheDaysPassAndTheWinGivesTheReward()
     {
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory().FullName);
         Program.Start();
@@ -22,6 +22,11 @@ public class BattleTests
 
         Engine.Run(22f);
         Assert.Equal(1, LevelTimeManager.Instance.CurrentDay);
+
+        Engine.Run(70f);
+        Assert.True(GameDataManager.Instance.IsLevelCleared("Level 1-1"));
+        Assert.Contains(GameDataManager.Instance.playerTowers, t => t.name == "Wall");
+        Assert.Equal(ConstManager.Instance.gameConstConfig.mapSceneIndex, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
     }
 
     [Fact]
