@@ -37,8 +37,8 @@ public static class Player
             case "frames": for (int i = int.Parse(arg); i > 0; i--) Engine.Step(); break;
             case "call": Call(words.Skip(1).ToArray(), output); break;
             case "click": Click(Named(arg)); break;
-            case "enter": foreach (var h in Named(arg).GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(Pointer(0)); break;
-            case "exit": foreach (var h in Named(arg).GetComponents<IPointerExitHandler>()) h.OnPointerExit(Pointer(0)); break;
+            case "enter": Hover(Named(arg), true); break;
+            case "exit": Hover(Named(arg), false); break;
             case "mouse": Input.SetMousePosition(Camera.main.WorldToScreenPoint(new Vector3(Float(arg), Float(words[2])))); break;
             case "down": Input.SetMouseButton(int.Parse(arg), true); Engine.Step(); break;
             case "up": Input.SetMouseButton(int.Parse(arg), false); Engine.Step(); break;
@@ -68,6 +68,15 @@ public static class Player
 
     static PointerEventData Pointer(int button) => new PointerEventData(EventSystem.current)
         { button = (PointerEventData.InputButton)button, position = Input.mousePosition };
+
+    /// <summary>The pointer enters or leaves a UI object: its handlers, and what the EventSystem's raycast finds.</summary>
+    static void Hover(GameObject target, bool over)
+    {
+        EventSystem.current.SetPointerOver(target, over);
+        if (over) foreach (var h in target.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(Pointer(0));
+        else foreach (var h in target.GetComponents<IPointerExitHandler>()) h.OnPointerExit(Pointer(0));
+        Engine.Step();
+    }
 
     static void Click(GameObject target)
     {
@@ -109,9 +118,10 @@ public static class Player
         string[] args = words.Skip(1).ToArray();
         object target = Live(type)[0];
         MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
-            .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length)
+            .FirstOrDefault(m => m.Name == name && m.GetParameters().Length >= args.Length
+                && m.GetParameters().Skip(args.Length).All(p => p.HasDefaultValue))
             ?? throw new ArgumentException($"no method {name} with {args.Length} arguments on {type.Name}");
-        object[] values = method.GetParameters().Select((p, i) => Parse(args[i], p.ParameterType)).ToArray();
+        object[] values = method.GetParameters().Select((p, i) => i < args.Length ? Parse(args[i], p.ParameterType) : p.DefaultValue).ToArray();
         object result = method.Invoke(method.IsStatic ? null : target, values);
         if (result is IEnumerator routine && target is MonoBehaviour mb) mb.StartCoroutine(routine);
         else if (method.ReturnType != typeof(void)) output.WriteLine(Show(result));
