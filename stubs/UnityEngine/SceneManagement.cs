@@ -10,7 +10,6 @@ namespace UnityEngine.SceneManagement
     {
         static readonly Dictionary<int, Action> builders = new Dictionary<int, Action>();
         static Scene active = new Scene { buildIndex = -1, name = "" };
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
         public static void RegisterScene(int buildIndex, Action builder) => builders[buildIndex] = builder;
         public static Scene GetActiveScene() => active;
@@ -25,10 +24,7 @@ namespace UnityEngine.SceneManagement
                 if (!go.destroyed && go.transform.parent == null && !go.keepOnLoad) Engine.DestroyNow(go);
             active = new Scene { buildIndex = buildIndex, name = "Scene" + buildIndex };
             builder();
-            sceneLoaded?.Invoke(active, LoadSceneMode.Single);
         }
-        internal static void Reset() { builders.Clear(); active = new Scene { buildIndex = -1, name = "" }; sceneLoaded = null; }
+        internal static void Reset() { builders.Clear(); active = new Scene { buildIndex = -1, name = "" }; }
     }
-
-    public enum LoadSceneMode { Single, Additive }
 }
