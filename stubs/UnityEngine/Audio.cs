@@ -14,7 +14,7 @@ namespace UnityEngine
         public Audio.AudioMixerGroup outputAudioMixerGroup;
         public AudioClip clip;
         public float volume = 1f, pitch = 1f;
-        public bool loop, mute;
+        public bool loop;
         float playingUntil = -1f;
         public bool isPlaying => playingUntil >= 0f && (loop || Time.unscaledTime < playingUntil);
         public void Play() => playingUntil = Time.unscaledTime + (clip == null ? 0f : clip.length);

@@ -25,7 +25,6 @@ namespace UnityEngine.EventSystems
         public enum InputButton { Left, Right, Middle }
         public InputButton button;
         public Vector2 position;
-        public RaycastResult pointerCurrentRaycast;
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
     }
 

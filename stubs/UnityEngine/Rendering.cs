@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         bool isEnabled = true;
         public bool enabled { get => isEnabled; set => isEnabled = value; }
-        public Material material;
         public int sortingOrder, sortingLayerID;
     }
 
@@ -17,7 +16,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
     }
 
     public partial class SpriteMask : Renderer
@@ -35,7 +33,6 @@ namespace UnityEngine
             set => Array.Resize(ref positions, value);
         }
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
-        public Vector3 GetPosition(int index) => positions[index];
     }
 
     public partial class TrailRenderer : Renderer

@@ -78,13 +78,11 @@ namespace UnityEngine.Tilemaps
 
         public TileBase GetTile(Vector3Int position) => Cells.TryGetValue(position, out TileBase t) ? t : null;
         public T GetTile<T>(Vector3Int position) where T : TileBase => GetTile(position) as T;
-        public bool HasTile(Vector3Int position) => Cells.ContainsKey(position);
         public void SetTile(Vector3Int position, TileBase tile)
         {
             if (tile == null) Cells.Remove(position);
             else Cells[position] = tile;
         }
-        public void ClearAllTiles() => Cells.Clear();
         public void CompressBounds() { }
 
         /// <summary>The box around the cells that hold a tile.</summary>
@@ -99,13 +97,6 @@ namespace UnityEngine.Tilemaps
             }
         }
 
-        public Vector3Int WorldToCell(Vector3 world)
-        {
-            Vector3 p = world - transform.position;
-            return new Vector3Int(Mathf.FloorToInt(p.x), Mathf.FloorToInt(p.y), 0);
-        }
-        public Vector3 CellToWorld(Vector3Int cell) => transform.position + new Vector3(cell.x, cell.y, 0);
-        public Vector3 GetCellCenterWorld(Vector3Int cell) => CellToWorld(cell) + new Vector3(0.5f, 0.5f, 0);
     }
 
     public partial class TilemapRenderer : Renderer { }
