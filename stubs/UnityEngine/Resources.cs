@@ -137,14 +137,6 @@ namespace UnityEngine
                 p.Readable = p.Writable = true;
                 return p;
             }
-            protected override JsonContract CreateContract(Type objectType)
-            {
-                JsonContract c = base.CreateContract(objectType);
-                if (objectType.Namespace == "UnityEngine" && objectType.IsValueType && c is JsonObjectContract oc)
-                    foreach (JsonProperty p in oc.Properties.Where(p => !(p.DeclaringType.GetField(p.UnderlyingName) != null)).ToList())
-                        oc.Properties.Remove(p);
-                return c;
-            }
         }
 
         /// <summary>A UnityEngine.Object field holds the path of another asset, or "./a/b" for an
