@@ -80,9 +80,9 @@ namespace UnityEngine
             if (typeName == "GameObject")
             {
                 GameObject saved = prefabRoot;
-                var pending = new List<(Component, JObject)>();
-                GameObject go = prefabRoot = Build(json, null, pending);
-                try { foreach (var (c, data) in pending) Populate(c, data); }
+                var pending = new List<(Component, JObject, GameObject)>();
+                GameObject go = Build(json, null, pending, null);
+                try { foreach (var (c, data, root) in pending) { prefabRoot = root; Populate(c, data); } }
                 finally { prefabRoot = saved; }
                 return go;
             }
@@ -91,9 +91,25 @@ namespace UnityEngine
             return so;
         }
 
-        static GameObject Build(JObject json, Transform parent, List<(Component, JObject)> pending)
+        /// <summary>An object and its children; <c>"prefab": PATH</c> makes it an instance of that prefab
+        /// (its own "./" paths), with the name, place, state, components and children given beside it.</summary>
+        static GameObject Build(JObject json, Transform parent, List<(Component, JObject, GameObject)> pending, GameObject root)
         {
+            if (json["prefab"] != null)
+            {
+                JObject source = JObject.Parse(File.ReadAllText(Path.Combine(Resources.Root, (string)json["prefab"] + ".json")));
+                foreach (var p in json.Properties().Where(p => p.Name != "prefab" && p.Name != "components" && p.Name != "children")) source[p.Name] = p.Value;
+                GameObject instance = Build(source, parent, pending, null);
+                foreach (JObject c in json["components"] ?? new JArray())
+                {
+                    Type type = FindType((string)c["type"]);
+                    pending.Add((instance.GetComponent(type) ?? instance.AddComponentInactive(type), c, root ?? instance));
+                }
+                foreach (JObject child in json["children"] ?? new JArray()) Build(child, instance.transform, pending, root ?? instance);
+                return instance;
+            }
             var go = new GameObject((string)json["name"] ?? "GameObject", json["rect"]?.Value<bool>() == true) { isAsset = true };
+            root ??= go;
             Engine.objects.Remove(go);
             if (json["layer"] != null) go.layer = json["layer"].Type == JTokenType.String ? LayerMask.NameToLayer((string)json["layer"]) : (int)json["layer"];
             if (json["tag"] != null) go.tag = (string)json["tag"];
@@ -105,9 +121,9 @@ namespace UnityEngine
             {
                 Type type = FindType((string)c["type"]);
                 Component comp = type == typeof(Transform) || type == typeof(RectTransform) ? go.transform : go.AddComponentInactive(type);
-                pending.Add((comp, c));
+                pending.Add((comp, c, root));
             }
-            foreach (JObject child in json["children"] ?? new JArray()) Build(child, go.transform, pending);
+            foreach (JObject child in json["children"] ?? new JArray()) Build(child, go.transform, pending, root);
             return go;
         }
 
