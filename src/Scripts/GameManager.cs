@@ -24,6 +24,8 @@ public class GameManager : Singleton<GameManager>
     public List<GameObject> supportTowers;
     [Header("关卡")]
     public float levelOverDelay = 8f;   //关卡结束后返回地图前的等待时间
+    [Header("动画")]
+    public FadeUI fadeUI;   //游戏开始的动画
 
     public bool SupporterDLC { get; private set; }
     public bool CeShiDLC { get; private set; }
@@ -38,6 +40,10 @@ public class GameManager : Singleton<GameManager>
         //DLC只由Steam确认是否拥有
         SupporterDLC = SteamManager.Initialized && SteamApps.BIsDlcInstalled(new AppId_t(supporterDLCAppId));
         CeShiDLC = SteamManager.Initialized && SteamApps.BIsDlcInstalled(new AppId_t(ceShiDLCAppId));
+        if (fadeUI != null)
+        {
+            StartCoroutine(fadeUI.GameStartFadeAnime());
+        }
     }
 
     //按系统语言设置游戏语言
@@ -129,6 +135,9 @@ public class GameManager : Singleton<GameManager>
                 Singleton<ConstManager>.Instance.playerItemConstConfig.GetItemInfo(currentLevelDataGroup.getItem).OnItemGet();
             }
         }
+        //每次通关获得硬币：击杀数乘以难度的硬币倍率
+        gameDataManager.AddCoin((int)(Singleton<LevelDataManager>.Instance.EnemyKillCount * Singleton<ConstManager>.Instance.gameConstConfig.GetDifficultyConfig(gameDataManager.LevelDifficulty).coinRate));
+        MapEventHander.CallCoinUpdateEvent();
         gameDataManager.ClearLevel(levelName, currentLevelIndex, gameDataManager.LevelDifficulty);
         Singleton<AchievementManager>.Instance.CheckClearLevelAchievement(levelName, currentLevelIndex, gameDataManager.LevelDifficulty, Singleton<MapTowerManager>.Instance.BuildTowerList);
     }
