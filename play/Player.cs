@@ -45,6 +45,8 @@ public static class Player
             case "key": Input.SetKey(Key(arg), true); Engine.Step(); Input.SetKey(Key(arg), false); Engine.Step(); break;
             case "hold": Input.SetKey(Key(arg), true); Engine.Step(); break;
             case "release": Input.SetKey(Key(arg), false); Engine.Step(); break;
+            case "scroll": Input.SetMouseScroll(Float(arg)); Engine.Step(); break;
+            case "set": Set(Named(arg), words[2]); break;
             case "print": Print(arg, output); break;
             case "log": UnityEngine.Debug.echo = arg != "off"; break;
             default: throw new ArgumentException("unknown command " + words[0]);
@@ -84,6 +86,16 @@ public static class Player
         foreach (var h in target.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
         foreach (var h in target.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
         foreach (var h in target.GetComponents<IPointerClickHandler>()) h.OnPointerClick(data);
+        Engine.Step();
+    }
+
+    /// <summary>A user sets a slider, dropdown or toggle: its value changes and its onValueChanged runs.</summary>
+    static void Set(GameObject target, string value)
+    {
+        if (target.GetComponent<UnityEngine.UI.Slider>() is UnityEngine.UI.Slider slider) slider.value = Float(value);
+        else if (target.GetComponent<TMPro.TMP_Dropdown>() is TMPro.TMP_Dropdown dropdown) dropdown.value = int.Parse(value);
+        else if (target.GetComponent<UnityEngine.UI.Toggle>() is UnityEngine.UI.Toggle toggle) toggle.isOn = bool.Parse(value);
+        else throw new ArgumentException("no slider, dropdown or toggle on " + target.name);
         Engine.Step();
     }
 

@@ -90,19 +90,23 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; private set; }
         public static Vector2 mouseScrollDelta { get; private set; }
         public static bool anyKeyDown => down.Count > 0;
+        static float scroll;
 
         public static void SetMousePosition(Vector3 screenPosition) => mousePosition = screenPosition;
         public static void SetMouseButton(int button, bool isDown) => SetKey(KeyCode.Mouse0 + button, isDown);
         public static void SetKey(KeyCode key, bool isHeld) { if (isHeld) wanted.Add(key); else wanted.Remove(key); }
+        /// <summary>The mouse wheel turns by delta during the next frame.</summary>
+        public static void SetMouseScroll(float delta) => scroll = delta;
 
         internal static void NextFrame()
         {
             down.Clear(); up.Clear();
+            mouseScrollDelta = new Vector2(0f, scroll); scroll = 0f;
             foreach (KeyCode k in wanted) if (!held.Contains(k)) down.Add(k);
             foreach (KeyCode k in held) if (!wanted.Contains(k)) up.Add(k);
             held.Clear(); held.UnionWith(wanted);
         }
-        internal static void Reset() { held.Clear(); wanted.Clear(); down.Clear(); up.Clear(); mousePosition = Vector3.zero; }
+        internal static void Reset() { held.Clear(); wanted.Clear(); down.Clear(); up.Clear(); mousePosition = Vector3.zero; scroll = 0f; mouseScrollDelta = Vector2.zero; }
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
