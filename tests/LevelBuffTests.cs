@@ -6,14 +6,16 @@ using Xunit;
 public class LevelBuffTests
 {
     // Starts the game, loads a challenge and builds an arrow tower on the first day.
-    static void Battle(string level, int challenge, params string[] more)
+    static void Battle(string level, int challenge, params string[] more) => Battle(level, challenge, true, more);
+
+    static void Battle(string level, int challenge, bool build, params string[] more)
     {
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory().FullName);
         Program.Start();
         Player.Run(new StringReader(string.Join("\n", new[] {
             $"call GameManager.LoadLevel Levels/Level{level} {challenge} false", "wait 3",
-            "click TowerSelectButton(Clone)", "wait 1", "click PrepareStartButton",
-            "click BuildButton(Clone)", "mouse 0.5 1.5", "down 0", "up 0" }) + "\n" + string.Join("\n", more)), TextWriter.Null);
+            "click TowerSelectButton(Clone)", "wait 1", "click PrepareStartButton" }) + "\n"
+            + (build ? "click BuildButton(Clone)\nmouse 0.5 1.5\ndown 0\nup 0\n" : "") + string.Join("\n", more)), TextWriter.Null);
     }
 
     static Tower Arrow => MapTowerManager.Instance.GetTower(new Vector2(0.5f, 1.5f));
@@ -43,5 +45,58 @@ public class LevelBuffTests
         Assert.Null(UIManager.Instance.weatherPanelController.GetComponentInChildren<Describe>());
         Assert.Equal(0.5f, Arrow.AttackTime, 3);
         Assert.All(UnityEngine.Object.FindObjectsOfType<NormalCircal>(), e => Assert.Equal(1f, e.SpeedMulRate, 3));
+    }
+
+    [Fact]
+    public void BordersStackAndEachRemovalMovesBackByItsOwnCellsAWeatherLevelReplacesTheLastOne()
+    {
+        Battle("1-1", 0);
+        LevelBuffEventManager buffs = LevelBuffEventManager.Instance;
+        MapDataManager map = MapDataManager.Instance;
+        int[] start = { map.LeftBound, map.UpBound, map.RightBound, map.DownBound };
+
+        buffs.AddNewBuff(BuffType.MoveLeftBounder, 2);
+        buffs.AddNewBuff(BuffType.MoveLeftBounder, 1);
+        buffs.AddNewBuff(BuffType.MoveUpBounder, 1);
+        buffs.AddNewBuff(BuffType.MoveRightBounder, 1);
+        buffs.AddNewBuff(BuffType.MoveDownBounder, 1);
+        Assert.Equal(new[] { start[0] + 3, start[1] - 1, start[2] - 1, start[3] + 1 }, new[] { map.LeftBound, map.UpBound, map.RightBound, map.DownBound });
+        buffs.RemoveBuff(BuffType.MoveLeftBounder);
+        Assert.Equal(start[0] + 2, map.LeftBound);
+
+        buffs.AddNewBuff(BuffType.Snowy, 0);
+        buffs.AddNewBuff(BuffType.Snowy, 1);
+        Assert.Single(buffs.CurrentBuffList, BuffType.Snowy);
+        Assert.Equal(0.75f, Arrow.AttackTime, 3);
+        Assert.False(Arrow.HasState("Tower_Weather_Snowy_Lv1"));
+        Assert.True(Arrow.HasState("Tower_Weather_Snowy_Lv2"));
+
+        buffs.ClearAllBuff();
+        Assert.Equal(start, new[] { map.LeftBound, map.UpBound, map.RightBound, map.DownBound });
+        Assert.Equal(0.5f, Arrow.AttackTime, 3);
+        Assert.False(Arrow.HasState("Tower_Weather_Snowy_Lv2"));
+    }
+
+    [Fact]
+    public void CostRatesSetTheRateAgainRatherThanMultiplyGainsAddAndTheSpeedButtonsComeBackAtTheEnd()
+    {
+        Battle("1-1", 0, false);
+        LevelBuffEventManager buffs = LevelBuffEventManager.Instance;
+        buffs.AddNewBuff(BuffType.MoneyCostRate, 2);
+        buffs.AddNewBuff(BuffType.MoneyCostRate, 2);
+        buffs.AddNewBuff(BuffType.TowerCDRate, 3);
+        buffs.AddNewBuff(BuffType.GainMoney, 150);
+        Assert.Equal(300 + 150, LevelDataManager.Instance.Money);
+
+        Player.Run(new StringReader("click BuildButton(Clone)\nmouse 0.5 1.5\ndown 0\nup 0\nwait 6"), TextWriter.Null);
+        Assert.Equal(200, Arrow.TotalMoneyCost);
+        Assert.False(UnityEngine.Object.FindObjectOfType<BuildButton>().button.interactable);
+
+        buffs.AddNewBuff(BuffType.HideTimeScaleButton, 0);
+        Player.Run(new StringReader("click Speed3"), TextWriter.Null);
+        Assert.Equal(1f, Time.timeScale);
+        buffs.ClearAllBuff();
+        Player.Run(new StringReader("click Speed3"), TextWriter.Null);
+        Assert.Equal(3f, Time.timeScale);
     }
 }
