@@ -150,6 +150,7 @@ namespace UnityEngine
         public bool activeInHierarchy => selfActive && !isAsset && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public void SetActive(bool value)
         {
+            if (destroyed) throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
             if (selfActive == value) return;
             selfActive = value;
             if (value) Activate(); else Engine.Deactivate(this);
@@ -195,6 +196,12 @@ namespace UnityEngine
         }
         public static GameObject Find(string name) =>
             Engine.objects.FirstOrDefault(g => !g.destroyed && g.activeInHierarchy && g.name == name);
+    }
+
+    /// <summary>Unity's error for a use of an object that has been destroyed.</summary>
+    public class MissingReferenceException : SystemException
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 
     public partial struct Scene
