@@ -34,6 +34,9 @@ namespace UnityEngine
 
         internal static void Reset() => loaded.Clear();
 
+        /// <summary>An asset is known by its path before its fields are read, so prefabs may refer to each other.</summary>
+        internal static void Register(string path, Object obj) => loaded[path] = obj;
+
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 
         public static Object Load(string path, Type type)
@@ -82,6 +85,7 @@ namespace UnityEngine
                 GameObject saved = prefabRoot;
                 var pending = new List<(Component, JObject, GameObject)>();
                 GameObject go = Build(json, null, pending, null);
+                Resources.Register(path, go);
                 try { foreach (var (c, data, root) in pending) { prefabRoot = root; Populate(c, data); } }
                 finally { prefabRoot = saved; }
                 return go;
