@@ -1,4 +1,5 @@
-// Stand-in for Steam (Steamworks.NET): app and DLC ownership; with no Steam client no DLC is owned.
+// Stand-in for Steam (Steamworks.NET): app and DLC ownership; with no Steam client no DLC is owned
+// (a test's own client owns the DLCs it names, see SteamAPI).
 namespace Steamworks
 {
     public struct AppId_t
@@ -10,6 +11,6 @@ namespace Steamworks
 
     public static class SteamApps
     {
-        public static bool BIsDlcInstalled(AppId_t appID) => false;
+        public static bool BIsDlcInstalled(AppId_t appID) => System.Array.IndexOf(SteamAPI.testClientDlcs ?? new uint[0], appID.m_AppId) >= 0;
     }
 }
