@@ -49,8 +49,8 @@ public class VFXManager : Singleton<VFXManager>
         //单次特效播放完持续时间后结束，循环特效等到被停止
         yield return new WaitForSeconds(particleSystem.main.duration);
         yield return new WaitWhile(() => particleSystem.main.loop && particleSystem.isPlaying);
-        //已被其他脚本回收的不再回收
-        if (particleSystem.gameObject.activeSelf)
+        //已被其他脚本回收的、随场景销毁的不再回收
+        if (particleSystem != null && particleSystem.gameObject.activeSelf)
         {
             Singleton<PoolManager>.Instance.PushObject(particleSystem.gameObject);
         }
