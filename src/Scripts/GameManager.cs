@@ -129,8 +129,8 @@ public class GameManager : Singleton<GameManager>
                 Singleton<ConstManager>.Instance.playerItemConstConfig.GetItemInfo(currentLevelDataGroup.getItem).OnItemGet();
             }
         }
-        gameDataManager.ClearLevel(levelName, currentLevelIndex, gameDataManager.LevelDifficulty);
         Singleton<AchievementManager>.Instance.CheckClearLevelAchievement(levelName, currentLevelIndex, gameDataManager.LevelDifficulty, Singleton<MapTowerManager>.Instance.BuildTowerList);
+        gameDataManager.ClearLevel(levelName, currentLevelIndex, gameDataManager.LevelDifficulty);
     }
 
     #endregion
