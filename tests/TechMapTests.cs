@@ -39,14 +39,14 @@ public class TechMapTests
     public void EachCardSlotUnlocksAfterTheOneBeforeIsBoughtAndABuyNeedsItsCoins()
     {
         StartGame();
-        GameDataManager.Instance.coinCount = 30;
+        GameDataManager.Instance.coinCount = 15;
         Play("click StartButton", "wait 2", "click GoToTechMapButton", "wait 2");
         Assert.True(Item(Items.CardSlot_7).buttonPanel.activeSelf);
         Assert.All(new[] { Items.CardSlot_8, Items.CardSlot_9, Items.CardSlot_12 }, i => Assert.True(Item(i).outline.activeSelf));
 
         Play("click ButtonPanel#0", "click YesButton", "wait 1");
         Assert.Equal(new[] { Items.CardSlot_7 }, GameDataManager.Instance.playerItems);
-        Assert.Equal(20, GameDataManager.Instance.coinCount);
+        Assert.Equal(10, GameDataManager.Instance.coinCount);
         Assert.True(Item(Items.CardSlot_7).hasMask.activeSelf);
         Assert.False(Item(Items.CardSlot_7).buttonPanel.GetComponent<Button>().interactable);
         Assert.True(Item(Items.CardSlot_8).buttonPanel.GetComponent<Button>().interactable);
