@@ -31,6 +31,49 @@ public class EnemyKindsTests
         MapTowerManager.Instance.BuildTower(Resources.Load<GameObject>("Towers/Wall"), new Vector2(x, y), false).GetComponent<Tower>();
 
     [Fact]
+    public void Level4_2sWavesBringItsLargeKindsAndWhatTheyLeave()
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory().FullName);
+        Program.Start();
+        Player.Run(new StringReader(string.Join("\n",
+            "call GameManager.LoadLevel Levels/Level4-2 0 false", "wait 3",
+            "click TowerSelectButton(Clone)", "wait 1", "click PrepareStartButton",
+            "click BuildButton(Clone)", "mouse 5.5 1.5", "down 0", "up 0", "wait 50")), TextWriter.Null);
+
+        var spawned = Object.FindObjectsOfType(typeof(Enemy), true).Select(e => e.name).Distinct().OrderBy(n => n);
+        Assert.Equal(new[] { "LargeCircal", "LargeCircalWall1", "LargeCircalWall2", "LargeSquare", "LargeTriangle",
+            "NormalCircal", "NormalCircalWall", "NormalTriangle", "SmallTriangle" }, spawned);
+    }
+
+    [Fact]
+    public void EveryKindMeetsThePlayerInAChallengeOfTheMap()
+    {
+        string resources = Resources.Root;
+        var reached = new HashSet<GameObject>();
+        foreach (string file in Directory.GetFiles(Path.Combine(resources, "Levels"), "Level*_*.json"))
+        {
+            var level = Resources.Load<LevelData_SO>("Levels/" + Path.GetFileNameWithoutExtension(file));
+            var open = new Stack<GameObject>(level.enemySpawnDataList.Select(s => s.enemyPrefab));
+            while (open.Count > 0)
+            {
+                GameObject prefab = open.Pop();
+                if (!reached.Add(prefab)) continue;
+                Enemy enemy = prefab.GetComponent<Enemy>();
+                foreach (var kid in enemy.enemyData.initOnDeath) open.Push(kid.initPrefab);
+                if (enemy is NormalStar star) open.Push(star.skillSpawn);
+                if (enemy is LargeStar largeStar) open.Push(largeStar.skillSpawn);
+            }
+        }
+        var missing = Directory.GetFiles(Path.Combine(resources, "Enemies"), "*.json")
+            .Select(f => Resources.Load<GameObject>("Enemies/" + Path.GetFileNameWithoutExtension(f)))
+            .Where(p => p.GetComponent<EnemyWall>() == null && !p.name.StartsWith("Boss") && !reached.Contains(p))
+            .Select(p => p.name);
+        Assert.Empty(missing);
+        var types = Resources.Load<EnemyConstConfig>("Configs/EnemyConstConfig").enemyTypeDataList;
+        Assert.All(reached, p => Assert.Contains(types, t => t.typeName == p.GetComponent<Enemy>().enemyData.enemyType));
+    }
+
+    [Fact]
     public void ShotDownQuadranglesTrianglesAndFortressesLeaveTheirKidsByDifficultyButAKilledSelfLeavesNone()
     {
         StartLevel(Difficulty.Expert);
