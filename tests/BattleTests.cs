@@ -10,6 +10,7 @@ public class BattleTests
     {
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory().FullName);
         Program.Start();
+        GameDataManager.Instance.LevelDifficulty = Difficulty.Normal;   // a first start has none until the map's difficulty panel sets it
         Player.Run(new StringReader(string.Join("\n",
             "call GameManager.LoadLevel Levels/Level1-1 0 false", "wait 3",
             "click TowerSelectButton(Clone)", "wait 1", "click PrepareStartButton",
@@ -34,6 +35,7 @@ public class BattleTests
     {
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory().FullName);
         Program.Start();
+        GameDataManager.Instance.LevelDifficulty = Difficulty.Normal;   // a first start has none until the map's difficulty panel sets it
         Player.Run(new StringReader(string.Join("\n",
             "call GameManager.LoadLevel Levels/Level1-1 0 false", "wait 3",
             "click TowerSelectButton(Clone)", "wait 1", "click PrepareStartButton",

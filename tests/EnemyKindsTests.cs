@@ -13,6 +13,7 @@ public class EnemyKindsTests
     {
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory().FullName);
         Program.Start();
+        GameDataManager.Instance.LevelDifficulty = Difficulty.Normal;   // a first start has none until the map's difficulty panel sets it
         Player.Run(new StringReader("call GameManager.LoadLevel Levels/Level1-1 0 false\nwait 3\n"
             + "click TowerSelectButton(Clone)\nwait 1\nclick PrepareStartButton"), TextWriter.Null);
         GameDataManager.Instance.LevelDifficulty = difficulty;
@@ -35,6 +36,7 @@ public class EnemyKindsTests
     {
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory().FullName);
         Program.Start();
+        GameDataManager.Instance.LevelDifficulty = Difficulty.Normal;   // a first start has none until the map's difficulty panel sets it
         Player.Run(new StringReader(string.Join("\n",
             "call GameManager.LoadLevel Levels/Level4-2 0 false", "wait 3",
             "click TowerSelectButton(Clone)", "wait 1", "click PrepareStartButton",

@@ -12,6 +12,7 @@ public class LevelBuffTests
     {
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory().FullName);
         Program.Start();
+        GameDataManager.Instance.LevelDifficulty = Difficulty.Normal;   // a first start has none until the map's difficulty panel sets it
         Player.Run(new StringReader(string.Join("\n", new[] {
             $"call GameManager.LoadLevel Levels/Level{level} {challenge} false", "wait 3",
             "click TowerSelectButton(Clone)", "wait 1", "click PrepareStartButton" }) + "\n"

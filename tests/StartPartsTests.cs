@@ -18,6 +18,7 @@ public class StartPartsTests
         dataDir ??= Directory.CreateTempSubdirectory().FullName;
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
         Program.Start();
+        GameDataManager.Instance.LevelDifficulty = Difficulty.Normal;   // a first start has none until the map's difficulty panel sets it
         return dataDir;
     }
 

@@ -10,10 +10,11 @@ public class TechMapTests
 {
     static void Play(params string[] commands) => Player.Run(new StringReader(string.Join("\n", commands)), TextWriter.Null);
 
-    static void StartGame()
+    static void StartGame(bool pickDifficulty = true)
     {
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory().FullName);
         Program.Start();
+        if (pickDifficulty) GameDataManager.Instance.LevelDifficulty = Difficulty.Normal;
     }
 
     static ItemSelectButton Item(Items items) => Object.FindObjectsOfType<ItemSelectButton>().Single(b => b.Items == items);
@@ -87,15 +88,14 @@ public class TechMapTests
     [Fact]
     public void TheDifficultyPanelOpensOnlyWhenNoDifficultyIsSetAndItsButtonsSetOne()
     {
-        StartGame();
+        StartGame(false);
         Play("click StartButton", "wait 2");
-        Assert.False(DifficultyWindow.activeSelf);
-
-        GameDataManager.Instance.LevelDifficulty = Difficulty.None;
-        Play("click BackToMenuButton", "wait 2", "click StartButton", "wait 2");
         Assert.True(DifficultyWindow.activeSelf);
         Play("click DifficultyExpert", "wait 1");
         Assert.Equal(Difficulty.Expert, GameDataManager.Instance.LevelDifficulty);
+        Assert.False(DifficultyWindow.activeSelf);
+
+        Play("click BackToMenuButton", "wait 2", "click StartButton", "wait 2");
         Assert.False(DifficultyWindow.activeSelf);
     }
 
