@@ -43,6 +43,9 @@ public class MapTests
         Play("click ChapterButton2", "wait 1");
         Assert.False(Button("2-4").outline.activeSelf);
         Assert.DoesNotContain(Object.FindObjectsOfType<LevelSelectButton>(), b => b.LevelDatas.levelChapterNameText == "1");
+        Play("click ChapterButton1", "wait 1");
+        Assert.False(Button("1-4").outline.activeSelf);
+        Assert.DoesNotContain(Object.FindObjectsOfType<LevelSelectButton>(), b => b.LevelDatas.levelChapterNameText == "2");
     }
 
     [Fact]

@@ -123,14 +123,38 @@ namespace UnityEngine.UI
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         public ToggleEvent onValueChanged = new ToggleEvent();
         [SerializeField] bool m_IsOn;
+        public ToggleGroup group;
         public bool isOn
         {
             get => m_IsOn;
-            set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); }
+            set
+            {
+                if (m_IsOn == value) return;
+                m_IsOn = value;
+                // in a group one toggle stays on, and turning one on turns the others off
+                if (group != null && group.isActiveAndEnabled && isActiveAndEnabled
+                    && (m_IsOn || !group.AnyTogglesOn() && !group.allowSwitchOff))
+                {
+                    m_IsOn = true;
+                    group.NotifyToggleOn(this);
+                }
+                onValueChanged.Invoke(m_IsOn);
+            }
         }
         public void OnPointerClick(PointerEventData eventData)
         {
             if (eventData.button == PointerEventData.InputButton.Left && IsInteractable()) isOn = !isOn;
+        }
+    }
+
+    public partial class ToggleGroup : UIBehaviour
+    {
+        public bool allowSwitchOff;
+        IEnumerable<Toggle> Toggles => FindObjectsOfType<Toggle>().Where(t => t.group == this);
+        public bool AnyTogglesOn() => Toggles.Any(t => t.isOn);
+        public void NotifyToggleOn(Toggle toggle)
+        {
+            foreach (Toggle other in Toggles) if (other != toggle) other.isOn = false;
         }
     }
 
