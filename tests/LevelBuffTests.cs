@@ -78,7 +78,7 @@ public class LevelBuffTests
     }
 
     [Fact]
-    public void CostRatesSetTheRateAgainRatherThanMultiplyGainsAddAndTheSpeedButtonsComeBackAtTheEnd()
+    public void CostRatesAreSetAgainNotMultipliedGainsAddSpeedButtonsComeBackAnEclipseMakesOneHitFatalUntilItGoes()
     {
         Battle("1-1", 0, false);
         LevelBuffEventManager buffs = LevelBuffEventManager.Instance;
@@ -98,5 +98,22 @@ public class LevelBuffTests
         buffs.ClearAllBuff();
         Player.Run(new StringReader("click Speed3"), TextWriter.Null);
         Assert.Equal(3f, Time.timeScale);
+
+        SunTower sun = UnityEngine.Object.FindObjectOfType<SunTower>();
+        buffs.AddNewBuff(BuffType.Eclipse, 0);
+        buffs.RemoveBuff(BuffType.Eclipse);
+        sun.GainHp(-10, TowerDamageType.EnemyBullet);
+        Assert.Equal(sun.MaxHealth - 10, sun.Health);
+        buffs.AddNewBuff(BuffType.Eclipse, 0);
+        sun.GainHp(-1, TowerDamageType.EnemyBullet);
+        Assert.Equal(0, sun.Health);
+    }
+
+    [Fact]
+    public void EffectsThatWentWithALeftBattleAreNotPooledForTheNextOne()
+    {
+        Battle("1-1", 0, "wait 5", "click Menu", "click LevelExitButton", "click YesButton", "wait 2",
+            "call GameManager.LoadLevel Levels/Level1-1 0 false", "wait 3");
+        Assert.NotNull(VFXManager.Instance.InitVFX(VFXManager.Instance.VFXData.towerAttack, Vector3.zero, Vector2.right));
     }
 }
