@@ -72,6 +72,9 @@ public class VFXManager : Singleton<VFXManager>
             lineRenderer.widthMultiplier = Mathf.Lerp(startWidth, endWidth, time / duration);
             yield return null;
         }
-        Singleton<PoolManager>.Instance.PushObject(vfx);
+        if (vfx != null)
+        {
+            Singleton<PoolManager>.Instance.PushObject(vfx);
+        }
     }
 }
