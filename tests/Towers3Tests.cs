@@ -268,7 +268,7 @@ public class Towers3Tests
     }
 
     [Fact]
-    public void PowerBombHitsEnemiesByTheirSizeAndWatermelonsGrowOnGoldAndCrystal()
+    public void PowerBombHitsEnemiesByTheirSizeAndWatermelonsGrowOnGoldAndCrystalUntilTheyTurn()
     {
         StartLevel();
         Enemy normal = Spawn("NormalCircal", 2.5f, 2.5f, 10), large = Spawn("LargeCircal", 3.5f, 4.5f, 30), small = Spawn("SmallQuadrangle", 2.5f, 3.5f, 10);
@@ -279,8 +279,11 @@ public class Towers3Tests
         Assert.Equal(60, normal.Health);
         Assert.Equal(largeHealth - 500, large.Health);
         Assert.Equal(smallHealth, small.Health);
-        Assert.Equal(100 + 400, gold.TotalMoneyCost);
+        Assert.Equal(gold.TowerData.buildCost + 400, gold.TotalMoneyCost);
         Assert.Equal(0, gold.TotalRockCost);
         Assert.Equal(2, crystal.TotalRockCost);
+        gold.TotalMoneyCost = 19900;
+        Engine.Run(3f);
+        Assert.IsType<GoldenWatermelonTower>(MapTowerManager.Instance.GetTower(new Vector2(-1.5f, -2.5f)));
     }
 }
