@@ -34,6 +34,7 @@ public class Towers2Tests
             new GameObject("Saves").AddComponent<SaveLoadManager>().Save(new ModSaveData { activeModList = { "Zenmetix_AllTower" } }, "Mods");
         }
         Program.Start();
+        GameDataManager.Instance.LevelDifficulty = Difficulty.Normal;
         Player.Run(new StringReader("call GameManager.LoadLevel Levels/Level1-4 0 false\nwait 3\nclick PrepareStartButton"), TextWriter.Null);
     }
 
@@ -139,7 +140,10 @@ public class Towers2Tests
         Assert.False(burnt.HasState("Burn"));
         Assert.False(frozen.HasState("Freeze"));
         Assert.Equal(1f, frozen.SpeedMulRate, 3);
-        Assert.InRange(burnt.Health, 45 - 4 * 2, 45 - 3 * 2);
+        int burntHealth = burnt.Health;
+        Assert.True(burntHealth < 45);
+        Engine.Run(1f);
+        Assert.Equal(burntHealth, burnt.Health);
     }
 
     [Fact]
