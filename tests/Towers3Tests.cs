@@ -48,7 +48,7 @@ public class Towers3Tests
     }
 
     [Fact]
-    public void AllTowerModGivesEveryPart3TowerAndEachBuildsOnlyOnItsTilesButTheDLCListsStayLocked()
+    public void AllTowerModGivesEveryPart3TowerEachBuildsOnlyOnItsTilesTheDLCListsStayLockedAndTheHiddenOnesHide()
     {
         string dataDir = Directory.CreateTempSubdirectory().FullName;
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
@@ -73,6 +73,16 @@ public class Towers3Tests
 
         // The secret tower picked hides behind the button of the tower picked before it.
         Assert.Equal(new[] { "Rampart", "Rampart" }, UIManager.Instance.buildPanelController.BuildButtonList.Select(b => b.Tower.TowerData.towerName));
+        // Built, it burns out into a tower of a button that fits its tile, or its default arrow tower.
+        Build("SecretTower", -1.5f, -2.5f);
+        Engine.Run(2.1f);
+        Assert.Equal("ArrowTower", MapTowerManager.Instance.GetTower(new Vector2(-1.5f, -2.5f)).TowerData.towerName);
+
+        // The sign, sold, names a tower of the game by its inner name.
+        MapTowerManager.Instance.SellTower(Build("SignTower", 3.5f, 0.5f));
+        Engine.Step();
+        string sign = Object.FindObjectsOfType<DamageNumbersPro.DamageNumber>().Select(n => n.leftText).Single(t => t.Contains(" = "));
+        Assert.Contains(ConstManager.Instance.gameConstConfig.GetAllTowers(true), t => sign == t.GetComponent<Tower>().GetNameText() + " = " + t.GetComponent<Tower>().TowerData.towerName);
     }
 
     [Fact]
