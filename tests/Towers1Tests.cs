@@ -18,6 +18,7 @@ public class Towers1Tests
     {
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory().FullName);
         Program.Start();
+        GameDataManager.Instance.LevelDifficulty = Difficulty.Normal;
         Player.Run(new StringReader(string.Join("\n", new[] { "call GameManager.LoadLevel Levels/Level1-4 0 false", "wait 3",
             "click PrepareStartButton" }.Concat(more))), TextWriter.Null);
         UnityEngine.Object.FindObjectOfType<SunTower>().enabled = false;
@@ -28,10 +29,11 @@ public class Towers1Tests
 
     static Tower At(float x, float y) => MapTowerManager.Instance.GetTower(new Vector2(x, y));
 
-    // A square enemy that stands still, with 15 health a strength.
+    // A square enemy that stands still, with 15 health a strength; a pool of its own keeps the level's waves from reusing it.
     static Enemy Foe(float x, float y, float strength = 10)
     {
-        Enemy enemy = PoolManager.Instance.GetObject(Resources.Load<GameObject>("Enemies/NormalSquare")).GetComponent<Enemy>();
+        Enemy enemy = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Enemies/NormalSquare")).GetComponent<Enemy>();
+        enemy.name = "Foe";
         enemy.Init(new Vector3(x, y), strength, new List<TargetPosition>(), 0);
         return enemy;
     }
