@@ -18,6 +18,7 @@ public class Towers1Tests
     {
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory().FullName);
         Program.Start();
+        GameDataManager.Instance.LevelDifficulty = Difficulty.Normal;
         Player.Run(new StringReader(string.Join("\n", new[] { "call GameManager.LoadLevel Levels/Level1-4 0 false", "wait 3",
             "click PrepareStartButton" }.Concat(more))), TextWriter.Null);
         UnityEngine.Object.FindObjectOfType<SunTower>().enabled = false;
