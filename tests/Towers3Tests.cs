@@ -20,6 +20,7 @@ public class Towers3Tests
     {
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir ?? Directory.CreateTempSubdirectory().FullName);
         Program.Start();
+        GameDataManager.Instance.LevelDifficulty = Difficulty.Normal;
         Player.Run(new StringReader(string.Join("\n", new[] { "call GameManager.LoadLevel Levels/Level1-4 0 false", "wait 3" }
             .Concat(picks.Length > 0 ? Enumerable.Repeat("call PreparePanelController.ClickHoldButton 0", 5) : new string[0])
             .Concat(picks.Select(t => "call PreparePanelController.ClickSelectTowerButton " + t + " true"))
