@@ -13,6 +13,7 @@ public class BossTests
     {
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory().FullName);
         Program.Start();
+        GameDataManager.Instance.LevelDifficulty = Difficulty.Normal;
         Player.Run(new StringReader(string.Join("\n", "call GameManager.LoadLevel Levels/Level1-8 0 false", "wait 3",
             "click TowerSelectButton(Clone)", "wait 1", "click PrepareStartButton", "log off", "wait 6")), TextWriter.Null);
     }

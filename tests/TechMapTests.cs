@@ -10,10 +10,11 @@ public class TechMapTests
 {
     static void Play(params string[] commands) => Player.Run(new StringReader(string.Join("\n", commands)), TextWriter.Null);
 
-    static void StartGame()
+    static void StartGame(bool pickDifficulty = true)
     {
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory().FullName);
         Program.Start();
+        if (pickDifficulty) GameDataManager.Instance.LevelDifficulty = Difficulty.Normal;
     }
 
     static ItemSelectButton Item(Items items) => Object.FindObjectsOfType<ItemSelectButton>().Single(b => b.Items == items);
@@ -39,14 +40,14 @@ public class TechMapTests
     public void EachCardSlotUnlocksAfterTheOneBeforeIsBoughtAndABuyNeedsItsCoins()
     {
         StartGame();
-        GameDataManager.Instance.coinCount = 30;
+        GameDataManager.Instance.coinCount = 15;
         Play("click StartButton", "wait 2", "click GoToTechMapButton", "wait 2");
         Assert.True(Item(Items.CardSlot_7).buttonPanel.activeSelf);
         Assert.All(new[] { Items.CardSlot_8, Items.CardSlot_9, Items.CardSlot_12 }, i => Assert.True(Item(i).outline.activeSelf));
 
         Play("click ButtonPanel#0", "click YesButton", "wait 1");
         Assert.Equal(new[] { Items.CardSlot_7 }, GameDataManager.Instance.playerItems);
-        Assert.Equal(20, GameDataManager.Instance.coinCount);
+        Assert.Equal(10, GameDataManager.Instance.coinCount);
         Assert.True(Item(Items.CardSlot_7).hasMask.activeSelf);
         Assert.False(Item(Items.CardSlot_7).buttonPanel.GetComponent<Button>().interactable);
         Assert.True(Item(Items.CardSlot_8).buttonPanel.GetComponent<Button>().interactable);
@@ -87,15 +88,14 @@ public class TechMapTests
     [Fact]
     public void TheDifficultyPanelOpensOnlyWhenNoDifficultyIsSetAndItsButtonsSetOne()
     {
-        StartGame();
+        StartGame(false);
         Play("click StartButton", "wait 2");
-        Assert.False(DifficultyWindow.activeSelf);
-
-        GameDataManager.Instance.LevelDifficulty = Difficulty.None;
-        Play("click BackToMenuButton", "wait 2", "click StartButton", "wait 2");
         Assert.True(DifficultyWindow.activeSelf);
         Play("click DifficultyExpert", "wait 1");
         Assert.Equal(Difficulty.Expert, GameDataManager.Instance.LevelDifficulty);
+        Assert.False(DifficultyWindow.activeSelf);
+
+        Play("click BackToMenuButton", "wait 2", "click StartButton", "wait 2");
         Assert.False(DifficultyWindow.activeSelf);
     }
 

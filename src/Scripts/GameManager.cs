@@ -138,8 +138,8 @@ public class GameManager : Singleton<GameManager>
         //每次通关获得硬币：击杀数乘以难度的硬币倍率
         gameDataManager.AddCoin((int)(Singleton<LevelDataManager>.Instance.EnemyKillCount * Singleton<ConstManager>.Instance.gameConstConfig.GetDifficultyConfig(gameDataManager.LevelDifficulty).coinRate));
         MapEventHander.CallCoinUpdateEvent();
-        gameDataManager.ClearLevel(levelName, currentLevelIndex, gameDataManager.LevelDifficulty);
         Singleton<AchievementManager>.Instance.CheckClearLevelAchievement(levelName, currentLevelIndex, gameDataManager.LevelDifficulty, Singleton<MapTowerManager>.Instance.BuildTowerList);
+        gameDataManager.ClearLevel(levelName, currentLevelIndex, gameDataManager.LevelDifficulty);
     }
 
     #endregion
