@@ -110,6 +110,7 @@ public static class Player
 
     static Type FindType(string name) =>
         AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name) ?? a.GetType("UnityEngine." + name)).FirstOrDefault(t => t != null)
+        ?? AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(a => a.GetExportedTypes()).FirstOrDefault(t => t.Name == name)
         ?? throw new ArgumentException("no type " + name);
 
     /// <summary>The live objects of a type: active ones, else inactive ones, else a static class.</summary>
