@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+using static TestGame;
 
 public class BossTests
 {
@@ -11,11 +11,8 @@ public class BossTests
     // first invincible seconds are over and no wave has come yet.
     static void StartFight()
     {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory().FullName);
-        Program.Start();
-        GameDataManager.Instance.LevelDifficulty = Difficulty.Normal;
-        Player.Run(new StringReader(string.Join("\n", "call GameManager.LoadLevel Levels/Level1-8 0 false", "wait 3",
-            "click TowerSelectButton(Clone)", "wait 1", "click PrepareStartButton", "log off", "wait 6")), TextWriter.Null);
+        StartGame();
+        Fight("1-8", 0, "log off", "wait 6");
     }
 
     static T Spawn<T>(float x, float y) where T : Enemy

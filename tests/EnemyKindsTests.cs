@@ -5,17 +5,15 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+using static TestGame;
 
 public class EnemyKindsTests
 {
     // Level 1-1 started from the program, in its morning (no wave yet).
     static void StartLevel(Difficulty difficulty = Difficulty.Normal)
     {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory().FullName);
-        Program.Start();
-        GameDataManager.Instance.LevelDifficulty = Difficulty.Normal;   // a first start has none until the map's difficulty panel sets it
-        Player.Run(new StringReader("call GameManager.LoadLevel Levels/Level1-1 0 false\nwait 3\n"
-            + "click TowerSelectButton(Clone)\nwait 1\nclick PrepareStartButton"), TextWriter.Null);
+        StartGame();
+        Fight("1-1", 0);
         GameDataManager.Instance.LevelDifficulty = difficulty;
     }
 
@@ -34,13 +32,8 @@ public class EnemyKindsTests
     [Fact]
     public void Level4_2sWavesBringItsLargeKindsAndWhatTheyLeave()
     {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory().FullName);
-        Program.Start();
-        GameDataManager.Instance.LevelDifficulty = Difficulty.Normal;   // a first start has none until the map's difficulty panel sets it
-        Player.Run(new StringReader(string.Join("\n",
-            "call GameManager.LoadLevel Levels/Level4-2 0 false", "wait 3",
-            "click TowerSelectButton(Clone)", "wait 1", "click PrepareStartButton",
-            "click BuildButton(Clone)", "mouse 5.5 1.5", "down 0", "up 0", "wait 50")), TextWriter.Null);
+        StartGame();
+        Fight("4-2", 0, "click BuildButton(Clone)", "mouse 5.5 1.5", "down 0", "up 0", "wait 50");
 
         var spawned = Object.FindObjectsOfType(typeof(Enemy), true).Select(e => e.name).Distinct().OrderBy(n => n);
         Assert.Equal(new[] { "LargeCircal", "LargeCircalWall1", "LargeCircalWall2", "LargeSquare", "LargeTriangle",

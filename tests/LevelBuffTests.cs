@@ -1,7 +1,7 @@
-using System;
-using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class LevelBuffTests
 {
@@ -10,13 +10,8 @@ public class LevelBuffTests
 
     static void Battle(string level, int challenge, bool build, params string[] more)
     {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory().FullName);
-        Program.Start();
-        GameDataManager.Instance.LevelDifficulty = Difficulty.Normal;   // a first start has none until the map's difficulty panel sets it
-        Player.Run(new StringReader(string.Join("\n", new[] {
-            $"call GameManager.LoadLevel Levels/Level{level} {challenge} false", "wait 3",
-            "click TowerSelectButton(Clone)", "wait 1", "click PrepareStartButton" }) + "\n"
-            + (build ? "click BuildButton(Clone)\nmouse 0.5 1.5\ndown 0\nup 0\n" : "") + string.Join("\n", more)), TextWriter.Null);
+        StartGame();
+        Fight(level, challenge, (build ? new[] { "click BuildButton(Clone)", "mouse 0.5 1.5", "down 0", "up 0" } : new string[0]).Concat(more).ToArray());
     }
 
     static Tower Arrow => MapTowerManager.Instance.GetTower(new Vector2(0.5f, 1.5f));
@@ -89,15 +84,15 @@ public class LevelBuffTests
         buffs.AddNewBuff(BuffType.GainMoney, 150);
         Assert.Equal(300 + 150, LevelDataManager.Instance.Money);
 
-        Player.Run(new StringReader("click BuildButton(Clone)\nmouse 0.5 1.5\ndown 0\nup 0\nwait 6"), TextWriter.Null);
+        Play("click BuildButton(Clone)", "mouse 0.5 1.5", "down 0", "up 0", "wait 6");
         Assert.Equal(200, Arrow.TotalMoneyCost);
         Assert.False(UnityEngine.Object.FindObjectOfType<BuildButton>().button.interactable);
 
         buffs.AddNewBuff(BuffType.HideTimeScaleButton, 0);
-        Player.Run(new StringReader("click Speed3"), TextWriter.Null);
+        Play("click Speed3");
         Assert.Equal(1f, Time.timeScale);
         buffs.ClearAllBuff();
-        Player.Run(new StringReader("click Speed3"), TextWriter.Null);
+        Play("click Speed3");
         Assert.Equal(3f, Time.timeScale);
 
         SunTower sun = UnityEngine.Object.FindObjectOfType<SunTower>();

@@ -5,17 +5,10 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+using static TestGame;
 
 public class MapTests
 {
-    static void NewGame()
-    {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory().FullName);
-        Program.Start();
-    }
-
-    static void Play(params string[] commands) => Player.Run(new StringReader(string.Join("\n", commands)), TextWriter.Null);
-
     static bool Open(string level) => Resources.Load<LevelDataGroup_SO>("Levels/Level" + level).unlockCondition.CheckConditions();
 
     static LevelSelectButton Button(string level) =>
@@ -26,7 +19,7 @@ public class MapTests
     [Fact]
     public void AClearedLevelOpensTheNextOnTheMapWithItsLineAndTheLastOneTheNextChapter()
     {
-        NewGame();
+        StartGame(null);
         Play("click StartButton", "wait 2", "click ChapterButton1", "wait 1");
         Assert.False(Button("1-1").outline.activeSelf);
         Assert.True(Button("1-4").outline.activeSelf);
@@ -51,7 +44,7 @@ public class MapTests
     [Fact]
     public void LevelsOpenByEarlierLevelsMedalsAndItemsAndStayBehindTheDemoAndTheirDLC()
     {
-        NewGame();
+        StartGame(null);
         GameDataManager data = GameDataManager.Instance;
         Assert.True(Open("1-1"));
         Assert.False(Open("1-4"));
@@ -89,7 +82,7 @@ public class MapTests
     [Fact]
     public void EveryNamedLevelHasTheChallengesOfItsAchievementsAndOnlyExpertOrHigherGivesAChallengesOne()
     {
-        NewGame();
+        StartGame(null);
         List<LevelDataGroup_SO> levels = Directory.GetFiles(Path.Combine(Resources.Root, "Levels"), "Level*.json")
             .Select(Path.GetFileNameWithoutExtension).Where(n => !n.Contains('_'))
             .Select(n => Resources.Load<LevelDataGroup_SO>("Levels/" + n)).ToList();
@@ -114,11 +107,8 @@ public class MapTests
     [Fact]
     public void AChallengeWonOnExpertGivesItsAchievementThatThePanelShowsAfterTheNextStart()
     {
-        NewGame();
-        GameDataManager.Instance.LevelDifficulty = Difficulty.Expert;
-        Play("call GameManager.LoadLevel Levels/Level1-1 1 false", "wait 3",
-            "click TowerSelectButton(Clone)", "wait 1", "click PrepareStartButton",
-            "click BuildButton(Clone)", "mouse 0.5 1.5", "down 0", "up 0", "wait 130");
+        StartGame(Difficulty.Expert);
+        Fight("1-1", 1, "click BuildButton(Clone)", "mouse 0.5 1.5", "down 0", "up 0", "wait 130");
         Assert.True(GameDataManager.Instance.HasAchievement("ClearStage1_1_C1_D2"));
 
         Program.Start();

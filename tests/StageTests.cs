@@ -1,10 +1,9 @@
-using System;
-using System.IO;
 using System.Linq;
 using Steamworks;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+using static TestGame;
 
 public class StageTests
 {
@@ -13,20 +12,11 @@ public class StageTests
     static SunTower Sun => Object.FindObjectOfType<SunTower>();
     static string Title => DamageNumberManager.Instance.titleFadeText.GetComponent<TMPro.TextMeshProUGUI>().text;
 
-    static void Run(params string[] commands) => Player.Run(new StringReader(string.Join("\n", commands)), TextWriter.Null);
-
-    static void StartGame(Difficulty difficulty = Difficulty.Normal)
-    {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory().FullName);
-        Program.Start();
-        GameDataManager.Instance.LevelDifficulty = difficulty;
-    }
-
     // A stage's challenge from its start into the fight.
     static void Play(string level, int challenge, Difficulty difficulty = Difficulty.Normal)
     {
         StartGame(difficulty);
-        Run($"call GameManager.LoadLevel Levels/{level} {challenge} false", "wait 3", "click PrepareStartButton");
+        TestGame.Play($"call GameManager.LoadLevel Levels/{level} {challenge} false", "wait 3", "click PrepareStartButton");
     }
 
     // The day's clock runs on to the given second.
@@ -126,7 +116,7 @@ public class StageTests
             StartGame();
             GameDataManager.Instance.ClearLevel("Level 7-8", 0, Difficulty.Normal);
             GameDataManager.Instance.medalCount = 20;
-            Run("click StartButton", "wait 2", "click ChapterButtonEX", "click LevelButtonEX-8", "wait 1", "click StartGameButton", "wait 3", "click PrepareStartButton");
+            TestGame.Play("click StartButton", "wait 2", "click ChapterButtonEX", "click LevelButtonEX-8", "wait 1", "click StartGameButton", "wait 3", "click PrepareStartButton");
         }
         finally
         {

@@ -1,26 +1,15 @@
 using System;
-using System.IO;
 using Steamworks;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+using static TestGame;
 
 public class StartPartsTests
 {
     static readonly string[] SecretKey = { "UpArrow", "UpArrow", "DownArrow", "DownArrow", "LeftArrow", "RightArrow", "LeftArrow", "RightArrow", "B", "A" };
 
-    static void Play(params string[] commands) => Player.Run(new StringReader(string.Join("\n", commands)), TextWriter.Null);
-
     static void Type(params string[] keys) => Play(Array.ConvertAll(keys, k => "key " + k));
-
-    static string StartGame(string dataDir = null)
-    {
-        dataDir ??= Directory.CreateTempSubdirectory().FullName;
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
-        Program.Start();
-        GameDataManager.Instance.LevelDifficulty = Difficulty.Normal;   // a first start has none until the map's difficulty panel sets it
-        return dataDir;
-    }
 
     /// <summary>The test's own Steam client owns the DLCs (supporter and CeShi share app id 0 here); nothing else does.</summary>
     static void SteamClient(uint[] dlcs)
@@ -47,7 +36,7 @@ public class StartPartsTests
         Assert.False(fade.fairyUI.gameObject.activeSelf);
 
         ModManager.Instance.SetModActive("Zenmetix_FastAnime", true);
-        StartGame(dataDir);
+        StartGame(dataDir: dataDir);
         fade = Object.FindObjectOfType<FadeUI>();
         Engine.Run(1.5f);
         Assert.Equal(0.5f, fade.fadeUI.GetComponent<CanvasGroup>().alpha, 1);
@@ -134,7 +123,7 @@ public class StartPartsTests
         Play("click OptionsButton", "wait 1", "set Language 1", "set MusicVolume 3", "set SoundEffectVolume 5", "set DamageNumberOn false",
             "set AutoBorderMoveOn true", "set Movement 2", "click CloseOptionsButton", "wait 1");
 
-        StartGame(dataDir);
+        StartGame(dataDir: dataDir);
         OpinionManager options = OpinionManager.Instance;
         Assert.Equal(("ChineseS", 3, 5, false, true, MouseMovementMode.RightButton),
             (options.LanguageName, options.MusicVolume, options.SoundEffectVolume, options.UseDamageNumber, options.AutoBorderMove, options.MovementMode));

@@ -1,14 +1,14 @@
 using System;
 using System.IO;
 using Xunit;
+using static TestGame;
 
 public class StartTests
 {
     [Fact]
     public void MainMenuLeadsThroughTheMapToTheFirstLevel()
     {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory().FullName);
-        Program.Start();
+        StartGame(null);
         var output = new StringWriter();
         Player.Run(new StringReader(string.Join("\n",
             "click StartButton", "wait 2", "click DifficultyNormal", "click LevelButton1-1", "wait 1", "print LevelInfoPanel.panelTitle.text",

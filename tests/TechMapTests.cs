@@ -1,22 +1,12 @@
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
+using static TestGame;
 
 public class TechMapTests
 {
-    static void Play(params string[] commands) => Player.Run(new StringReader(string.Join("\n", commands)), TextWriter.Null);
-
-    static void StartGame(bool pickDifficulty = true)
-    {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory().FullName);
-        Program.Start();
-        if (pickDifficulty) GameDataManager.Instance.LevelDifficulty = Difficulty.Normal;
-    }
-
     static ItemSelectButton Item(Items items) => Object.FindObjectsOfType<ItemSelectButton>().Single(b => b.Items == items);
 
     [Fact]
@@ -88,7 +78,7 @@ public class TechMapTests
     [Fact]
     public void TheDifficultyPanelOpensOnlyWhenNoDifficultyIsSetAndItsButtonsSetOne()
     {
-        StartGame(false);
+        StartGame(null);
         Play("click StartButton", "wait 2");
         Assert.True(DifficultyWindow.activeSelf);
         Play("click DifficultyExpert", "wait 1");

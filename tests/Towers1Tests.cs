@@ -1,9 +1,8 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class Towers1Tests
 {
@@ -16,11 +15,8 @@ public class Towers1Tests
     // Starts the game and level 1-4 (the shared map) with the sun tower's own income stopped.
     static void Battle(params string[] more)
     {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory().FullName);
-        Program.Start();
-        GameDataManager.Instance.LevelDifficulty = Difficulty.Normal;
-        Player.Run(new StringReader(string.Join("\n", new[] { "call GameManager.LoadLevel Levels/Level1-4 0 false", "wait 3",
-            "click PrepareStartButton" }.Concat(more))), TextWriter.Null);
+        StartGame();
+        Play(new[] { "call GameManager.LoadLevel Levels/Level1-4 0 false", "wait 3", "click PrepareStartButton" }.Concat(more).ToArray());
         UnityEngine.Object.FindObjectOfType<SunTower>().enabled = false;
     }
 
@@ -47,8 +43,7 @@ public class Towers1Tests
     [Fact]
     public void EveryPart1TowerIsInTheListsAllTowerModGivesTheModApiFindsItAndTheSaveNamesItTheSupporterOnesStayBehindTheDlc()
     {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory().FullName);
-        Program.Start();
+        StartGame(null);
 
         List<string> all = ConstManager.Instance.gameConstConfig.GetAllTowers(true).ConvertAll(t => t.GetComponent<Tower>().TowerData.towerName);
         Assert.All(Part1, name => Assert.Single(all, name));
@@ -172,7 +167,7 @@ public class Towers1Tests
         bottle.GainHp(-80);
         int money = LevelDataManager.Instance.Money;
         LevelDataManager.Instance.TechLevel = 4;
-        Player.Run(new StringReader("mouse 0.5 0.5\ndown 0\nup 0\nclick UpgradeButton(Clone)#1"), TextWriter.Null);
+        Play("mouse 0.5 0.5", "down 0", "up 0", "click UpgradeButton(Clone)#1");
 
         Assert.Equal(250, wall.Health);
         Tower cannon = baby.GetComponentsInChildren<Tower>().Single(t => t != baby);

@@ -5,6 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+using static TestGame;
 
 // Part 2's towers, EarthquakeTower to MoonTower, on the shared map of level 1-4 in its morning (no wave yet).
 public class Towers2Tests
@@ -35,7 +36,7 @@ public class Towers2Tests
         }
         Program.Start();
         GameDataManager.Instance.LevelDifficulty = Difficulty.Normal;
-        Player.Run(new StringReader("call GameManager.LoadLevel Levels/Level1-4 0 false\nwait 3\nclick PrepareStartButton"), TextWriter.Null);
+        Play("call GameManager.LoadLevel Levels/Level1-4 0 false", "wait 3", "click PrepareStartButton");
     }
 
     static T Build<T>(string name, float x, float y) where T : Tower =>

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+using static TestGame;
 
 public class Towers3Tests
 {
@@ -18,13 +18,11 @@ public class Towers3Tests
     // so that only the test's enemies come and only the test's towers pay.
     static void StartLevel(string dataDir = null, params string[] picks)
     {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir ?? Directory.CreateTempSubdirectory().FullName);
-        Program.Start();
-        GameDataManager.Instance.LevelDifficulty = Difficulty.Normal;
-        Player.Run(new StringReader(string.Join("\n", new[] { "call GameManager.LoadLevel Levels/Level1-4 0 false", "wait 3" }
+        StartGame(dataDir: dataDir);
+        Play(new[] { "call GameManager.LoadLevel Levels/Level1-4 0 false", "wait 3" }
             .Concat(picks.Length > 0 ? Enumerable.Repeat("call PreparePanelController.ClickHoldButton 0", 5) : new string[0])
             .Concat(picks.Select(t => "call PreparePanelController.ClickSelectTowerButton " + t + " true"))
-            .Append("wait 2").Append("click PrepareStartButton"))), TextWriter.Null);
+            .Append("wait 2").Append("click PrepareStartButton").ToArray());
         LevelSpawnManager.Instance.enabled = false;
         LevelTimeManager.Instance.enabled = false;
         Object.FindObjectOfType<SunTower>().enabled = false;
@@ -51,9 +49,7 @@ public class Towers3Tests
     [Fact]
     public void AllTowerModGivesEveryPart3TowerEachBuildsOnlyOnItsTilesTheDLCListsStayLockedAndTheHiddenOnesHide()
     {
-        string dataDir = Directory.CreateTempSubdirectory().FullName;
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
-        Program.Start();
+        string dataDir = StartGame(null);
         ModManager.Instance.SetModActive("Zenmetix_AllTower", true);
         StartLevel(dataDir, "Rampart", "SecretTower");
 
