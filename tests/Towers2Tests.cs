@@ -44,9 +44,9 @@ public class Towers2Tests
 
     static Tower Build(string name, float x, float y) => Build<Tower>(name, x, y);
 
-    static Enemy Spawn(float x, float y, float strength = 1)
+    static Enemy Spawn(float x, float y, float strength = 1, string name = "NormalSquare")
     {
-        Enemy enemy = PoolManager.Instance.GetObject(Resources.Load<GameObject>("Enemies/NormalSquare")).GetComponent<Enemy>();
+        Enemy enemy = PoolManager.Instance.GetObject(Resources.Load<GameObject>("Enemies/" + name)).GetComponent<Enemy>();
         enemy.Init(new Vector3(x, y, 0), strength, new List<TargetPosition>(), 0);
         return enemy;
     }
@@ -145,6 +145,19 @@ public class Towers2Tests
         Assert.True(burntHealth < 45);
         Engine.Run(1f);
         Assert.Equal(burntHealth, burnt.Health);
+    }
+
+    [Fact]
+    public void TheMoonAndTheEarthquakeHitCloudsHiddenOnTheEnemyWallLayer()
+    {
+        Battle();
+        Build("MoonTower", 0.5f, 0.5f);
+        Build("EarthquakeTower", 3.5f, -3.5f);
+        Enemy[] clouds = { Spawn(1.5f, 0.5f, 1, "NormalCloud"), Spawn(3.5f, -2.5f, 1, "NormalCloud") };
+        Assert.All(clouds, c => Assert.Equal(LayerMask.NameToLayer("EnemyWall"), c.gameObject.layer));
+
+        Engine.Run(2.5f);
+        Assert.All(clouds, c => Assert.True(c.Health < c.MaxHealth));
     }
 
     [Fact]

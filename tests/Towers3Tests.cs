@@ -83,7 +83,7 @@ public class Towers3Tests
     }
 
     [Fact]
-    public void ZapTrapZapsTheHealthiestEnemyFirstPassesTheRestOnAndPaysFiftyAZap()
+    public void ZapTrapZapsTheHealthiestEnemyFirstPassesTheRestOnAndPaysFiftyAZapUntilItIsSpent()
     {
         StartLevel();
         Enemy weak = Spawn("NormalCircal", 4.5f, 0.5f, 2), strong = Spawn("NormalCircal", 4.5f, 2.5f, 10), middle = Spawn("NormalCircal", 5.5f, 0.5f, 5);
@@ -97,6 +97,15 @@ public class Towers3Tests
         Assert.Equal(0, middle.Health);
         Assert.Equal(50, weak.Health + strong.Health);
         Assert.Equal(100, zap.Health);
+
+        // Two zaps more spend it: it is removed from its cell and zaps no more.
+        Enemy big = Spawn("NormalCircal", 3.5f, 1.5f, 30);
+        Engine.Run(4f);
+        Assert.False(zap);
+        Assert.Null(MapTowerManager.Instance.GetTower(new Vector2(2.5f, 0.5f)));
+        int health = big.Health;
+        Engine.Run(4f);
+        Assert.Equal(health, big.Health);
     }
 
     [Fact]
