@@ -99,13 +99,19 @@ public static class Player
         Engine.Step();
     }
 
-    /// <summary>The live object of that name; NAME#i is the i-th of several (from 0).</summary>
+    /// <summary>The live object of that name; NAME#i is the i-th of several (from 0); NAME/Child/… is an active
+    /// object under it, so that a hidden part of a UI object is not found.</summary>
     static GameObject Named(string name)
     {
+        int slash = name.IndexOf('/');
+        string below = slash > 0 ? name.Substring(slash + 1) : null;
+        if (slash > 0) name = name.Substring(0, slash);
         int hash = name.LastIndexOf('#'), index = hash > 0 ? int.Parse(name.Substring(hash + 1)) : 0;
         if (hash > 0) name = name.Substring(0, hash);
-        return Object.FindObjectsOfType<GameObject>().Where(g => g.name == name).Skip(index).FirstOrDefault()
-            ?? throw new ArgumentException("no live object named " + name);
+        GameObject found = Object.FindObjectsOfType<GameObject>().Where(g => g.name == name).Skip(index).FirstOrDefault();
+        if (found != null && below != null) found = found.transform.Find(below)?.gameObject;
+        return found != null && found.activeInHierarchy ? found
+            : throw new ArgumentException("no live object named " + name + (below != null ? "/" + below : ""));
     }
 
     static Type FindType(string name) =>

@@ -17,14 +17,16 @@ public class MapTests
     static void Own(string dlc) => typeof(GameManager).GetProperty(dlc).SetValue(GameManager.Instance, true);
 
     [Fact]
-    public void AClearedLevelOpensTheNextOnTheMapWithItsLineAndTheLastOneTheNextChapter()
+    public void ANewGameOpensOnChapterOneWhereALockedLevelTakesNoPressAndAClearedLevelOpensTheNextWithItsLine()
     {
         StartGame(null);
-        Play("click StartButton", "wait 2", "click ChapterButton1", "wait 1");
+        Play("click StartButton", "wait 2");
         Assert.False(Button("1-1").outline.activeSelf);
         Assert.True(Button("1-4").outline.activeSelf);
         Assert.Equal(0, Object.FindObjectOfType<MapUIManager>().lineParent.childCount);
         Assert.Null(GameObject.Find("ChapterButton2"));
+        Play("click LevelButton1-4/ButtonPanel", "click LevelButton1-4", "wait 1", "click StartGameButton", "wait 3");
+        Assert.NotNull(Object.FindObjectOfType<MapUIManager>());
 
         GameDataManager.Instance.ClearLevel("Level 1-1", 0, Difficulty.Normal);
         GameDataManager.Instance.ClearLevel("Level 1-8", 0, Difficulty.Normal);

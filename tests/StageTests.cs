@@ -116,7 +116,7 @@ public class StageTests
             StartGame();
             GameDataManager.Instance.ClearLevel("Level 7-8", 0, Difficulty.Normal);
             GameDataManager.Instance.medalCount = 20;
-            TestGame.Play("click StartButton", "wait 2", "click ChapterButtonEX", "click LevelButtonEX-8", "wait 1", "click StartGameButton", "wait 3", "click PrepareStartButton");
+            TestGame.Play("click StartButton", "wait 2", "click ChapterButtonEX", "click LevelButtonEX-8/ButtonPanel", "wait 1", "click StartGameButton", "wait 3", "click PrepareStartButton");
         }
         finally
         {

@@ -11,7 +11,7 @@ public class StartTests
         StartGame(null);
         var output = new StringWriter();
         Player.Run(new StringReader(string.Join("\n",
-            "click StartButton", "wait 2", "click DifficultyNormal", "click LevelButton1-1", "wait 1", "print LevelInfoPanel.panelTitle.text",
+            "click StartButton", "wait 2", "click DifficultyNormal", "click LevelButton1-1/ButtonPanel", "wait 1", "print LevelInfoPanel.panelTitle.text",
             "click StartGameButton", "wait 3")), output);
 
         Assert.Contains("LevelInfoPanel.panelTitle.text = Level 1-1", output.ToString());

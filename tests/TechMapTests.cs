@@ -93,8 +93,8 @@ public class TechMapTests
     public void TheDebugButtonGivesItsTowersItemsClearedLevelsCoinsAndMedals()
     {
         StartGame();
-        Play("click StartButton", "wait 2", "click GetThingsButton");
-        GetThings things = Object.FindObjectOfType<GetThings>();
+        Play("click StartButton", "wait 2", "call GetThings.OnClick");
+        GetThings things = (GetThings)Object.FindObjectsOfType(typeof(GetThings), true).Single();
 
         Assert.All(things.giveTowerList, t => Assert.Contains(t, GameDataManager.Instance.playerTowers));
         Assert.Equal(things.giveItemList, GameDataManager.Instance.playerItems);
