@@ -120,13 +120,15 @@ public class StartPartsTests
     public void OptionsSetThroughThePanelAreReadBackAfterARestart()
     {
         string dataDir = StartGame();
-        Play("click OptionsButton", "wait 1", "set Language 1", "set MusicVolume 3", "set SoundEffectVolume 5", "set DamageNumberOn false",
-            "set AutoBorderMoveOn true", "set Movement 2", "click CloseOptionsButton", "wait 1");
+        // Of each pair of toggles the one clicked is the choice: its group turns the other off.
+        Play("click OptionsButton", "wait 1", "set Language 1", "set MusicVolume 3", "set SoundEffectVolume 5", "click DamageNumberOff",
+            "set AutoBorderMoveOn true", "click OptionsPanel/Window/Window", "set Movement 2", "click CloseOptionsButton", "wait 1");
 
         StartGame(dataDir: dataDir);
         OpinionManager options = OpinionManager.Instance;
-        Assert.Equal(("ChineseS", 3, 5, false, true, MouseMovementMode.RightButton),
-            (options.LanguageName, options.MusicVolume, options.SoundEffectVolume, options.UseDamageNumber, options.AutoBorderMove, options.MovementMode));
+        Assert.Equal(("ChineseS", 3, 5, false, true, DisplayMode.Window, MouseMovementMode.RightButton),
+            (options.LanguageName, options.MusicVolume, options.SoundEffectVolume, options.UseDamageNumber, options.AutoBorderMove,
+                options.DisplayMode, options.MovementMode));
     }
 
     [Fact]

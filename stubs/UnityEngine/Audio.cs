@@ -19,7 +19,8 @@ namespace UnityEngine
         public bool isPlaying => playingUntil >= 0f && (loop || Time.unscaledTime < playingUntil);
         public void Play() => playingUntil = Time.unscaledTime + (clip == null ? 0f : clip.length);
         public void Stop() => playingUntil = -1f;
-        public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f) { }
+        public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f) =>
+            playingUntil = Mathf.Max(playingUntil, Time.unscaledTime + (oneShot == null ? 0f : oneShot.length));
     }
 }
 
