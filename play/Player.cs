@@ -101,8 +101,9 @@ public static class Player
 
     /// <summary>The live object of that name; NAME#i is the i-th of several (from 0); NAME/Child/… is an active
     /// object under it, so that a hidden part of a UI object is not found.</summary>
-    static GameObject Named(string name)
+    static GameObject Named(string path)
     {
+        string name = path;
         int slash = name.IndexOf('/');
         string below = slash > 0 ? name.Substring(slash + 1) : null;
         if (slash > 0) name = name.Substring(0, slash);
@@ -111,7 +112,7 @@ public static class Player
         GameObject found = Object.FindObjectsOfType<GameObject>().Where(g => g.name == name).Skip(index).FirstOrDefault();
         if (found != null && below != null) found = found.transform.Find(below)?.gameObject;
         return found != null && found.activeInHierarchy ? found
-            : throw new ArgumentException("no live object named " + name + (below != null ? "/" + below : ""));
+            : throw new ArgumentException("no live object named " + path);
     }
 
     static Type FindType(string name) =>
