@@ -29,7 +29,14 @@ public class BattleTests
     {
         StartGame();
         Fight("1-1", 0, "click BuildButton(Clone)", "mouse 0.5 1.5", "down 0", "up 0", "wait 18", "click Pause",
-            "mouse 4.5 0.5", "down 0", "up 0", "click UpgradeButton(Clone)", "mouse 0.5 1.5", "down 0", "up 0");
+            "mouse 4.5 0.5", "down 0", "up 0", "enter TowerElementInfo(Clone)#1");
+        var describe = Object.FindObjectOfType<DescribePanelController>();
+        Assert.Equal(("Money made", "Money made each time."), (describe.titleText.text, describe.describeText.text));
+
+        Play("click UpgradeButton(Clone)", "mouse 0.5 1.5", "down 0", "up 0", "call OpinionManager.SetLanguage ChineseS",
+            "enter TowerElementInfo(Clone)#1");
+        Assert.Equal(("攻击力", "每次命中造成的伤害。"), (describe.titleText.text, describe.describeText.text));
+        Assert.All(Object.FindObjectsOfType<TowerElementInfo>(), row => Assert.True(row.elementImage.color.a > 0));
         Tower arrowTower = MapTowerManager.Instance.GetTower(new Vector2(0.5f, 1.5f));
         int money = LevelDataManager.Instance.Money;
 
