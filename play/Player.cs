@@ -167,7 +167,8 @@ public static class Player
         foreach (object obj in live)
         {
             object value = obj;
-            foreach (string part in parts.Skip(1)) value = Member(value, part, obj == null ? type : null);
+            Type staticType = obj == null ? type : null;
+            foreach (string part in parts.Skip(1)) { value = Member(value, part, staticType); staticType = null; }
             string prefix = live.Count > 1 ? $"{((Object)obj).name}: " : "";
             output.WriteLine(prefix + path + " = " + Show(value));
         }
