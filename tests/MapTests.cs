@@ -41,6 +41,12 @@ public class MapTests
         Play("click ChapterButton1", "wait 1");
         Assert.False(Button("1-4").outline.activeSelf);
         Assert.DoesNotContain(Object.FindObjectsOfType<LevelSelectButton>(), b => b.LevelDatas.levelChapterNameText == "2");
+
+        // A challenge whose condition is unmet has no button; the later one is selected through its own button.
+        Resources.Load<LevelData_SO>("Levels/Level4-8_1").condition.minMedal = 999;
+        GameDataManager.Instance.ClearLevel("Level 4-8", 0, Difficulty.Normal);
+        Play("call MapUIManager.ClickLevelButtonEvent Levels/Level4-8", "wait 1", "click ChallengeSelectButton(Clone)#1");
+        Assert.Equal(new[] { false, true }, Object.FindObjectsOfType<ChallengeSelectButton>().Select(b => b.selectLineImage.activeSelf));
     }
 
     [Fact]

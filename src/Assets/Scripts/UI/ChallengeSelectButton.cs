@@ -10,7 +10,7 @@ public class ChallengeSelectButton : MonoBehaviour
     public GameObject selectLineImage;
     public Button button;
 
-    int challengeIndex=0;
+    public int challengeIndex=0;
     LevelInfoPanel infoPanelController;
 
     public void Init(LevelInfoPanel levelInfoPanel,Sprite rewardIcon, string challengeName, string passedState,Color passedStateColor,int challengeIndex)

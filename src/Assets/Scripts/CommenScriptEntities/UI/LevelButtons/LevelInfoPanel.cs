@@ -236,7 +236,7 @@ public class LevelInfoPanel : MonoBehaviour
         {
             item.CancelSelect();
         }
-        challengeSelectButtons[index].Select();
+        challengeSelectButtons.Find(x => x.challengeIndex == index).Select();
         RefreshDifficultyButton((int)Singleton<GameDataManager>.Instance.LevelDifficulty, index);
         // レベル選択する時 前記hpレートを戻す
         Singleton<LevelSpawnManager>.Instance.HpExtraMulRate = 1.0f;
