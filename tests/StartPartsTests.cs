@@ -143,5 +143,7 @@ public class StartPartsTests
         Assert.Equal(camera.targetSize - camera.zoomSpeed, Camera.main.orthographicSize, 3);
         Play("scroll 10", "wait 1");
         Assert.Equal(camera.minZoom, Camera.main.orthographicSize, 3);
+        Play("scroll -10", "scroll 1", "wait 2");
+        Assert.Equal(camera.maxZoom - camera.zoomSpeed, Camera.main.orthographicSize, 3);
     }
 }

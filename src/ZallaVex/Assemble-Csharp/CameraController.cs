@@ -329,6 +329,7 @@ public class CameraController : Singleton<CameraController>
             return;
         }
 
+        Camera.main.DOKill(true);
         float before = Camera.main.orthographicSize;
         float after = Camera.main.orthographicSize - axis * zoomSpeed;
         Camera.main.orthographicSize = Mathf.Clamp(after, minZoom, maxZoom);
