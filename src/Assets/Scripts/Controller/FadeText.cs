@@ -87,5 +87,7 @@ public class FadeText : MonoBehaviour
         //清空队列 重置动画
         fadeInfos.Clear();
         isFading = false;
+        canvasGroup.DOKill();
+        ResetColor();
     }
 }
