@@ -9,9 +9,9 @@ public class OutlineButton : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
     bool cursorStay = false;
     bool curosrDown = false;
 
-    public Color normalColor = new Color(87, 87, 87);
-    public Color stayColor = new Color(225, 225, 225);
-    public Color clickColor = new Color(225, 225, 0);
+    public Color normalColor = new Color(87 / 255f, 87 / 255f, 87 / 255f);
+    public Color stayColor = new Color(225 / 255f, 225 / 255f, 225 / 255f);
+    public Color clickColor = new Color(225 / 255f, 225 / 255f, 0);
 
     public float normalSize = 1;
     public float staySize = 5;
