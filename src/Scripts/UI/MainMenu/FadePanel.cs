@@ -31,6 +31,8 @@ public class FadePanel : MonoBehaviour
 
     public void OpenPanel()
     {
+        canvasGroup.DOKill();
+        rectTransform.DOKill();
         rectTransform.gameObject.SetActive(true);
         shadowPanel.gameObject.SetActive(true);
         canvasGroup
