@@ -352,7 +352,7 @@ public class UpgradePanelController : MonoBehaviour
         }
 
         if (upgradeButtonList.Count == 0)
-            buttonIsExsit = false;
+            CancelUpgrade();
     }
 
     /// <summary>
