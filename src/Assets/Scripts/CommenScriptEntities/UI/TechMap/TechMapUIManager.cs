@@ -26,6 +26,8 @@ public class TechMapUIManager : MonoBehaviour
 
     public void RefreshItemButton()
     {
+        for (int i = lineParent.childCount - 1; i >= 0; i--)
+            Destroy(lineParent.GetChild(i).gameObject);
         ItemSelectButton[] cs = FindObjectsOfType<ItemSelectButton>();
         foreach (var item in cs)
         {
