@@ -97,7 +97,7 @@ public class LevelSelectButton : MonoBehaviour
         else
         {
             levelChallengeTMP.color = challengePassedColor[minDifficulty];
-            if (currentNum == levelDataGroup.levelDatas.Length && minDifficulty != 0)
+            if (currentNum == totalNum && minDifficulty != 0)
             {
                 levelChallengeTMP.color = challengePassedColor[minDifficulty + 1];
             }
