@@ -184,7 +184,7 @@ public class TowerRangePreviewController : MonoBehaviour
         }
         if (minRangePreview.transform.localScale.x != 0)
         {
-            minRangePreview.transform.DOScale(0, moveDuration).From().SetEase(moveEase).SetUpdate(true).OnComplete(() =>
+            minRangePreview.transform.DOScale(0, moveDuration).SetEase(moveOutEase).SetUpdate(true).OnComplete(() =>
             {
                 if (!useRangePreview)
                 {
