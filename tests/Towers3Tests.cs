@@ -218,8 +218,10 @@ public class Towers3Tests
         Engine.Run(10f);
         Assert.Equal(money + 20, LevelDataManager.Instance.Money);
 
-        // On gold it makes no money, and rock only as a ruin.
+        // On gold it makes no money, and rock only while it stands.
         Assert.Equal(rock, LevelDataManager.Instance.Rock);
+        Engine.Run(51f);
+        Assert.Equal(rock + 1, LevelDataManager.Instance.Rock);
         onGold.GainHp(-1000, TowerDamageType.EnemyBody);
         Engine.Run(61f);
         Assert.Equal(rock + 1, LevelDataManager.Instance.Rock);

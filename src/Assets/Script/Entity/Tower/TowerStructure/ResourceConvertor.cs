@@ -49,7 +49,7 @@ public class ResourceConvertor : Tower
             }
         }
 
-        if (towerActiveState == TowerActiveState.Death && !gold)
+        if (towerActiveState != TowerActiveState.Death && !gold)
         {
             //倒计时逻辑
             rockProduceCooldown -= Time.deltaTime;
