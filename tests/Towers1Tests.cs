@@ -286,5 +286,11 @@ public class Towers1Tests
         Assert.True(arrow.Health < 100);
         Assert.Equal(new[] { 100, 400 }, new[] { fairy.Health, wall.Health });
         Assert.NotEqual(0f, At(-4.5f, 0.5f).TowerData.attackPower);
+
+        // Data that needs no target: a new one fires where it stands, with no target searched.
+        fairy.TowerData.needTarget = false;
+        Tower calm = Build("AngryFairyTower", 4.5f, 0.5f);
+        Engine.Run(1.1f);
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<HexagramBullet>(), b => (Vector2)b.transform.position == (Vector2)calm.transform.position);
     }
 }

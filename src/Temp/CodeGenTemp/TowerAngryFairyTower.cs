@@ -60,7 +60,7 @@ public class AngryFairyTower : Tower
     public override IEnumerator Attack()
     {
         Vector2 direction = Vector2.zero;
-        Tower tower = lockTarget.GetComponent<Tower>();
+        Tower tower = TowerData.needTarget ? lockTarget.GetComponent<Tower>() : null;
 
         if (TowerData.needTarget)
         {
