@@ -135,6 +135,15 @@ public class Towers1Tests
         Assert.Equal("ArrowTowerEX", At(-4.5f, 0.5f).TowerData.towerName);
         Assert.Equal("ArrowTowerTower", At(0.5f, 0.5f).TowerData.towerName);
         Assert.Null(At(4.5f, 0.5f));
+
+        // Sold before it falls, it goes without an error.
+        var output = System.Console.Out;
+        var log = new System.IO.StringWriter();
+        System.Console.SetOut(log);
+        MapTowerManager.Instance.SellTower(Build("BugTower", 4.5f, 0.5f));
+        Engine.Step();
+        System.Console.SetOut(output);
+        Assert.DoesNotContain("Exception", log.ToString());
     }
 
     [Fact]

@@ -39,6 +39,7 @@ public class BugTower : Tower
     protected override void OnDestroy()
     {
         base.OnDestroy();
+        if (towerDict == null) return;//未倒下就被销毁（出售、离开关卡）
         bool chooseGood = false;
         if (!chooseGood)//匹配开天辟地
         {
