@@ -124,6 +124,7 @@ public class Towers3Tests
         Assert.Equal(LayerMask.NameToLayer("Tower"), fallen.gameObject.layer);
 
         Tower other = Build("Wall", 3.5f, -3.5f), ex = Build("ReviveCrystalEX", 3.5f, -1.5f);
+        other.TowerData.canBeHeal = false; // one that cannot be healed is still revived
         other.GainHp(-1000, TowerDamageType.EnemyBody);
         Engine.Run(2.5f);
         Assert.Equal(other.MaxHealth, other.Health);

@@ -553,8 +553,8 @@ public class Tower : MonoBehaviour
             DamageAnime(value, damageType);
             Health = Mathf.Clamp(Health + value, 0, MaxHealth);
         }
-        //治疗，被治疗开关关闭时不进入此区域
-        else if(TowerData.canBeHeal && value > 0 && MaxHealth != Health)
+        //治疗，被治疗开关关闭时不进入此区域（复活除外）
+        else if((TowerData.canBeHeal || damageType == TowerDamageType.ReviveHeal) && value > 0 && MaxHealth != Health)
         {
             if(MaxHealth - Health >= value)
             {
