@@ -269,6 +269,12 @@ public class Towers3Tests
         wall.TowerDegrade(wall.HistoryUpgradeList.Last());
         wall.GainHp(-400, TowerDamageType.EnemyBody);
         Assert.Equal(health + 20 - 400, wall.Health);
+
+        // The pause fairy leaves after two minutes showing the damage it took.
+        Tower fairy = Build("PauseFairyTower", 0.5f, 0.5f);
+        fairy.GainHp(-100, TowerDamageType.EnemyBody);
+        Engine.Run(120.1f);
+        Assert.Contains(Object.FindObjectsOfType<DamageNumbersPro.DamageNumber>(), n => n.leftText == "-100");
     }
 
     [Fact]

@@ -39,7 +39,7 @@ public class PauseFairyTower : Tower
 		});
 	}
 
-	private float totalDamage = 23f;
+	private float totalDamage = 0f;
 
 	private float exsitTime = 120f;
 }
