@@ -48,6 +48,19 @@ public class BossTests
     }
 
     [Fact]
+    public void TheSunTowerHurtBelowAFifthInTheDelayedWinIsRescuedAndTheLevelWon()
+    {
+        StartFight();
+        LevelSpawnManager.Instance.enabled = false;
+        while (!LevelTimeManager.Instance.UsingDelayWin()) Engine.Step();
+        SunTower.Health = 60;
+        UnityEngine.Random.InitState(14); // a seed whose rescue took health away
+        SunTower.GainHp(-10, TowerDamageType.EnemyBody);
+        Assert.True(SunTower.Health > 50);
+        Assert.Equal(LevelState.Win, LevelStateManager.Instance.CurrentLevelState);
+    }
+
+    [Fact]
     public void TheCircleBossWallsTakeTheirShareOfItsHealthAndDieWithIt()
     {
         StartFight();

@@ -201,7 +201,7 @@ public class SunTower : Tower
         if (Health < MaxHealth * 0.2f && Singleton<LevelTimeManager>.Instance.UsingDelayWin())
         {
             InvincibleTime += 2f;
-            Health += Random.Range(-50, 400);
+            Health += Random.Range(50, 400);
             Singleton<LevelTimeManager>.Instance.StopDelayWin();
         }
     }

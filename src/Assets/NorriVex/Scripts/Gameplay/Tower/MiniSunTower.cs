@@ -174,7 +174,7 @@ public class MiniSunTower : Tower
 		if ((float)this.Health < (float)this.MaxHealth * 0.2f && Singleton<LevelTimeManager>.Instance.UsingDelayWin())
 		{
 			this.InvincibleTime += 2f;
-			this.Health += UnityEngine.Random.Range(-50, 400);
+			this.Health += UnityEngine.Random.Range(50, 400);
 			Singleton<LevelTimeManager>.Instance.StopDelayWin();
 		}
 	}
