@@ -89,7 +89,7 @@ public class BugTower : Tower
         }
         if (!chooseGood)//背刺
         {
-            int num = Random.Range(0, RecipeDataList.Count - 1);
+            int num = Random.Range(0, RecipeDataList.Count);
             string str = "";
             for (int i = 0; i < RecipeDataList[num].towerIntPairs.Count; i++)
             {
