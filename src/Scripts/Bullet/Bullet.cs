@@ -106,10 +106,7 @@ public class Bullet : MonoBehaviour
         exsitTime = bulletExsitTime;
         this.flyingTime = flyingTime;
         trailRenderer.Clear();
-        if(enemyState != null)
-        {
-            this.enemyState = enemyState;
-        }
+        this.enemyState = enemyState;
         this.stateTime = stateTime;
     }
 
