@@ -35,7 +35,7 @@ public class StarTowerBullet : Bullet
         spriteRenderer.transform.DOKill();
         Vector3 to = new Vector3(0, 0, Random.Range(0f, 360f));
         spriteRenderer.transform.Rotate(to);
-        spriteRenderer.transform.DORotate(to, 1, RotateMode.FastBeyond360).SetLoops(-1).SetEase(Ease.Linear);
+        spriteRenderer.transform.DORotate(to + new Vector3(0, 0, 360), 1, RotateMode.FastBeyond360).SetLoops(-1).SetEase(Ease.Linear);
         spriteRenderer.DOKill();
         trailRenderer.enabled = false;
         spriteRenderer.color = new Color(255, 255, 255, 0);
