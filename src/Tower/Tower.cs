@@ -479,7 +479,7 @@ public class Tower : MonoBehaviour
                 else
                 {
                     Shoot(TowerData.bulletPrefab,
-                        Quaternion.AngleAxis(BulletIntervalAngle * (i - number) + BulletIntervalAngle / 2,
+                        Quaternion.AngleAxis(BulletIntervalAngle * (i - number) + BulletIntervalAngle / 2f,
                             Vector3.forward) * direction);
                 }
             }

@@ -79,7 +79,7 @@ public class AngryFairyTower : Tower
                 }
                 else
                 {
-                    Shoot(TowerData.bulletPrefab, Quaternion.AngleAxis(BulletIntervalAngle * (i - half) + BulletIntervalAngle / 2, Vector3.forward) * direction);
+                    Shoot(TowerData.bulletPrefab, Quaternion.AngleAxis(BulletIntervalAngle * (i - half) + BulletIntervalAngle / 2f, Vector3.forward) * direction);
                 }
             }
             AttackAnime();
