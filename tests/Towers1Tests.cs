@@ -135,6 +135,15 @@ public class Towers1Tests
         Assert.Equal("ArrowTowerEX", At(-4.5f, 0.5f).TowerData.towerName);
         Assert.Equal("ArrowTowerTower", At(0.5f, 0.5f).TowerData.towerName);
         Assert.Null(At(4.5f, 0.5f));
+
+        // Sold before it falls, it goes without an error.
+        var output = System.Console.Out;
+        var log = new System.IO.StringWriter();
+        System.Console.SetOut(log);
+        MapTowerManager.Instance.SellTower(Build("BugTower", 4.5f, 0.5f));
+        Engine.Step();
+        System.Console.SetOut(output);
+        Assert.DoesNotContain("Exception", log.ToString());
     }
 
     [Fact]
@@ -286,5 +295,11 @@ public class Towers1Tests
         Assert.True(arrow.Health < 100);
         Assert.Equal(new[] { 100, 400 }, new[] { fairy.Health, wall.Health });
         Assert.NotEqual(0f, At(-4.5f, 0.5f).TowerData.attackPower);
+
+        // Data that needs no target: a new one fires where it stands, with no target searched.
+        fairy.TowerData.needTarget = false;
+        Tower calm = Build("AngryFairyTower", 4.5f, 0.5f);
+        Engine.Run(1.1f);
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<HexagramBullet>(), b => (Vector2)b.transform.position == (Vector2)calm.transform.position);
     }
 }

@@ -124,6 +124,7 @@ public class Towers3Tests
         Assert.Equal(LayerMask.NameToLayer("Tower"), fallen.gameObject.layer);
 
         Tower other = Build("Wall", 3.5f, -3.5f), ex = Build("ReviveCrystalEX", 3.5f, -1.5f);
+        other.TowerData.canBeHeal = false; // one that cannot be healed is still revived
         other.GainHp(-1000, TowerDamageType.EnemyBody);
         Engine.Run(2.5f);
         Assert.Equal(other.MaxHealth, other.Health);
@@ -218,8 +219,10 @@ public class Towers3Tests
         Engine.Run(10f);
         Assert.Equal(money + 20, LevelDataManager.Instance.Money);
 
-        // On gold it makes no money, and rock only as a ruin.
+        // On gold it makes no money, and rock only while it stands.
         Assert.Equal(rock, LevelDataManager.Instance.Rock);
+        Engine.Run(51f);
+        Assert.Equal(rock + 1, LevelDataManager.Instance.Rock);
         onGold.GainHp(-1000, TowerDamageType.EnemyBody);
         Engine.Run(61f);
         Assert.Equal(rock + 1, LevelDataManager.Instance.Rock);
@@ -266,6 +269,12 @@ public class Towers3Tests
         wall.TowerDegrade(wall.HistoryUpgradeList.Last());
         wall.GainHp(-400, TowerDamageType.EnemyBody);
         Assert.Equal(health + 20 - 400, wall.Health);
+
+        // The pause fairy leaves after two minutes showing the damage it took.
+        Tower fairy = Build("PauseFairyTower", 0.5f, 0.5f);
+        fairy.GainHp(-100, TowerDamageType.EnemyBody);
+        Engine.Run(120.1f);
+        Assert.Contains(Object.FindObjectsOfType<DamageNumbersPro.DamageNumber>(), n => n.leftText == "-100");
     }
 
     [Fact]

@@ -60,7 +60,7 @@ public class AngryFairyTower : Tower
     public override IEnumerator Attack()
     {
         Vector2 direction = Vector2.zero;
-        Tower tower = lockTarget.GetComponent<Tower>();
+        Tower tower = TowerData.needTarget ? lockTarget.GetComponent<Tower>() : null;
 
         if (TowerData.needTarget)
         {
@@ -79,7 +79,7 @@ public class AngryFairyTower : Tower
                 }
                 else
                 {
-                    Shoot(TowerData.bulletPrefab, Quaternion.AngleAxis(BulletIntervalAngle * (i - half) + BulletIntervalAngle / 2, Vector3.forward) * direction);
+                    Shoot(TowerData.bulletPrefab, Quaternion.AngleAxis(BulletIntervalAngle * (i - half) + BulletIntervalAngle / 2f, Vector3.forward) * direction);
                 }
             }
             AttackAnime();

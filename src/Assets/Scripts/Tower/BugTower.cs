@@ -39,6 +39,7 @@ public class BugTower : Tower
     protected override void OnDestroy()
     {
         base.OnDestroy();
+        if (towerDict == null) return;//未倒下就被销毁（出售、离开关卡）
         bool chooseGood = false;
         if (!chooseGood)//匹配开天辟地
         {
@@ -88,7 +89,7 @@ public class BugTower : Tower
         }
         if (!chooseGood)//背刺
         {
-            int num = Random.Range(0, RecipeDataList.Count - 1);
+            int num = Random.Range(0, RecipeDataList.Count);
             string str = "";
             for (int i = 0; i < RecipeDataList[num].towerIntPairs.Count; i++)
             {
