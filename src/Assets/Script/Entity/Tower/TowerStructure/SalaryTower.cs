@@ -33,7 +33,7 @@ public class SalaryTower : Tower
             item.GetComponent<Tower>().GainHp((int)GetSpecialElementValue(SpecialElementType.HealPower), TowerDamageType.Heal);
             item.GetComponent<Tower>().AddState(towerState, 40);
         }
-        LocalizedString flyingText = "Tower_CoffeeTower_FlyingText";
+        LocalizedString flyingText = "Tower_SalaryTower_FlyingText";
         DamageNumberManager.Instance.CreateNeonNumber(transform.position,transform,flyingText,level);
         base.OnEnterDeath();
     }
