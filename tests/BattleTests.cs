@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Tilemaps;
 using Xunit;
 using static TestGame;
 
@@ -22,6 +23,15 @@ public class BattleTests
         Assert.True(GameDataManager.Instance.IsLevelCleared("Level 1-1"));
         Assert.Contains(GameDataManager.Instance.playerTowers, t => t.name == "Wall");
         Assert.Equal(ConstManager.Instance.gameConstConfig.mapSceneIndex, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
+
+        // A level map with an empty cell: the cells after it are read too.
+        Tilemap map = new GameObject("Map").AddComponent<Tilemap>();
+        Tile ground = ScriptableObject.CreateInstance<Tile>();
+        ground.name = "Ground";
+        map.SetTile(new Vector3Int(0, 0, 0), ground);
+        map.SetTile(new Vector3Int(2, 0, 0), ground);
+        MapDataManager.Instance.Init(new[] { map });
+        Assert.Equal(TileType.Ground, MapDataManager.Instance.GetTile(new Vector2(2.5f, 0.5f)));
     }
 
     [Fact]

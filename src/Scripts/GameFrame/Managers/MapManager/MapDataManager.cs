@@ -161,7 +161,7 @@ public class MapDataManager : Singleton<MapDataManager>
                 Vector3Int cellBounds = new Vector3Int(leftBound + (0 + j), upBound - (0 + i) - 1, 0);
                 TileBase tileBase = levelTilemap.GetTile(cellBounds);
                 if (tileBase == null)
-                    return;
+                    continue;
                 if (tileBase.name == "BrokenGround")
                 {
                     brokenTilemap.SetTile(cellBounds, tileBase);
