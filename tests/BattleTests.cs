@@ -35,6 +35,18 @@ public class BattleTests
     }
 
     [Fact]
+    public void ALostLevelSpawnsNoMoreOfTheWaveItWasSpawning()
+    {
+        StartGame();
+        Fight("1-1", 0);
+        while (Object.FindObjectsOfType<Enemy>().Length == 0) Engine.Step();
+        int enemies = Object.FindObjectsOfType<Enemy>().Length;
+
+        Play("call GameManager.UnloadLevel false false false", "wait 2");
+        Assert.Equal(enemies, Object.FindObjectsOfType<Enemy>().Length);
+    }
+
+    [Fact]
     public void ArrowTowerIsUpgradedThroughItsUpgradeButtonAndSold()
     {
         StartGame();

@@ -332,7 +332,7 @@ public class LevelSpawnManager : Singleton<LevelSpawnManager>
             {
                 yield break;
             }
-            while (spawnValue < 1f)
+            while (spawnValue < 1f && levelStart)
             {
                 restTime += Time.deltaTime;
                 if (restTime >= 0.05f)
