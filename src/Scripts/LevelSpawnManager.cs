@@ -334,7 +334,6 @@ public class LevelSpawnManager : Singleton<LevelSpawnManager>
             }
             while (spawnValue < 1f && levelStart)
             {
-                restTime += Time.deltaTime;
                 if (restTime >= 0.05f)
                 {
                     restTime -= 0.05f;
@@ -343,6 +342,7 @@ public class LevelSpawnManager : Singleton<LevelSpawnManager>
                 else
                 {
                     yield return null;
+                    restTime += Time.deltaTime;
                 }
             }
 
