@@ -178,7 +178,9 @@ public class StageTests
         LevelBuffManager.Instance.noDamageSunTower = true;   // the suns' own dawn kill is not the stage's
         Enemy enemy = Enemy();
         NextDay();
-        Engine.Run(3.5f);
+        Engine.Run(3.1f);
+        Assert.NotEqual(EnemyState.Death, enemy.EnemyState);   // the sweep goes outward once time runs again
+        Engine.Run(1f);
         Assert.Equal(EnemyState.Death, enemy.EnemyState);
         Assert.Equal((-10, 6, 10, -6), (map.LeftBound, map.UpBound, map.RightBound, map.DownBound));
         Assert.Equal(new[] { "ArrowTower", "Wall", "Cannon" }, GameDataManager.Instance.CurrentTowerList.Select(t => t.name));

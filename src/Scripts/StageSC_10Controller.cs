@@ -150,12 +150,12 @@ public class StageSC_10Controller : MonoBehaviour
         int max_value = (int)Vector2Int.Distance(Vector2Int.zero, new Vector2Int(Singleton<MapDataManager>.Instance.Width, Singleton<MapDataManager>.Instance.Height)) + 5;
         for (int i = 1; i <= max_value; i++)
         {
-            Collider2D[] collider2Ds = Physics2D.OverlapCircleAll(transform.position, max_value, sunTower.TowerData.attackLayer);
+            Collider2D[] collider2Ds = Physics2D.OverlapCircleAll(transform.position, i, sunTower.TowerData.attackLayer);
             foreach (var item in collider2Ds)
             {
                 item.GetComponent<Enemy>().KillSelf(useVfx);
             }
+            yield return new WaitForSeconds(0.05f);
         }
-        yield return new WaitForSeconds(0.05f);
     }
 }
