@@ -488,8 +488,8 @@ public class LevelBuff_Weather: LevelBuff
             Singleton<LevelBuffManager>.Instance.AddEnemyState(enemyStateData[(int)param]);
         }
         Singleton<DamageNumberManager>.Instance.CreateTitleText((LocalizedString)buffNameKey, 1, 5, 1, 0);
-        string startText = (LocalizedString)startTextKey[(int)param];
-        if(startText == string.Empty)
+        string startText = startTextKey.Count > (int)param ? (LocalizedString)startTextKey[(int)param] : string.Empty;
+        if(string.IsNullOrEmpty(startText))
         {
             Singleton<DamageNumberManager>.Instance.CreateDescribeText("Lv " + ((int)param + 1).ToString(), 1, 5, 1, 0);
         }
