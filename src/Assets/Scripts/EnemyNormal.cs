@@ -476,7 +476,7 @@ public class NormalStar : Enemy
     {
         base.GainHp(value, canInit, bystate);
         
-        if(canInit && enemyState != EnemyState.Death)
+        if(canInit && value < 0 && enemyState != EnemyState.Death)
         {            
             for(int i = 0;i < spawnCount; i++)
             {
