@@ -232,7 +232,7 @@ public class LargeHexagram : Enemy
             }
             else
             {
-                Shoot(bulletPrefab, Quaternion.AngleAxis(bulletIntervalAngle * (i - mid) + bulletIntervalAngle / 2, Vector3.forward) * transform.right);
+                Shoot(bulletPrefab, Quaternion.AngleAxis(bulletIntervalAngle * (i - mid) + bulletIntervalAngle / 2f, Vector3.forward) * transform.right);
             }
         }
     }

@@ -278,7 +278,7 @@ public class NormalHexagram : Enemy
             }
             else
             {
-                Shoot(bulletPrefab, Quaternion.AngleAxis(bulletIntervalAngle * (i - mid)+ bulletIntervalAngle/2, Vector3.forward) * transform.right);
+                Shoot(bulletPrefab, Quaternion.AngleAxis(bulletIntervalAngle * (i - mid)+ bulletIntervalAngle/2f, Vector3.forward) * transform.right);
             }
         }
     }
