@@ -479,7 +479,7 @@ public class Enemy : MonoBehaviour
             {
                 if (currentStateList[i].stateData.enemyStateName == enemyStateData_SO.enemyStateName)
                 {
-                    if (currentStateList[i].effectTime != -1 && currentStateList[i].effectTime < effectTime)
+                    if (currentStateList[i].effectTime != -1 && (effectTime == -1 || currentStateList[i].effectTime < effectTime))
                     {
                         currentStateList[i].effectTime = effectTime;
                     }
