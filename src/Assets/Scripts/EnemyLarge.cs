@@ -232,7 +232,7 @@ public class LargeHexagram : Enemy
             }
             else
             {
-                Shoot(bulletPrefab, Quaternion.AngleAxis(bulletIntervalAngle * (i - mid) + bulletIntervalAngle / 2, Vector3.forward) * transform.right);
+                Shoot(bulletPrefab, Quaternion.AngleAxis(bulletIntervalAngle * (i - mid) + bulletIntervalAngle / 2f, Vector3.forward) * transform.right);
             }
         }
     }
@@ -431,7 +431,7 @@ public class LargeStar : Enemy
     {
         base.GainHp(value, canInit, bystate);
 
-        if (canInit && enemyState != EnemyState.Death)
+        if (canInit && value < 0 && enemyState != EnemyState.Death)
         {
             for (int i = 0; i < spawnCount; i++)
             {

@@ -278,7 +278,7 @@ public class NormalHexagram : Enemy
             }
             else
             {
-                Shoot(bulletPrefab, Quaternion.AngleAxis(bulletIntervalAngle * (i - mid)+ bulletIntervalAngle/2, Vector3.forward) * transform.right);
+                Shoot(bulletPrefab, Quaternion.AngleAxis(bulletIntervalAngle * (i - mid)+ bulletIntervalAngle/2f, Vector3.forward) * transform.right);
             }
         }
     }
@@ -476,7 +476,7 @@ public class NormalStar : Enemy
     {
         base.GainHp(value, canInit, bystate);
         
-        if(canInit && enemyState != EnemyState.Death)
+        if(canInit && value < 0 && enemyState != EnemyState.Death)
         {            
             for(int i = 0;i < spawnCount; i++)
             {
