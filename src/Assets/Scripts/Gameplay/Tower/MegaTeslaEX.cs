@@ -8,32 +8,32 @@ public class MegaTeslaEX : Tower
 	{
 		get
 		{
-			float num = 0f;
+			float neighbourBonus = 0f;
 			foreach (Tower tower in Singleton<MapTowerManager>.Instance.GetTowersBySquare(base.transform.position, 1))
 			{
 				if (tower.TowerData.towerName == "EarthTower" || tower.TowerData.towerName == "Generator")
 				{
-					num += (float)tower.Level * this.levelatkBouns[base.Level - 1];
+					neighbourBonus += tower.Level * this.levelatkBouns[base.Level - 1];
 				}
 			}
-			float num2 = 1f;
+			float stormRate = 1f;
 			if (base.HasState("Tower_Weather_Storm_Lv1"))
 			{
-				num2 = 1.25f;
+				stormRate = 1.25f;
 			}
 			if (base.HasState("Tower_Weather_Storm_Lv2"))
 			{
-				num2 = 1.5f;
+				stormRate = 1.5f;
 			}
 			if (base.HasState("Tower_Weather_Storm_Lv3"))
 			{
-				num2 = 1.75f;
+				stormRate = 1.75f;
 			}
 			if (base.HasState("Tower_Weather_Storm_Lv4"))
 			{
-				num2 = 2f;
+				stormRate = 2f;
 			}
-			return (this.TowerData.attackPower + this.attackPowerEncrease + num) * num2 * this.AttackPowerMulRate;
+			return (this.TowerData.attackPower + this.attackPowerEncrease + neighbourBonus) * stormRate * this.AttackPowerMulRate;
 		}
 	}
 
@@ -50,27 +50,23 @@ public class MegaTeslaEX : Tower
 			if (this.TowerActiveState != TowerActiveState.Death)
 			{
 				float time = 0.24f;
-				using (List<Tower>.Enumerator enumerator = Singleton<MapTowerManager>.Instance.GetTowersBySquare(base.transform.position, 1).GetEnumerator())
+				foreach (Tower tower in Singleton<MapTowerManager>.Instance.GetTowersBySquare(base.transform.position, 1))
 				{
-					while (enumerator.MoveNext())
+					if (tower.TowerData.towerName == "EarthTower" || tower.TowerData.towerName == "Generator")
 					{
-						Tower tower = enumerator.Current;
-						if (tower.TowerData.towerName == "EarthTower" || tower.TowerData.towerName == "Generator")
-						{
-							time -= 0.005f * (float)tower.Level;
-						}
+						time -= 0.005f * tower.Level;
 					}
 				}
-				Collider2D[] array = Physics2D.OverlapCircleAll(base.transform.position, this.AttackRange, this.TowerData.attackLayer);
-				float num = 9999f;
-				foreach (Collider2D collider2D in array)
+				Collider2D[] enemies = Physics2D.OverlapCircleAll(base.transform.position, this.AttackRange, this.TowerData.attackLayer);
+				float minDistance = 9999f;
+				foreach (Collider2D collider2D in enemies)
 				{
 					if (!this.CheckHide(base.transform.position, collider2D.GetComponent<Enemy>().GetPredictedPosition(Vector2.Distance(base.transform.position, collider2D.transform.position) / this.BulletSpeed)))
 					{
-						float num2 = Vector2.Distance(collider2D.GetComponent<Enemy>().transform.position, base.transform.position);
-						if (num > num2 && num2 < this.AttackRange + 0.5f)
+						float distance = Vector2.Distance(collider2D.GetComponent<Enemy>().transform.position, base.transform.position);
+						if (minDistance > distance && distance < this.AttackRange + 0.5f)
 						{
-							num = num2;
+							minDistance = distance;
 							this.lockTarget = collider2D.transform;
 						}
 					}
@@ -78,9 +74,9 @@ public class MegaTeslaEX : Tower
 				if (base.TargetExsit(this.lockTarget) && Vector2.Distance(this.lockTarget.position, base.transform.position) < this.AttackRange + 0.5f)
 				{
 					int extralatk = 20;
-					Enemy component2 = this.lockTarget.GetComponent<Enemy>();
-					component2.GainHp(-extralatk, true, true);
-					Singleton<VFXManager>.Instance.InitLineVFX(Singleton<VFXManager>.Instance.VFXData.lineVFX3, base.transform.position, component2.transform.position, 0f, 0.3f, 0.05f, 0.3f);
+					Enemy target = this.lockTarget.GetComponent<Enemy>();
+					target.GainHp(-extralatk, true, true);
+					Singleton<VFXManager>.Instance.InitLineVFX(Singleton<VFXManager>.Instance.VFXData.lineVFX3, base.transform.position, target.transform.position, 0f, 0.3f, 0.05f, 0.3f);
 				}
 				yield return new WaitForSeconds(time);
 			}
@@ -102,24 +98,24 @@ public class MegaTeslaEX : Tower
 		this.AttackAnime();
 		Singleton<VFXManager>.Instance.InitLineVFX(Singleton<VFXManager>.Instance.VFXData.lineVFX3, base.transform.position, enemy.transform.position, 0f, 0.3f, 0.05f, 0.3f);
 		Singleton<VFXManager>.Instance.InitVFX(Singleton<VFXManager>.Instance.VFXData.bulletDamageThunder, enemy.transform.position, Vector2.right);
-		int num = (int)this.AttackPower;
-		int num2 = Mathf.Min(Mathf.Clamp(enemy.Health, 15, (int)this.AttackPower), num);
-		enemy.GainHp(-num2, true, true);
-		num -= num2;
-		float num3 = 1f;
-		int num4 = (int)((float)num * num3);
-		if (num4 > 0)
+		int damage = (int)this.AttackPower;
+		int targetDamage = Mathf.Min(Mathf.Clamp(enemy.Health, 15, (int)this.AttackPower), damage);
+		enemy.GainHp(-targetDamage, true, true);
+		damage -= targetDamage;
+		float chainRate = 1f;
+		int chainDamage = (int)(damage * chainRate);
+		if (chainDamage > 0)
 		{
-			foreach (Collider2D collider2D2 in Physics2D.OverlapCircleAll(enemy.transform.position, 5.5f, this.TowerData.attackLayer))
+			foreach (Collider2D nearbyCollider in Physics2D.OverlapCircleAll(enemy.transform.position, 5.5f, this.TowerData.attackLayer))
 			{
-				Enemy component = collider2D2.GetComponent<Enemy>();
-				if (!(component == enemy))
+				Enemy nearbyEnemy = nearbyCollider.GetComponent<Enemy>();
+				if (nearbyEnemy != enemy)
 				{
-					int num5 = Mathf.Min(Mathf.Clamp(component.Health, 15, 200), num4);
-					component.GainHp(-num5, true, true);
-					num4 -= num5;
-					Singleton<VFXManager>.Instance.InitLineVFX(Singleton<VFXManager>.Instance.VFXData.lineVFX3, collider2D2.transform.position, enemy.transform.position, 0f, 0.3f, 0.05f, 0.3f);
-					if (num4 <= 0)
+					int hitDamage = Mathf.Min(Mathf.Clamp(nearbyEnemy.Health, 15, 200), chainDamage);
+					nearbyEnemy.GainHp(-hitDamage, true, true);
+					chainDamage -= hitDamage;
+					Singleton<VFXManager>.Instance.InitLineVFX(Singleton<VFXManager>.Instance.VFXData.lineVFX3, nearbyCollider.transform.position, enemy.transform.position, 0f, 0.3f, 0.05f, 0.3f);
+					if (chainDamage <= 0)
 					{
 						break;
 					}
@@ -128,22 +124,21 @@ public class MegaTeslaEX : Tower
 		}
 		Singleton<VFXManager>.Instance.InitVFX(this.atkVFX, base.transform.position, Vector2.right);
 		yield return null;
-		yield break;
 	}
 
 	public override void SearchTarget()
 	{
 		this.lockTarget = null;
-		Collider2D[] array = Physics2D.OverlapCircleAll(base.transform.position, this.AttackRange, this.TowerData.attackLayer);
-		float num = 9999f;
-		foreach (Collider2D collider2D in array)
+		Collider2D[] enemies = Physics2D.OverlapCircleAll(base.transform.position, this.AttackRange, this.TowerData.attackLayer);
+		float minDistance = 9999f;
+		foreach (Collider2D collider2D in enemies)
 		{
 			if (!this.CheckHide(base.transform.position, collider2D.GetComponent<Enemy>().GetPredictedPosition(Vector2.Distance(base.transform.position, collider2D.transform.position) / this.BulletSpeed)))
 			{
-				float num2 = Vector2.Distance(collider2D.GetComponent<Enemy>().transform.position, base.transform.position);
-				if (num > num2)
+				float distance = Vector2.Distance(collider2D.GetComponent<Enemy>().transform.position, base.transform.position);
+				if (minDistance > distance)
 				{
-					num = num2;
+					minDistance = distance;
 					this.lockTarget = collider2D.transform;
 				}
 			}
