@@ -16,15 +16,15 @@ public class MiniSunTower : Tower
 	protected override void OnEnable()
 	{
 		base.OnEnable();
-		LevelEventHander.TimeStateChangeEvent = (Action<int, TimeState>)Delegate.Combine(LevelEventHander.TimeStateChangeEvent, new Action<int, TimeState>(this.OnTimeStateChangeEvent));
-		LevelEventHander.StartNewDayEvent = (Action<int>)Delegate.Combine(LevelEventHander.StartNewDayEvent, new Action<int>(this.OnStartNewDayEvent));
+		LevelEventHander.TimeStateChangeEvent += this.OnTimeStateChangeEvent;
+		LevelEventHander.StartNewDayEvent += this.OnStartNewDayEvent;
 	}
 
 	protected override void OnDisable()
 	{
 		base.OnDisable();
-		LevelEventHander.TimeStateChangeEvent = (Action<int, TimeState>)Delegate.Remove(LevelEventHander.TimeStateChangeEvent, new Action<int, TimeState>(this.OnTimeStateChangeEvent));
-		LevelEventHander.StartNewDayEvent = (Action<int>)Delegate.Remove(LevelEventHander.StartNewDayEvent, new Action<int>(this.OnStartNewDayEvent));
+		LevelEventHander.TimeStateChangeEvent -= this.OnTimeStateChangeEvent;
+		LevelEventHander.StartNewDayEvent -= this.OnStartNewDayEvent;
 	}
 
 	private void OnStartNewDayEvent(int day)
@@ -92,9 +92,9 @@ public class MiniSunTower : Tower
 			if (this.moneyProduceCooldown <= 0f)
 			{
 				this.moneyProduceCooldown += this.GetSpecialElementValue(SpecialElementType.MoneyProduceCooldown);
-				int num = (int)this.GetSpecialElementValue(SpecialElementType.MoneyProduction);
-				Singleton<LevelDataManager>.Instance.GainMoney(num);
-				Singleton<DamageNumberManager>.Instance.CreateMoneyProduceNumber(base.transform.position, num);
+				int money = (int)this.GetSpecialElementValue(SpecialElementType.MoneyProduction);
+				Singleton<LevelDataManager>.Instance.GainMoney(money);
+				Singleton<DamageNumberManager>.Instance.CreateMoneyProduceNumber(base.transform.position, money);
 				this.AttackAnime();
 			}
 		}
@@ -104,9 +104,9 @@ public class MiniSunTower : Tower
 			if (this.rockProduceCooldown <= 0f)
 			{
 				this.rockProduceCooldown += this.GetSpecialElementValue(SpecialElementType.RockProduceCooldown);
-				int num2 = (int)this.GetSpecialElementValue(SpecialElementType.RockProduction);
-				Singleton<LevelDataManager>.Instance.GainRock(num2);
-				Singleton<DamageNumberManager>.Instance.CreateRockProduceNumber(base.transform.position, num2);
+				int rock = (int)this.GetSpecialElementValue(SpecialElementType.RockProduction);
+				Singleton<LevelDataManager>.Instance.GainRock(rock);
+				Singleton<DamageNumberManager>.Instance.CreateRockProduceNumber(base.transform.position, rock);
 				this.AttackAnime();
 			}
 		}
@@ -171,7 +171,7 @@ public class MiniSunTower : Tower
 			}
 			base.GainHp(value, damageType, null);
 		}
-		if ((float)this.Health < (float)this.MaxHealth * 0.2f && Singleton<LevelTimeManager>.Instance.UsingDelayWin())
+		if (this.Health < this.MaxHealth * 0.2f && Singleton<LevelTimeManager>.Instance.UsingDelayWin())
 		{
 			this.InvincibleTime += 2f;
 			this.Health += UnityEngine.Random.Range(50, 400);
@@ -189,18 +189,18 @@ public class MiniSunTower : Tower
 		{
 			return;
 		}
-		float num = ((float)this.Health + (float)value) / (float)this.MaxHealth;
-		if (num <= 0.6666667f && this.damage66)
+		float hpRate = (this.Health + value) / (float)this.MaxHealth;
+		if (hpRate <= 2f / 3 && this.damage66)
 		{
 			this.damage66 = false;
 			this.MiniExplosion();
 		}
-		else if (num <= 0.33333334f && this.damage33)
+		else if (hpRate <= 1f / 3 && this.damage33)
 		{
 			this.damage33 = false;
 			this.MiniExplosion();
 		}
-		else if (num <= 0.1f && this.damage0)
+		else if (hpRate <= 0.1f && this.damage0)
 		{
 			this.damage0 = false;
 			this.MiniExplosion();
@@ -277,13 +277,12 @@ public class MiniSunTower : Tower
 		Dictionary<Collider2D, bool> flagDict = new Dictionary<Collider2D, bool>();
 		for (int i = 1; i <= length; i++)
 		{
-			foreach (Collider2D collider2D in Physics2D.OverlapCircleAll(base.transform.position, (float)i, this.TowerData.attackLayer))
+			foreach (Collider2D collider2D in Physics2D.OverlapCircleAll(base.transform.position, i, this.TowerData.attackLayer))
 			{
 				if (!flagDict.ContainsKey(collider2D))
 				{
 					flagDict.Add(collider2D, true);
-					float damageRate = Singleton<ConstManager>.Instance.gameConstConfig.GetDifficultyConfig(Singleton<GameDataManager>.Instance.LevelDifficulty).damageRate;
-					if ((float)i > 8f)
+					if (i > 8)
 					{
 						break;
 					}
@@ -292,7 +291,6 @@ public class MiniSunTower : Tower
 			}
 			yield return new WaitForSeconds(0.1f);
 		}
-		yield break;
 	}
 
 	public IEnumerator KillTowers()
@@ -313,9 +311,9 @@ public class MiniSunTower : Tower
 		{
 			for (int j = 0; j < towers.Length; j++)
 			{
-				if (!(towers[j] == null) && !(towers[j] == this))
+				if (towers[j] != null && towers[j] != this)
 				{
-					if (Vector2.Distance(towers[j].transform.position, base.transform.position) < (float)i)
+					if (Vector2.Distance(towers[j].transform.position, base.transform.position) < i)
 					{
 						if (towers[j].TowerActiveState != TowerActiveState.Death)
 						{
@@ -332,7 +330,6 @@ public class MiniSunTower : Tower
 		Singleton<VFXManager>.Instance.InitVFX(Singleton<VFXManager>.Instance.VFXData.towerSell, base.transform.position, Vector2.right);
 		UnityEngine.Object.Destroy(base.gameObject);
 		Singleton<MapTowerManager>.Instance.DelTower(base.transform.position);
-		yield break;
 	}
 
 	private float rockProduceCooldown;
