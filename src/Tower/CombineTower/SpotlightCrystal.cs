@@ -11,25 +11,25 @@ public class SpotlightCrystal : Tower
 	{
 		get
 		{
-			int num = 0;
+			int neighbourBonus = 0;
 			if (this.upgrade3B)
 			{
 				List<Tower> towersBySquare = Singleton<MapTowerManager>.Instance.GetTowersBySquare(this.transform.position, 1);
-				int num2 = 0;
+				int neighbourCount = 0;
 				foreach (Tower tower in towersBySquare)
 				{
 					if (tower.TowerData.towerName == this.TowerData.towerName && tower != this)
 					{
-						num2++;
-						num += 20;
-						if (num2 >= 3)
+						neighbourCount++;
+						neighbourBonus += 20;
+						if (neighbourCount >= 3)
 						{
 							break;
 						}
 					}
 				}
 			}
-			return (this.TowerData.attackPower + (float)this.attackPowerEncrease + (float)num) * this.AttackPowerMulRate;
+			return (this.TowerData.attackPower + this.attackPowerEncrease + neighbourBonus) * this.AttackPowerMulRate;
 		}
 	}
 
@@ -47,7 +47,6 @@ public class SpotlightCrystal : Tower
 		}
 		this.AttackAnime();
 		yield return null;
-		yield break;
 	}
 
 	public void DFS(RefractiveCrystal node, int id)
@@ -56,13 +55,13 @@ public class SpotlightCrystal : Tower
 		{
 			return;
 		}
-		Collider2D[] array = Physics2D.OverlapCircleAll(node.transform.position, node.AttackRange, (int)this.TowerData.attackLayer);
-		for (int i = 0; i < array.Length; i++)
+		Collider2D[] enemies = Physics2D.OverlapCircleAll(node.transform.position, node.AttackRange, this.TowerData.attackLayer);
+		for (int i = 0; i < enemies.Length; i++)
 		{
-			if (!base.CheckHide(node.transform.position, array[i].transform.position))
+			if (!base.CheckHide(node.transform.position, enemies[i].transform.position))
 			{
 				this.breakFlag = true;
-				this.dfsList.Add(array[i]);
+				this.dfsList.Add(enemies[i]);
 				this.dfsListFromID.Add(id);
 			}
 		}
@@ -70,12 +69,12 @@ public class SpotlightCrystal : Tower
 		{
 			foreach (Tower tower in Singleton<MapTowerManager>.Instance.GetTowerByType("RefractiveCrystal"))
 			{
-				RefractiveCrystal component = tower.GetComponent<RefractiveCrystal>();
-				if (component.TowerActiveState != TowerActiveState.Death && !(component == null) && !this.dfsVisList.Contains(component) && Vector2.Distance(component.transform.position, node.transform.position) <= Mathf.Max(component.AttackRange, node.AttackRange) && !base.CheckHide(node.transform.position, component.transform.position))
+				RefractiveCrystal crystal = tower.GetComponent<RefractiveCrystal>();
+				if (crystal.TowerActiveState != TowerActiveState.Death && crystal != null && !this.dfsVisList.Contains(crystal) && Vector2.Distance(crystal.transform.position, node.transform.position) <= Mathf.Max(crystal.AttackRange, node.AttackRange) && !base.CheckHide(node.transform.position, crystal.transform.position))
 				{
-					this.dfsVisList.Add(component);
+					this.dfsVisList.Add(crystal);
 					this.dfsVisListFromID.Add(id);
-					this.DFS(component, this.dfsVisList.Count - 1);
+					this.DFS(crystal, this.dfsVisList.Count - 1);
 					if (this.breakFlag)
 					{
 						return;
@@ -99,18 +98,18 @@ public class SpotlightCrystal : Tower
 	public override void SearchTarget()
 	{
 		this.lockTarget = null;
-		Collider2D[] array = Physics2D.OverlapCircleAll(base.transform.position, this.AttackRange, (int)this.TowerData.attackLayer);
+		Collider2D[] enemies = Physics2D.OverlapCircleAll(base.transform.position, this.AttackRange, this.TowerData.attackLayer);
 		this.breakFlag = false;
 		this.dfsVisList.Clear();
 		this.dfsVisListFromID.Clear();
 		this.dfsList.Clear();
 		this.dfsListFromID.Clear();
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < enemies.Length; i++)
 		{
-			if (!base.CheckHide(base.transform.position, array[i].transform.position))
+			if (!base.CheckHide(base.transform.position, enemies[i].transform.position))
 			{
 				this.breakFlag = true;
-				this.dfsList.Add(array[i]);
+				this.dfsList.Add(enemies[i]);
 				this.dfsListFromID.Add(-1);
 			}
 		}
@@ -118,24 +117,24 @@ public class SpotlightCrystal : Tower
 		{
 			foreach (Tower tower in Singleton<MapTowerManager>.Instance.GetTowerByType("RefractiveCrystal"))
 			{
-				RefractiveCrystal component = tower.GetComponent<RefractiveCrystal>();
-				if (component.TowerActiveState != TowerActiveState.Death && !(component == null) && !this.dfsVisList.Contains(component) && Vector2.Distance(component.transform.position, base.transform.position) <= Mathf.Max(component.AttackRange, this.AttackRange) && !base.CheckHide(base.transform.position, component.transform.position))
+				RefractiveCrystal crystal = tower.GetComponent<RefractiveCrystal>();
+				if (crystal.TowerActiveState != TowerActiveState.Death && crystal != null && !this.dfsVisList.Contains(crystal) && Vector2.Distance(crystal.transform.position, base.transform.position) <= Mathf.Max(crystal.AttackRange, this.AttackRange) && !base.CheckHide(base.transform.position, crystal.transform.position))
 				{
-					this.dfsVisList.Add(component);
+					this.dfsVisList.Add(crystal);
 					this.dfsVisListFromID.Add(-1);
-					this.DFS(component, this.dfsVisList.Count - 1);
+					this.DFS(crystal, this.dfsVisList.Count - 1);
 				}
 			}
 		}
-		float num = 999f;
+		float minDistance = 999f;
 		this.selectId = -1;
 		for (int j = 0; j < this.dfsList.Count; j++)
 		{
-			Enemy component2 = this.dfsList[j].GetComponent<Enemy>();
-			float num2 = Vector2.Distance(base.transform.position, component2.transform.position);
-			if (num2 < num)
+			Enemy enemy = this.dfsList[j].GetComponent<Enemy>();
+			float distance = Vector2.Distance(base.transform.position, enemy.transform.position);
+			if (distance < minDistance)
 			{
-				num = num2;
+				minDistance = distance;
 				this.lockTarget = this.dfsList[j].transform;
 				this.selectId = j;
 			}
