@@ -12,10 +12,10 @@ public class StarTower : Tower
 			this.timeCount += 1f;
 			if (Singleton<LevelTimeManager>.Instance.TimeState == TimeState.Evening)
 			{
-				int specialElementValue = (int)this.GetSpecialElementValue(SpecialElementType.HealthRecover);
-				if (specialElementValue != 0)
+				int healthRecover = (int)this.GetSpecialElementValue(SpecialElementType.HealthRecover);
+				if (healthRecover != 0)
 				{
-					this.GainHp(specialElementValue, TowerDamageType.SelfDamage, null);
+					this.GainHp(healthRecover, TowerDamageType.SelfDamage, null);
 				}
 			}
 		}
@@ -24,20 +24,19 @@ public class StarTower : Tower
 
 	public override IEnumerator Attack()
 	{
-		Collider2D[] circle = Physics2D.OverlapCircleAll(this.lockTarget.transform.position, (float)(this.BulletIntervalAngle / 10 + 2), (int)this.TowerData.attackLayer);
+		Collider2D[] circle = Physics2D.OverlapCircleAll(this.lockTarget.transform.position, this.BulletIntervalAngle / 10 + 2, this.TowerData.attackLayer);
 		for (int i = this.ComboCount; i != 0; i--)
 		{
 			Enemy target = circle[UnityEngine.Random.Range(0, circle.Length)].GetComponent<Enemy>();
 			for (int j = 0; j < this.BulletNumber; j++)
 			{
 				UnityEngine.Random.Range(0f, 360f);
-				Vector2 vector = UnityEngine.Random.insideUnitCircle * UnityEngine.Random.Range(0f, 10f);
-				this.Shoot((Vector2)target.transform.position + vector + new Vector2(UnityEngine.Random.Range(-7f, -12f), 0f), (Vector2)target.transform.position + vector);
+				Vector2 offset = UnityEngine.Random.insideUnitCircle * UnityEngine.Random.Range(0f, 10f);
+				this.Shoot((Vector2)target.transform.position + offset + new Vector2(UnityEngine.Random.Range(-7f, -12f), 0f), (Vector2)target.transform.position + offset);
 			}
 			this.AttackAnime();
 			yield return new WaitForSeconds(this.ComboTime);
 		}
-		yield break;
 	}
 
 	public void Shoot(Vector2 startPos, Vector2 endPos)
