@@ -8,12 +8,12 @@ public class MoonTower : Tower
 	{
 		get
 		{
-			float num = 1f;
+			float eveningRate = 1f;
 			if (Singleton<LevelTimeManager>.Instance.TimeState == TimeState.Evening)
 			{
-				num /= 2f;
+				eveningRate /= 2f;
 			}
-			return (this.TowerData.attackTime - this.attackTimeDecrease) * num * this.AttackTimeMulRate;
+			return (this.TowerData.attackTime - this.attackTimeDecrease) * eveningRate * this.AttackTimeMulRate;
 		}
 	}
 
@@ -25,10 +25,10 @@ public class MoonTower : Tower
 			this.timeCount += 1f;
 			if (Singleton<LevelTimeManager>.Instance.TimeState == TimeState.Evening)
 			{
-				int num = (int)this.GetSpecialElementValue(SpecialElementType.HealthRecover);
-				if (num != 0)
+				int healthRecover = (int)this.GetSpecialElementValue(SpecialElementType.HealthRecover);
+				if (healthRecover != 0)
 				{
-					this.GainHp(num, TowerDamageType.SelfDamage, null);
+					this.GainHp(healthRecover, TowerDamageType.SelfDamage, null);
 				}
 			}
 		}
@@ -39,18 +39,18 @@ public class MoonTower : Tower
 	{
 		Singleton<VFXManager>.Instance.InitBulletExploseVFX(this.attackVFX, base.transform.position, this.AttackRange);
 		Singleton<AudioManager>.Instance.PlaySoundEffect(AudioType.SE, Singleton<AudioManager>.Instance.audioData.enemyBouns);
-		Collider2D[] array = Physics2D.OverlapCircleAll(base.transform.position, this.AttackRange + 0.2f, this.attackLayer);
-		int num = 0;
-		int num2 = (int)this.GetSpecialElementValue(SpecialElementType.ShrapnelNumber);
-		foreach (Collider2D collider2D in array)
+		Collider2D[] enemies = Physics2D.OverlapCircleAll(base.transform.position, this.AttackRange + 0.2f, this.attackLayer);
+		int hitCount = 0;
+		int shrapnelNumber = (int)this.GetSpecialElementValue(SpecialElementType.ShrapnelNumber);
+		foreach (Collider2D collider2D in enemies)
 		{
 			if (!(collider2D.GetComponent<Enemy>() is EnemyWall))
 			{
 				if (collider2D.gameObject.layer != LayerMask.NameToLayer("EnemyWall") || collider2D.GetComponent<Enemy>() is Cloud)
 				{
 					collider2D.GetComponent<Enemy>().GainHp(-(int)this.AttackPower, true, false);
-					num++;
-					if (num >= num2)
+					hitCount++;
+					if (hitCount >= shrapnelNumber)
 					{
 						break;
 					}
@@ -59,7 +59,6 @@ public class MoonTower : Tower
 		}
 		this.AttackAnime();
 		yield return null;
-		yield break;
 	}
 
 	public GameObject attackVFX;
