@@ -13,8 +13,8 @@ public class EarthquakeTower : Tower
 		if (timeCount <= 0f)
 		{
 			timeCount += 1f;
-			int num = (int)GetSpecialElementValue(SpecialElementType.HealthRecover);
-			if (num != 0)GainHp(num, TowerDamageType.SelfDamage);
+			int healthRecover = (int)GetSpecialElementValue(SpecialElementType.HealthRecover);
+			if (healthRecover != 0)GainHp(healthRecover, TowerDamageType.SelfDamage);
 		}
 		base.Update();
 	}
@@ -24,19 +24,18 @@ public class EarthquakeTower : Tower
 		while (i != 0)
 		{
 			Singleton<VFXManager>.Instance.InitBulletExploseVFX(Singleton<VFXManager>.Instance.VFXData.earthquakeTowerWave, base.transform.position, AttackRange);
-			Collider2D[] array = Physics2D.OverlapCircleAll(base.transform.position, AttackRange, attackLayer);
-			int num2 = 0;
-			int num3 = (int)GetSpecialElementValue(SpecialElementType.ShrapnelNumber);
-			Collider2D[] array2 = array;
-			foreach (Collider2D collider2D in array2)
+			Collider2D[] enemies = Physics2D.OverlapCircleAll(base.transform.position, AttackRange, attackLayer);
+			int hitCount = 0;
+			int shrapnelNumber = (int)GetSpecialElementValue(SpecialElementType.ShrapnelNumber);
+			foreach (Collider2D collider2D in enemies)
 			{
 				if (!(collider2D.GetComponent<Enemy>() is EnemyWall))
 				{
 					if (collider2D.gameObject.layer != LayerMask.NameToLayer("EnemyWall") || collider2D.GetComponent<Enemy>() is Cloud)
 					{
 						collider2D.GetComponent<Enemy>().GainHp(-(int)AttackPower, isBulletDamge: true);
-						num2++;
-						if (num2 >= num3)
+						hitCount++;
+						if (hitCount >= shrapnelNumber)
 						{
 							break;
 						}
