@@ -21,10 +21,10 @@ public class ElectricWall : Tower
             if (timeCount <= 0f)
             {
                 timeCount += 1f;
-                int num = (int)GetSpecialElementValue(SpecialElementType.HealthRecover);
-                if (num != 0)
+                int healthRecover = (int)GetSpecialElementValue(SpecialElementType.HealthRecover);
+                if (healthRecover != 0)
                 {
-                    GainHp(num, TowerDamageType.SelfDamage);
+                    GainHp(healthRecover, TowerDamageType.SelfDamage);
                 }
             }
             if (displayCounter < 0f)
@@ -39,25 +39,25 @@ public class ElectricWall : Tower
 	{
 		if (elementType == SpecialElementType.HealthRecover)
 		{
-			float num = base.GetSpecialElementValue(elementType);
-			float num2 = 1f;
+			float healthRecover = base.GetSpecialElementValue(elementType);
+			float stormRate = 1f;
 			if (HasState("Tower_Weather_Storm_Lv1"))
 			{
-				num2 = 1.4f;
+				stormRate = 1.4f;
 			}
 			if (HasState("Tower_Weather_Storm_Lv2"))
 			{
-				num2 = 1.6f;
+				stormRate = 1.6f;
 			}
 			if (HasState("Tower_Weather_Storm_Lv3"))
 			{
-				num2 = 1.8f;
+				stormRate = 1.8f;
 			}
 			if (HasState("Tower_Weather_Storm_Lv4"))
 			{
-				num2 = 2f;
+				stormRate = 2f;
 			}
-			return num * num2;
+			return healthRecover * stormRate;
 		}
 		return base.GetSpecialElementValue(elementType);
 	}
