@@ -22,32 +22,32 @@ public class FireBomb : Tower
 		Singleton<ScreenVFXManager>.Instance.Flash(Singleton<ScreenVFXManager>.Instance.defaultFlashColorLight, 0.06f);
 		Singleton<ScreenVFXManager>.Instance.ShakeScreen(1f, 0.05f);
 		Singleton<AudioManager>.Instance.PlaySoundEffect(AudioType.SE, Singleton<AudioManager>.Instance.audioData.towerExploseBullet);
-		Collider2D[] array = Physics2D.OverlapCircleAll(base.transform.position, GetSpecialElementValue(SpecialElementType.ExplotionRadio), TowerData.attackLayer);
-		foreach (Collider2D collider2D in array)
+		Collider2D[] enemies = Physics2D.OverlapCircleAll(base.transform.position, GetSpecialElementValue(SpecialElementType.ExplotionRadio), TowerData.attackLayer);
+		foreach (Collider2D collider2D in enemies)
 		{
-			Enemy component = collider2D.GetComponent<Enemy>();
-			component.FlashAnime();
-			component.AddState(enemyState, GetSpecialElementValue(SpecialElementType.BurnTime));
-			float num = 0f;
+			Enemy enemy = collider2D.GetComponent<Enemy>();
+			enemy.FlashAnime();
+			enemy.AddState(enemyState, GetSpecialElementValue(SpecialElementType.BurnTime));
+			float heatwaveDamage = 0f;
 			if (HasState("Tower_Weather_Heatwave_Lv1"))
 			{
-				num = 50f;
+				heatwaveDamage = 50f;
 			}
 			if (HasState("Tower_Weather_Heatwave_Lv2"))
 			{
-				num = 100f;
+				heatwaveDamage = 100f;
 			}
 			if (HasState("Tower_Weather_Heatwave_Lv3"))
 			{
-				num = 150f;
+				heatwaveDamage = 150f;
 			}
 			if (HasState("Tower_Weather_Heatwave_Lv4"))
 			{
-				num = 200f;
+				heatwaveDamage = 200f;
 			}
-			if (num != 0f)
+			if (heatwaveDamage != 0f)
 			{
-				collider2D.GetComponent<Enemy>().GainHp(-(int)num, isBulletDamge: false);
+				collider2D.GetComponent<Enemy>().GainHp(-(int)heatwaveDamage, isBulletDamge: false);
 			}
 		}
 		base.OnEnterDeath();
