@@ -16,7 +16,7 @@ public class CycloneTower : Tower
 			{
 				if (bulletIndex == 0)
 				{
-					Shoot(TowerData.bulletPrefab, Quaternion.AngleAxis((float)(BulletIntervalAngle * bulletIndex), Vector3.forward) * direction);
+					Shoot(TowerData.bulletPrefab, Quaternion.AngleAxis(BulletIntervalAngle * bulletIndex, Vector3.forward) * direction);
 					continue;
 				}
 				Shoot(base.TowerData.bulletPrefab, Quaternion.AngleAxis(Random.Range(0f, 360f), Vector3.forward) * direction);
