@@ -20,52 +20,47 @@ public class EarthTower : Tower
     public override IEnumerator Attack()
     {
         Singleton<VFXManager>.Instance.InitBulletExploseVFX(Singleton<VFXManager>.Instance.VFXData.thermalTowerExplose, base.transform.position, AttackRange);
-        Collider2D[] array = Physics2D.OverlapCircleAll(base.transform.position, AttackRange, TowerData.attackLayer);
-        foreach (Collider2D collider2D in array)
+        Collider2D[] towers = Physics2D.OverlapCircleAll(base.transform.position, AttackRange, TowerData.attackLayer);
+        foreach (Collider2D collider2D in towers)
         {
-            Tower component = collider2D.GetComponent<Tower>();
+            Tower tower = collider2D.GetComponent<Tower>();
             if (!Singleton<LevelBuffEventManager>.Instance.CurrentBuffList.Contains(BuffType.Snowy))
             {
-                int level = Level - 1;
-                component.AddState(towerWeatherStateDataSnowy[level], AttackTime + 1f);
+                tower.AddState(towerWeatherStateDataSnowy[Level - 1], AttackTime + 1f);
             }
             else
             {
-                int level2 = Level - 1;
-                component.AddState(towerStateDataSnowy[level2], AttackTime + 1f);
-                component.AddState(towerWeatherStateDataSnowy[level2], AttackTime + 1f);
+                int levelIndex = Level - 1;
+                tower.AddState(towerStateDataSnowy[levelIndex], AttackTime + 1f);
+                tower.AddState(towerWeatherStateDataSnowy[levelIndex], AttackTime + 1f);
             }
             if (!Singleton<LevelBuffEventManager>.Instance.CurrentBuffList.Contains(BuffType.Windy))
             {
-                int level3 = Level - 1;
-                component.AddState(towerWeatherStateDataWindy[level3], AttackTime + 1f);
+                tower.AddState(towerWeatherStateDataWindy[Level - 1], AttackTime + 1f);
             }
             else
             {
-                int num = Mathf.Min(Level - 1, (int)Singleton<LevelBuffEventManager>.Instance.BuffTypeDict[BuffType.Windy].Peek());
-                component.AddState(towerStateDataWindy[num], AttackTime + 1f);
-                component.AddState(towerWeatherStateDataWindy[Level - 1], AttackTime + 1f);
+                int windyLevel = Mathf.Min(Level - 1, (int)Singleton<LevelBuffEventManager>.Instance.BuffTypeDict[BuffType.Windy].Peek());
+                tower.AddState(towerStateDataWindy[windyLevel], AttackTime + 1f);
+                tower.AddState(towerWeatherStateDataWindy[Level - 1], AttackTime + 1f);
             }
             if (!Singleton<LevelBuffEventManager>.Instance.CurrentBuffList.Contains(BuffType.Storm))
             {
-                int level4 = Level - 1;
-                component.AddState(towerWeatherStateDataStorm[level4], AttackTime + 1f);
+                tower.AddState(towerWeatherStateDataStorm[Level - 1], AttackTime + 1f);
             }
             else
             {
-                int level5 = Level - 1;
-                component.AddState(towerWeatherStateDataStorm[level5], AttackTime + 1f);
+                tower.AddState(towerWeatherStateDataStorm[Level - 1], AttackTime + 1f);
             }
             if (!Singleton<LevelBuffEventManager>.Instance.CurrentBuffList.Contains(BuffType.Heatwave))
             {
-                int level6 = Level - 1;
-                component.AddState(towerWeatherStateDataHeatwave[level6], AttackTime + 1f);
+                tower.AddState(towerWeatherStateDataHeatwave[Level - 1], AttackTime + 1f);
             }
             else
             {
-                int level7 = Level - 1;
-                component.AddState(towerStateDataHeatwave[level7], AttackTime + 1f);
-                component.AddState(towerWeatherStateDataHeatwave[level7], AttackTime + 1f);
+                int levelIndex = Level - 1;
+                tower.AddState(towerStateDataHeatwave[levelIndex], AttackTime + 1f);
+                tower.AddState(towerWeatherStateDataHeatwave[levelIndex], AttackTime + 1f);
             }
         }
         AttackAnime();
