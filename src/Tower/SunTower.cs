@@ -129,9 +129,9 @@ public class SunTower : Tower
             if (moneyProduceCooldown <= 0.0)
             {
                 moneyProduceCooldown += GetSpecialElementValue(SpecialElementType.MoneyProduceCooldown);
-                int specialElementValueInt = (int)GetSpecialElementValue(SpecialElementType.MoneyProduction);
-                Singleton<LevelDataManager>.Instance.GainMoney(specialElementValueInt);
-                Singleton<DamageNumberManager>.Instance.CreateMoneyProduceNumber(transform.position, specialElementValueInt);
+                int money = (int)GetSpecialElementValue(SpecialElementType.MoneyProduction);
+                Singleton<LevelDataManager>.Instance.GainMoney(money);
+                Singleton<DamageNumberManager>.Instance.CreateMoneyProduceNumber(transform.position, money);
                 AttackAnime();
             }
         }
@@ -141,9 +141,9 @@ public class SunTower : Tower
             if (rockProduceCooldown <= 0.0)
             {
                 rockProduceCooldown += GetSpecialElementValue(SpecialElementType.RockProduceCooldown);
-                int specialElementValueInt = (int)GetSpecialElementValue(SpecialElementType.RockProduction);
-                Singleton<LevelDataManager>.Instance.GainRock(specialElementValueInt);
-                Singleton<DamageNumberManager>.Instance.CreateRockProduceNumber(transform.position, specialElementValueInt);
+                int rock = (int)GetSpecialElementValue(SpecialElementType.RockProduction);
+                Singleton<LevelDataManager>.Instance.GainRock(rock);
+                Singleton<DamageNumberManager>.Instance.CreateRockProduceNumber(transform.position, rock);
                 AttackAnime();
             }
         }
@@ -323,14 +323,14 @@ public class SunTower : Tower
                 if (!flagDict.ContainsKey(enemy))
                 {
                     flagDict.Add(enemy, true);
-                    var temp = Singleton<ConstManager>.Instance.gameConstConfig.GetDifficultyConfig(Singleton<GameDataManager>.Instance.LevelDifficulty).damageRate;
+                    var damageRate = Singleton<ConstManager>.Instance.gameConstConfig.GetDifficultyConfig(Singleton<GameDataManager>.Instance.LevelDifficulty).damageRate;
                     if (i <= 8)
                     {
                         enemy.GetComponent<Enemy>().KillSelf(true);
                     }
                     else
                     {
-                        enemy.GetComponent<Enemy>().GainHp(-(int)(enemy.GetComponent<Enemy>().Health * temp), true);
+                        enemy.GetComponent<Enemy>().GainHp(-(int)(enemy.GetComponent<Enemy>().Health * damageRate), true);
                     }
                 }
             }
