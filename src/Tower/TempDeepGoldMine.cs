@@ -20,9 +20,9 @@ public class TempDeepGoldMine : Tower
             if (moneyProduceCooldown <= 0f)
             {
                 moneyProduceCooldown += GetSpecialElementValue(SpecialElementType.MoneyProduceCooldown);
-                int specialElementValueInt = (int)GetSpecialElementValue(SpecialElementType.MoneyProduction);
-                Singleton<LevelDataManager>.Instance.GainMoney(specialElementValueInt);
-                Singleton<DamageNumberManager>.Instance.CreateMoneyProduceNumber(transform.position, specialElementValueInt);
+                int money = (int)GetSpecialElementValue(SpecialElementType.MoneyProduction);
+                Singleton<LevelDataManager>.Instance.GainMoney(money);
+                Singleton<DamageNumberManager>.Instance.CreateMoneyProduceNumber(transform.position, money);
                 GainHp(-10, TowerDamageType.SelfDamage);
                 AttackAnime();
             }
