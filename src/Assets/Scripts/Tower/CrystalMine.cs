@@ -20,9 +20,9 @@ public class CrystalMine : Tower
         if (rockProduceCooldown <= 0)
         {
             rockProduceCooldown += GetSpecialElementValue(SpecialElementType.RockProduceCooldown);
-            int num = (int)GetSpecialElementValue(SpecialElementType.RockProduction);
-            Singleton<LevelDataManager>.Instance.GainRock(num);
-            Singleton<DamageNumberManager>.Instance.CreateRockProduceNumber(transform.position, (int)num);
+            int rock = (int)GetSpecialElementValue(SpecialElementType.RockProduction);
+            Singleton<LevelDataManager>.Instance.GainRock(rock);
+            Singleton<DamageNumberManager>.Instance.CreateRockProduceNumber(transform.position, rock);
             AttackAnime();
         }
     }
