@@ -39,11 +39,11 @@ public class ResourceConvertor : Tower
                 moneyProduceCooldown += GetSpecialElementValue(SpecialElementType.MoneyProduceCooldown);
 
                 //生产金钱
-                var a = (int)GetSpecialElementValue(SpecialElementType.MoneyProduction);
-                LevelDataManager.Instance.GainMoney(a);
+                var money = (int)GetSpecialElementValue(SpecialElementType.MoneyProduction);
+                LevelDataManager.Instance.GainMoney(money);
 
                 //生成通知
-                DamageNumberManager.Instance.CreateMoneyProduceNumber(transform.position, a);
+                DamageNumberManager.Instance.CreateMoneyProduceNumber(transform.position, money);
 
                 AttackAnime();
             }
@@ -59,11 +59,11 @@ public class ResourceConvertor : Tower
                 rockProduceCooldown += GetSpecialElementValue(SpecialElementType.RockProduceCooldown);
 
                 //生产金属
-                var a = (int)GetSpecialElementValue(SpecialElementType.RockProduction);
-                LevelDataManager.Instance.GainRock(a);
+                var rock = (int)GetSpecialElementValue(SpecialElementType.RockProduction);
+                LevelDataManager.Instance.GainRock(rock);
 
                 //生成通知
-                DamageNumberManager.Instance.CreateRockProduceNumber(transform.position, a);
+                DamageNumberManager.Instance.CreateRockProduceNumber(transform.position, rock);
 
                 AttackAnime();
             }
