@@ -16,10 +16,10 @@ public class BookTower : Tower
         if (timeCount <= 0)
         {
             timeCount += 1;
-            int num = (int)GetSpecialElementValue(SpecialElementType.HealthRecover);
-            if (num != 0)
+            int healthRecover = (int)GetSpecialElementValue(SpecialElementType.HealthRecover);
+            if (healthRecover != 0)
             {
-                GainHp(num);
+                GainHp(healthRecover);
             }
         }
         base.Update();
@@ -58,16 +58,16 @@ public class BookTower : Tower
             }
             else if (rand <= 0.99f)
             {
-                int num = (int)GetSpecialElementValue(SpecialElementType.MoneyProduction);
-                Singleton<LevelDataManager>.Instance.GainMoney(num);
-                Singleton<DamageNumberManager>.Instance.CreateMoneyProduceNumber(transform.position, (int)num);
+                int money = (int)GetSpecialElementValue(SpecialElementType.MoneyProduction);
+                Singleton<LevelDataManager>.Instance.GainMoney(money);
+                Singleton<DamageNumberManager>.Instance.CreateMoneyProduceNumber(transform.position, money);
             }
             else
             {
-                int num = (int)GetSpecialElementValue(SpecialElementType.RockProduction);
-                Singleton<LevelDataManager>.Instance.GainRock(num);
+                int rock = (int)GetSpecialElementValue(SpecialElementType.RockProduction);
+                Singleton<LevelDataManager>.Instance.GainRock(rock);
 
-                Singleton<DamageNumberManager>.Instance.CreateRockProduceNumber(transform.position, (int)num);
+                Singleton<DamageNumberManager>.Instance.CreateRockProduceNumber(transform.position, rock);
             }
             AttackAnime();
             comboCount--;
@@ -88,11 +88,11 @@ public class BookTower : Tower
 
     public virtual void Shoot2(GameObject bulletObject, Vector2 dir)
     {
-        GameObject obj = Singleton<PoolManager>.Instance.GetObject(bulletObject);
+        GameObject bullet = Singleton<PoolManager>.Instance.GetObject(bulletObject);
         float predictTime = 0f;
         if (TowerData.needTarget && TargetExsit(lockTarget))
             predictTime = Vector2.Distance(transform.position, lockTarget.GetComponent<Enemy>().GetPredictedPosition(Vector2.Distance(transform.position, lockTarget.position) / BulletSpeed)) / BulletSpeed;
-        obj.GetComponent<Bullet>().Init(
+        bullet.GetComponent<Bullet>().Init(
             this,
             transform.position,
             dir.normalized * BulletSpeed * 5,
