@@ -8,10 +8,10 @@ public class BullerProofWall : Tower
         if (timeCount <= 0)
         {
             timeCount += 1;
-            int num = (int)GetSpecialElementValue(SpecialElementType.HealthRecover);
-            if (num != 0)
+            int healthRecover = (int)GetSpecialElementValue(SpecialElementType.HealthRecover);
+            if (healthRecover != 0)
             {
-                GainHp(num);
+                GainHp(healthRecover);
             }
         }
         base.Update();
