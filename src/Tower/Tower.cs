@@ -248,10 +248,10 @@ public class Tower : MonoBehaviour
         //特殊数据初始化
         foreach (var value in TowerData.specialValues)
         {
-            TowerSpecialValue a = new();
-            a.type = value.type;
-            a.value = 0;
-            specialValuesEncrease.Add(a);
+            TowerSpecialValue specialValue = new();
+            specialValue.type = value.type;
+            specialValue.value = 0;
+            specialValuesEncrease.Add(specialValue);
         }
 
         SetColor(Singleton<ConstManager>.Instance.towerConstConfig.TowerLevelColor[level]);
@@ -712,7 +712,7 @@ public class Tower : MonoBehaviour
         TotalMoneyCost += Singleton<ConstManager>.Instance.GetUpgradeCost(TowerData.buildCost, data.upgradeCostRate);
         TotalRockCost += (int)(data.upgradeCostRock * Singleton<LevelBuffManager>.Instance.rockCostRate);
         historyUpgradeList.Add(data);
-        float hpRate = (float)Health / (float)MaxHealth;
+        float hpRate = (float)Health / MaxHealth;
         maxHealthEncrease += data.maxHealthEncrease;
         Health = (int)(MaxHealth * hpRate);
         attackPowerEncrease += data.attackPowerEncrease;
@@ -771,7 +771,7 @@ public class Tower : MonoBehaviour
         TotalMoneyCost -= Singleton<ConstManager>.Instance.GetUpgradeCost(TowerData.buildCost, data.upgradeCostRate);
         TotalRockCost -= (int)(data.upgradeCostRock * Singleton<LevelBuffManager>.Instance.rockCostRate);
         historyUpgradeList.Remove(data);
-        float hpRate = (float)Health / (float)MaxHealth;
+        float hpRate = (float)Health / MaxHealth;
         maxHealthEncrease -= data.maxHealthEncrease;
         Health = (int)(MaxHealth * hpRate);
         attackPowerEncrease -= data.attackPowerEncrease;
@@ -898,7 +898,7 @@ public class Tower : MonoBehaviour
     public virtual void AddStateEffect(TowerStateData_SO data)
     {
         //血量Bonus
-        float hpRate = (float)Health / (float)MaxHealth;
+        float hpRate = (float)Health / MaxHealth;
         maxHealthEncrease += data.maxHealthEncrease;
         Health = (int)(MaxHealth * hpRate);
 
@@ -940,7 +940,7 @@ public class Tower : MonoBehaviour
     public virtual void RemoveStateEffect(TowerStateData_SO data)
     {
         //血量Bonus
-        float hpRate = (float)Health / (float)MaxHealth;
+        float hpRate = (float)Health / MaxHealth;
         maxHealthEncrease -= data.maxHealthEncrease;
         Health = (int)(MaxHealth * hpRate);
 
