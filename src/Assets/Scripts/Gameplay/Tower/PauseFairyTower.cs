@@ -30,10 +30,10 @@ public class PauseFairyTower : Tower
 		{
 			Singleton<VFXManager>.Instance.InitVFX(Singleton<VFXManager>.Instance.VFXData.towerDamage, base.transform.position, Vector2.right);
 		}
-		Color endValue = Singleton<ConstManager>.Instance.towerConstConfig.TowerLevelColor[this.level] + new Color(Singleton<ConstManager>.Instance.towerConstConfig.brightnessOffset, Singleton<ConstManager>.Instance.towerConstConfig.brightnessOffset, Singleton<ConstManager>.Instance.towerConstConfig.brightnessOffset);
+		Color flashColor = Singleton<ConstManager>.Instance.towerConstConfig.TowerLevelColor[this.level] + new Color(Singleton<ConstManager>.Instance.towerConstConfig.brightnessOffset, Singleton<ConstManager>.Instance.towerConstConfig.brightnessOffset, Singleton<ConstManager>.Instance.towerConstConfig.brightnessOffset);
 		this.spriteRenderer.color = Singleton<ConstManager>.Instance.towerConstConfig.TowerLevelColor[this.level];
 		this.spriteRenderer.DOKill(false);
-		this.spriteRenderer.DOColor(endValue, Singleton<ConstManager>.Instance.towerConstConfig.flashDuration).SetLoops(2, LoopType.Yoyo).SetEase(Singleton<ConstManager>.Instance.towerConstConfig.flashEase).OnComplete(delegate ()
+		this.spriteRenderer.DOColor(flashColor, Singleton<ConstManager>.Instance.towerConstConfig.flashDuration).SetLoops(2, LoopType.Yoyo).SetEase(Singleton<ConstManager>.Instance.towerConstConfig.flashEase).OnComplete(() =>
 		{
 			this.spriteRenderer.color = Singleton<ConstManager>.Instance.towerConstConfig.TowerLevelColor[this.level];
 		});
