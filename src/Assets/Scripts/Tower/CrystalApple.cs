@@ -22,11 +22,11 @@ public class CrystalApple : Tower
         Singleton<ScreenVFXManager>.Instance.ShakeScreen(1f, 0.05f);
         Singleton<ScreenVFXManager>.Instance.Flash(Singleton<ScreenVFXManager>.Instance.defaultFlashColorLight);
         Singleton<AudioManager>.Instance.PlaySoundEffect(AudioType.SE, Singleton<AudioManager>.Instance.audioData.enemyBouns);
-        var allTower = Physics2D.OverlapCircleAll((Vector2)transform.position, GetSpecialElementValue(SpecialElementType.ExplotionRadio), ((int)TowerData.attackLayer));
-        foreach (var tower in allTower)
+        var allEnemy = Physics2D.OverlapCircleAll(transform.position, GetSpecialElementValue(SpecialElementType.ExplotionRadio), TowerData.attackLayer);
+        foreach (var enemy in allEnemy)
         {
-            tower.GetComponent<Enemy>().GainHp((int)GetSpecialElementValue(SpecialElementType.HealPower));
-            tower.GetComponent<Enemy>().AddState(enemyStateAdd,6.6f);
+            enemy.GetComponent<Enemy>().GainHp((int)GetSpecialElementValue(SpecialElementType.HealPower));
+            enemy.GetComponent<Enemy>().AddState(enemyStateAdd,6.6f);
         }
         base.OnEnterDeath();
     }
