@@ -19,14 +19,14 @@ public class CandyTowerA : Tower
         Singleton<VFXManager>.Instance.InitBulletExploseVFX(Singleton<VFXManager>.Instance.VFXData.bulletExplosionDarkSun, transform.position, GetSpecialElementValue(SpecialElementType.ExplotionRadio));
         Singleton<ScreenVFXManager>.Instance.Flash(Singleton<ScreenVFXManager>.Instance.defaultFlashColorLight);
         Singleton<AudioManager>.Instance.PlaySoundEffect(AudioType.SE, Singleton<AudioManager>.Instance.audioData.enemyBouns);
-        var allTower = Physics2D.OverlapCircleAll((Vector2)transform.position, GetSpecialElementValue(SpecialElementType.ExplotionRadio), ((int)TowerData.attackLayer));
-        foreach (var obj in allTower)
+        var allTower = Physics2D.OverlapCircleAll(transform.position, GetSpecialElementValue(SpecialElementType.ExplotionRadio), TowerData.attackLayer);
+        foreach (var tower in allTower)
         {
-            obj.GetComponent<Tower>().GainHp((int)GetSpecialElementValue(SpecialElementType.HealPower), TowerDamageType.Heal);
-            obj.GetComponent<Tower>().MaxHealthEncrease += 200;
-            if (obj.GetComponent<Tower>().GetSpecialElementValue(SpecialElementType.HealthRecover) != 0)
+            tower.GetComponent<Tower>().GainHp((int)GetSpecialElementValue(SpecialElementType.HealPower), TowerDamageType.Heal);
+            tower.GetComponent<Tower>().MaxHealthEncrease += 200;
+            if (tower.GetComponent<Tower>().GetSpecialElementValue(SpecialElementType.HealthRecover) != 0)
             {
-                obj.GetComponent<Tower>().AddSpecialElementValue(SpecialElementType.HealthRecover, 5);
+                tower.GetComponent<Tower>().AddSpecialElementValue(SpecialElementType.HealthRecover, 5);
             }
         }
         base.OnEnterDeath();

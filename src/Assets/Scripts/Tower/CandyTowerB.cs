@@ -20,13 +20,13 @@ public class CandyTowerB : Tower
         Singleton<VFXManager>.Instance.InitBulletExploseVFX(Singleton<VFXManager>.Instance.VFXData.bulletExplosionDarkSun, transform.position, GetSpecialElementValue(SpecialElementType.ExplotionRadio));
         Singleton<ScreenVFXManager>.Instance.Flash(Singleton<ScreenVFXManager>.Instance.defaultFlashColorLight);
         Singleton<AudioManager>.Instance.PlaySoundEffect(AudioType.SE, Singleton<AudioManager>.Instance.audioData.enemyBouns);
-        var allTower = Physics2D.OverlapCircleAll((Vector2)transform.position, GetSpecialElementValue(SpecialElementType.ExplotionRadio), ((int)TowerData.attackLayer));
-        foreach (var obj in allTower)
+        var allTower = Physics2D.OverlapCircleAll(transform.position, GetSpecialElementValue(SpecialElementType.ExplotionRadio), TowerData.attackLayer);
+        foreach (var tower in allTower)
         {
-            obj.GetComponent<Tower>().GainHp((int)GetSpecialElementValue(SpecialElementType.HealPower), TowerDamageType.Heal);
-            if (obj.GetComponent<Tower>().AttackPower != 0)
+            tower.GetComponent<Tower>().GainHp((int)GetSpecialElementValue(SpecialElementType.HealPower), TowerDamageType.Heal);
+            if (tower.GetComponent<Tower>().AttackPower != 0)
             {
-                obj.GetComponent<Tower>().AttackPowerEncrease += 5;
+                tower.GetComponent<Tower>().AttackPowerEncrease += 5;
             }
         }
         base.OnEnterDeath();
