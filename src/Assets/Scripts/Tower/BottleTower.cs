@@ -12,20 +12,20 @@ public class BottleTower : Tower
             Singleton<VFXManager>.Instance.InitBulletExploseVFX(Singleton<VFXManager>.Instance.VFXData.bulletExplosionDarkSun,transform.position,GetSpecialElementValue(SpecialElementType.ExplotionRadio));
             Singleton<ScreenVFXManager>.Instance.Flash(Singleton<ScreenVFXManager>.Instance.defaultFlashColorLight);
             Singleton<AudioManager>.Instance.PlaySoundEffect(AudioType.SE, Singleton<AudioManager>.Instance.audioData.enemyBouns);
-            var allTower = Physics2D.OverlapCircleAll((Vector2)transform.position, GetSpecialElementValue(SpecialElementType.ExplotionRadio), ((int)TowerData.attackLayer));
-            foreach (var obj in allTower)
+            var allTower = Physics2D.OverlapCircleAll(transform.position, GetSpecialElementValue(SpecialElementType.ExplotionRadio), TowerData.attackLayer);
+            foreach (var collider in allTower)
             {
-                var tower = obj.GetComponent<Tower>();
+                var tower = collider.GetComponent<Tower>();
                 if (tower.TowerData.towerName == "BabyArrowTower")
                 {
                     tower.GetComponent<BabyArrowTower>().StudyATower();
                 }
-                obj.GetComponent<Tower>().GainHp((int)GetSpecialElementValue(SpecialElementType.HealPower), TowerDamageType.Heal);
+                collider.GetComponent<Tower>().GainHp((int)GetSpecialElementValue(SpecialElementType.HealPower), TowerDamageType.Heal);
             }
             OnEnterDeath();
             Singleton<MapTowerManager>.Instance.DelTower(transform.position);
-            var tower2=Singleton<MapTowerManager>.Instance.BuildTower(bottleTower, transform.position);
-            tower2.GetComponent<Tower>().Health = Health;
+            var newTower=Singleton<MapTowerManager>.Instance.BuildTower(bottleTower, transform.position);
+            newTower.GetComponent<Tower>().Health = Health;
             Destroy(gameObject);
         }
     }
