@@ -16,12 +16,12 @@ public class Congealer : Tower
     public override IEnumerator Attack()
     {
         Singleton<VFXManager>.Instance.InitBulletExploseVFX(Singleton<VFXManager>.Instance.VFXData.thermalTowerExplose, transform.position, AttackRange);
-        var ary = Physics2D.OverlapCircleAll(transform.position, AttackRange, (int)TowerData.attackLayer);
-        foreach (var collider in ary)
+        var towers = Physics2D.OverlapCircleAll(transform.position, AttackRange, TowerData.attackLayer);
+        foreach (var collider in towers)
         {
-            var towerSelect = Level - 1;
-            collider.GetComponent<Tower>().AddState(towerStateData[towerSelect], AttackTime + 1);
-            collider.GetComponent<Tower>().AddState(towerWeatherStateData[towerSelect], AttackTime + 1);
+            var levelIndex = Level - 1;
+            collider.GetComponent<Tower>().AddState(towerStateData[levelIndex], AttackTime + 1);
+            collider.GetComponent<Tower>().AddState(towerWeatherStateData[levelIndex], AttackTime + 1);
         }
         AttackAnime();
         yield return null;
