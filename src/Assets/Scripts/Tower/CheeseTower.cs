@@ -16,7 +16,7 @@ public class CheeseTower : Tower
     OnBuild(bool nameText)
     {
         base.OnBuild(nameText);
-        ((Behaviour)this.collider2D).enabled = false;
+        this.collider2D.enabled = false;
     }
     public override void OnEnterDeath()
     {
@@ -53,21 +53,21 @@ public class CheeseTower : Tower
                 var allEnemy=Physics2D.OverlapCircleAll(transform.position, AttackRange, (int)enemyLayer);
                 foreach (var bullet in allBullet)
                 {
-                    var bullet2 = bullet.GetComponent<Bullet>();
-                    if (bullet2 == null)
+                    var caughtBullet = bullet.GetComponent<Bullet>();
+                    if (caughtBullet == null)
                         continue;
-                    if (allCatchedBullet.Contains(bullet2))
+                    if (allCatchedBullet.Contains(caughtBullet))
                         continue;
-                    allCatchedBullet.Add(bullet2);
+                    allCatchedBullet.Add(caughtBullet);
                 }
                 foreach (var enemy in allEnemy)
                 {
-                    var enemy2 = enemy.GetComponent<Enemy>();
-                    if (enemy2 == null)
+                    var caughtEnemy = enemy.GetComponent<Enemy>();
+                    if (caughtEnemy == null)
                         continue;
-                    if (allCatchedEnemy.Contains(enemy2))
+                    if (allCatchedEnemy.Contains(caughtEnemy))
                         continue;
-                    allCatchedEnemy.Add(enemy2);
+                    allCatchedEnemy.Add(caughtEnemy);
                 }
                 for (int i = allCatchedBullet.Count - 1; i >= 0; i--)
                 {
