@@ -22,12 +22,12 @@ public class SuperSecretTower : Tower
     public override void OnEnterDeath()
     {
         base.OnEnterDeath();
-        List<GameObject> temp = new List<GameObject>();
+        List<GameObject> towers = new List<GameObject>();
         foreach (GameObject t in Singleton<ConstManager>.Instance.gameConstConfig.GetAllTowers(true))
         {
-            temp.Add(t);
+            towers.Add(t);
         }
-        int index = UnityEngine.Random.Range(0, temp.Count);
-        Singleton<MapTowerManager>.Instance.BuildTower(temp[index], transform.position, false, true);
+        int index = UnityEngine.Random.Range(0, towers.Count);
+        Singleton<MapTowerManager>.Instance.BuildTower(towers[index], transform.position, false, true);
     }
 }
