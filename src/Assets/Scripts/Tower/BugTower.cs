@@ -46,9 +46,9 @@ public class BugTower : Tower
             foreach (var recipe in RecipeDataList)
             {
                 bool check = true;
-                foreach (var obj in recipe.towerIntPairs)
+                foreach (var pair in recipe.towerIntPairs)
                 {
-                    if (!towerDict.ContainsKey(obj.towerPrefab.GetComponent<Tower>().TowerData.towerName) || towerDict[obj.towerPrefab.GetComponent<Tower>().TowerData.towerName] != obj.count)
+                    if (!towerDict.ContainsKey(pair.towerPrefab.GetComponent<Tower>().TowerData.towerName) || towerDict[pair.towerPrefab.GetComponent<Tower>().TowerData.towerName] != pair.count)
                     {
                         check = false;
                         break;
@@ -69,9 +69,9 @@ public class BugTower : Tower
             foreach (var recipe in RecipeDataList)
             {
                 bool check = true;
-                foreach (var obj in recipe.towerIntPairs)
+                foreach (var pair in recipe.towerIntPairs)
                 {
-                    if (!towerDict.ContainsKey(obj.towerPrefab.GetComponent<Tower>().TowerData.towerName) || towerDict[obj.towerPrefab.GetComponent<Tower>().TowerData.towerName] < obj.count)
+                    if (!towerDict.ContainsKey(pair.towerPrefab.GetComponent<Tower>().TowerData.towerName) || towerDict[pair.towerPrefab.GetComponent<Tower>().TowerData.towerName] < pair.count)
                     {
                         check = false;
                         break;
@@ -89,22 +89,21 @@ public class BugTower : Tower
         }
         if (!chooseGood)//背刺
         {
-            int num = Random.Range(0, RecipeDataList.Count);
+            int recipeIndex = Random.Range(0, RecipeDataList.Count);
             string str = "";
-            for (int i = 0; i < RecipeDataList[num].towerIntPairs.Count; i++)
+            for (int i = 0; i < RecipeDataList[recipeIndex].towerIntPairs.Count; i++)
             {
                 var tower = Singleton<ConstManager>.Instance.gameConstConfig.GetAllTowers()
-                            .Find(x => x.GetComponent<Tower>().TowerData.towerName == RecipeDataList[num].towerIntPairs[i].towerPrefab.GetComponent<Tower>().TowerData.towerName);
+                            .Find(x => x.GetComponent<Tower>().TowerData.towerName == RecipeDataList[recipeIndex].towerIntPairs[i].towerPrefab.GetComponent<Tower>().TowerData.towerName);
                 if (tower == null)
                 {
-                    str += "???x" + RecipeDataList[num].towerIntPairs[i].count;
+                    str += "???x" + RecipeDataList[recipeIndex].towerIntPairs[i].count;
                 }
                 else
                 {
-                    var data = tower.GetComponent<Tower>().TowerData;
-                    str += tower.GetComponent<Tower>().GetNameText() + "x" + RecipeDataList[num].towerIntPairs[i].count;
+                    str += tower.GetComponent<Tower>().GetNameText() + "x" + RecipeDataList[recipeIndex].towerIntPairs[i].count;
                 }
-                if (i != RecipeDataList[num].towerIntPairs.Count - 1)
+                if (i != RecipeDataList[recipeIndex].towerIntPairs.Count - 1)
                     str += " + ";
             }
             Singleton<AudioManager>.Instance.PlaySoundEffect(AudioType.SE, Singleton<AudioManager>.Instance.audioData.towerExploseBullet);
