@@ -12,11 +12,11 @@ public class RecipeData
         {
             var result = new List<TowerIntPair>();
             Dictionary<GameObject, int> dict = new();
-            foreach (var kv in needTower)
+            foreach (var tower in needTower)
             {
-                if (!dict.ContainsKey(kv.gameObject))
-                    dict.Add(kv.gameObject, 0);
-                dict[kv.gameObject]++;
+                if (!dict.ContainsKey(tower.gameObject))
+                    dict.Add(tower.gameObject, 0);
+                dict[tower.gameObject]++;
             }
             foreach (var kv in dict)
                 result.Add(new TowerIntPair(kv.Key, kv.Value));
