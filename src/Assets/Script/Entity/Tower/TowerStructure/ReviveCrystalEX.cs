@@ -49,18 +49,18 @@ public class ReviveCrystalEX : Tower
             return;
         foreach (var item in MapTowerManager.Instance.GetTowerByType("RefractiveCrystal"))
         {
-            RefractiveCrystal v = item.GetComponent<RefractiveCrystal>();
-            if (v.TowerActiveState == TowerActiveState.Death)
+            RefractiveCrystal crystal = item.GetComponent<RefractiveCrystal>();
+            if (crystal.TowerActiveState == TowerActiveState.Death)
                 continue;
-            if (v != null
-                && !dfsVisList.Contains(v)
-                && Vector2.Distance(v.transform.position, node.transform.position) <= Mathf.Max(v.AttackRange, node.AttackRange)
-                && !CheckHide(node.transform.position, v.transform.position)
+            if (crystal != null
+                && !dfsVisList.Contains(crystal)
+                && Vector2.Distance(crystal.transform.position, node.transform.position) <= Mathf.Max(crystal.AttackRange, node.AttackRange)
+                && !CheckHide(node.transform.position, crystal.transform.position)
                 )
             {
-                dfsVisList.Add(v);
+                dfsVisList.Add(crystal);
                 dfsVisListFromID.Add(id);
-                DFS(v, dfsVisList.Count - 1);
+                DFS(crystal, dfsVisList.Count - 1);
 
                 if (breakFlag)
                     return;
@@ -115,23 +115,23 @@ public class ReviveCrystalEX : Tower
         if (!breakFlag)
             foreach (var item in MapTowerManager.Instance.GetTowerByType("RefractiveCrystal"))
             {
-                RefractiveCrystal v = item.GetComponent<RefractiveCrystal>();
-                if (v.TowerActiveState == TowerActiveState.Death)
+                RefractiveCrystal crystal = item.GetComponent<RefractiveCrystal>();
+                if (crystal.TowerActiveState == TowerActiveState.Death)
                     continue;
-                if (v != null
-                    && !dfsVisList.Contains(v)
-                    && Vector2.Distance(v.transform.position, transform.position) <= Mathf.Max(v.AttackRange, AttackRange)
-                    && !CheckHide(transform.position, v.transform.position)
+                if (crystal != null
+                    && !dfsVisList.Contains(crystal)
+                    && Vector2.Distance(crystal.transform.position, transform.position) <= Mathf.Max(crystal.AttackRange, AttackRange)
+                    && !CheckHide(transform.position, crystal.transform.position)
                     )
                 {
-                    dfsVisList.Add(v);
+                    dfsVisList.Add(crystal);
                     dfsVisListFromID.Add(-1);
-                    DFS(v, dfsVisList.Count - 1);
+                    DFS(crystal, dfsVisList.Count - 1);
                 }
             }
 
         var dis = 999f;
-        int p = -1;
+        int targetIndex = -1;
         for (int i = 0; i < dfsList.Count; i++)
         {
             var target = dfsList[i].GetComponent<Tower>();
@@ -143,26 +143,26 @@ public class ReviveCrystalEX : Tower
                 {
                     dis = newDis;
                     lockTarget = dfsList[i].transform;
-                    p = i;
+                    targetIndex = i;
                 }
             }
         }
 
         if (TargetExsit(lockTarget))
         {
-            if (dfsListFromID[p] == -1)
+            if (dfsListFromID[targetIndex] == -1)
             {
                 VFXManager.Instance.
                       InitLineVFX(VFXManager.Instance.VFXData.lineVFX,
-                      transform.position, dfsList[p].transform.position);
+                      transform.position, dfsList[targetIndex].transform.position);
             }
             else
             {
                 VFXManager.Instance.
                       InitLineVFX(VFXManager.Instance.VFXData.lineVFX,
-                      dfsVisList[dfsListFromID[p]].transform.position,
-                      dfsList[p].transform.position);
-                DFSVFX(dfsListFromID[p]);
+                      dfsVisList[dfsListFromID[targetIndex]].transform.position,
+                      dfsList[targetIndex].transform.position);
+                DFSVFX(dfsListFromID[targetIndex]);
             }
             TowerActiveState = TowerActiveState.Attack;
         }
