@@ -14,8 +14,8 @@ public class DamageAmplifier : Tower
     public override IEnumerator Attack()
     {
         Singleton<VFXManager>.Instance.InitBulletExploseVFX(Singleton<VFXManager>.Instance.VFXData.thermalTowerExplose, base.transform.position, AttackRange);
-        Collider2D[] array = Physics2D.OverlapCircleAll(base.transform.position, AttackRange, TowerData.attackLayer);
-        foreach (Collider2D collider2D in array)
+        Collider2D[] towers = Physics2D.OverlapCircleAll(base.transform.position, AttackRange, TowerData.attackLayer);
+        foreach (Collider2D collider2D in towers)
         {
             collider2D.GetComponent<Tower>().AddState(towerStateData, AttackTime + 1f);
         }
