@@ -23,20 +23,20 @@ public class FirecrackerTower : Tower
         Singleton<ScreenVFXManager>.Instance.ShakeScreen(0.05f, 0.03f);
         Singleton<AudioManager>.Instance.PlaySoundEffect(AudioType.SE, Singleton<AudioManager>.Instance.audioData.enemyDeath);
         Singleton<VFXManager>.Instance.InitBulletExploseVFX(Singleton<VFXManager>.Instance.VFXData.bulletExplosion, base.transform.position, AttackRange);
-        Collider2D[] array = Physics2D.OverlapCircleAll(base.transform.position, AttackRange, TowerData.attackLayer);
-        foreach (Collider2D collider2D in array)
+        Collider2D[] enemies = Physics2D.OverlapCircleAll(base.transform.position, AttackRange, TowerData.attackLayer);
+        foreach (Collider2D collider2D in enemies)
         {
             collider2D.GetComponent<Enemy>().GainHp(-(int)AttackPower, true);
         }
-        Collider2D[] array2 = Physics2D.OverlapCircleAll(base.transform.position, AttackRange, towerLayerMask);
-        foreach (Collider2D collider2D2 in array2)
+        Collider2D[] towers = Physics2D.OverlapCircleAll(base.transform.position, AttackRange, towerLayerMask);
+        foreach (Collider2D towerCollider in towers)
         {
-            Tower component = collider2D2.GetComponent<Tower>();
-            if (!(component == this) && component.TowerActiveState != TowerActiveState.Death &&
-                component.towerData.towerName == "FirecrackerTower")
+            Tower tower = towerCollider.GetComponent<Tower>();
+            if (tower != this && tower.TowerActiveState != TowerActiveState.Death &&
+                tower.towerData.towerName == "FirecrackerTower")
             {
-                float delayTime = Vector2.Distance(component.transform.position, base.transform.position);
-                component.StartCoroutine((component as FirecrackerTower).DelayBomb(delayTime * 0.05f, matchName, bombIndex));
+                float delayTime = Vector2.Distance(tower.transform.position, base.transform.position);
+                tower.StartCoroutine((tower as FirecrackerTower).DelayBomb(delayTime * 0.05f, matchName, bombIndex));
             }
         }
     }
