@@ -10,11 +10,11 @@ public class Crossbow : Tower
             float attackPowerAddBoost = 0;
             if (upgrade3B)
             {
-                var ans = Singleton<MapTowerManager>.Instance.GetTowersBySquare(transform.position, 1);
+                var neighbours = Singleton<MapTowerManager>.Instance.GetTowersBySquare(transform.position, 1);
                 attackPowerAddBoost = 20;
-                foreach (var obj in ans)
+                foreach (var tower in neighbours)
                 {
-                    if (obj.TowerData.towerName == TowerData.towerName && obj != this)
+                    if (tower.TowerData.towerName == TowerData.towerName && tower != this)
                     {
                         attackPowerAddBoost = 0;
                         break;
