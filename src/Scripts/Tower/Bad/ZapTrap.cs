@@ -5,28 +5,28 @@ public class ZapTrap : Tower
 {
     public override IEnumerator Attack()
     {
-        Enemy en = lockTarget.GetComponent<Enemy>();
+        Enemy enemy = lockTarget.GetComponent<Enemy>();
         AttackAnime();
-        Singleton<VFXManager>.Instance.InitLineVFX(Singleton<VFXManager>.Instance.VFXData.lineVFX3, transform.position, en.transform.position,0, 0.3f, 0.05f, 0.3f);
-        Singleton<VFXManager>.Instance.InitVFX(Singleton<VFXManager>.Instance.VFXData.bulletDamageThunder, en.transform.position, Vector2.right);
+        Singleton<VFXManager>.Instance.InitLineVFX(Singleton<VFXManager>.Instance.VFXData.lineVFX3, transform.position, enemy.transform.position,0, 0.3f, 0.05f, 0.3f);
+        Singleton<VFXManager>.Instance.InitVFX(Singleton<VFXManager>.Instance.VFXData.bulletDamageThunder, enemy.transform.position, Vector2.right);
 
         int resultDamage = (int)AttackPower;
-        int num = Mathf.Min(Mathf.Clamp(en.Health, 25, 600), resultDamage);
-        en.GainHp(-num,true,true);
-        resultDamage -= num;
+        int targetDamage = Mathf.Min(Mathf.Clamp(enemy.Health, 25, 600), resultDamage);
+        enemy.GainHp(-targetDamage,true,true);
+        resultDamage -= targetDamage;
 
         if (resultDamage > 0)
         {
-            foreach (Collider2D collider in Physics2D.OverlapCircleAll(en.transform.position, 5.5f, (int)TowerData.attackLayer))
+            foreach (Collider2D collider in Physics2D.OverlapCircleAll(enemy.transform.position, 5.5f, TowerData.attackLayer))
             {
-                Enemy en2 = collider.GetComponent<Enemy>();
-                if (en2 == en)
+                Enemy nearbyEnemy = collider.GetComponent<Enemy>();
+                if (nearbyEnemy == enemy)
                     continue;
-                int num2 = Mathf.Min(Mathf.Clamp(en2.Health, 20, 100), resultDamage);
-                en2.GainHp(-num2, true, true);
-                resultDamage -= num2;
+                int nearbyDamage = Mathf.Min(Mathf.Clamp(nearbyEnemy.Health, 20, 100), resultDamage);
+                nearbyEnemy.GainHp(-nearbyDamage, true, true);
+                resultDamage -= nearbyDamage;
 
-                Singleton<VFXManager>.Instance.InitLineVFX(Singleton<VFXManager>.Instance.VFXData.lineVFX3, collider.transform.position, en.transform.position,0, 0.3f, 0.05f, 0.3f);
+                Singleton<VFXManager>.Instance.InitLineVFX(Singleton<VFXManager>.Instance.VFXData.lineVFX3, collider.transform.position, enemy.transform.position,0, 0.3f, 0.05f, 0.3f);
                 if (resultDamage <= 0)
                     break;
             }
@@ -56,16 +56,16 @@ public class ZapTrap : Tower
     public override void SearchTarget()
     {
         lockTarget = null;
-        Collider2D[] colliderlist = Physics2D.OverlapCircleAll(transform.position, AttackRange, (int)TowerData.attackLayer);
-        float damage = 0;
+        Collider2D[] colliderlist = Physics2D.OverlapCircleAll(transform.position, AttackRange, TowerData.attackLayer);
+        float maxHealth = 0;
 
         foreach (Collider2D collider in colliderlist)
         {
             if (CheckHide(transform.position, collider.GetComponent<Enemy>().GetPredictedPosition(Vector2.Distance(transform.position, collider.transform.position) / BulletSpeed)))
                 continue;
-            if (collider.GetComponent<Enemy>().Health > damage)
+            if (collider.GetComponent<Enemy>().Health > maxHealth)
             {
-                damage = collider.GetComponent<Enemy>().Health;
+                maxHealth = collider.GetComponent<Enemy>().Health;
                 lockTarget = collider.transform;
             }
         }
