@@ -7,24 +7,24 @@ public class WitchTower : Tower
 
     public override IEnumerator Attack()
     {
-        int _ComboCount = ComboCount;
+        int comboLeft = ComboCount;
 
-        while (_ComboCount > 0)
+        while (comboLeft > 0)
         {
-            Enemy en = lockTarget.GetComponent<Enemy>();
+            Enemy enemy = lockTarget.GetComponent<Enemy>();
 
-            en.GainHp(-(int)AttackPower, true, false);
-            Singleton<VFXManager>.Instance.InitLineVFX(Singleton<VFXManager>.Instance.VFXData.lineVFX2, transform.position, en.transform.position, 0, 0.3f, 0.05f, 0.3f);
+            enemy.GainHp(-(int)AttackPower, true, false);
+            Singleton<VFXManager>.Instance.InitLineVFX(Singleton<VFXManager>.Instance.VFXData.lineVFX2, transform.position, enemy.transform.position, 0, 0.3f, 0.05f, 0.3f);
             AttackAnime();
 
-            if (en is Cloud)
+            if (enemy is Cloud)
             {
-                (en as Cloud).SetOtherLayer();
+                (enemy as Cloud).SetOtherLayer();
                 Singleton<AudioManager>.Instance.PlaySoundEffect(AudioType.SE, Singleton<AudioManager>.Instance.audioData.enemyBouns);
-                Singleton<VFXManager>.Instance.InitVFX(damageVFX, en.transform.position, Vector2.right);
+                Singleton<VFXManager>.Instance.InitVFX(damageVFX, enemy.transform.position, Vector2.right);
             }
             yield return new WaitForSeconds(ComboTime);
-            if (--_ComboCount <= 0 || TowerActiveState == TowerActiveState.Death)
+            if (--comboLeft <= 0 || TowerActiveState == TowerActiveState.Death)
             {
                 break;
             }
@@ -39,22 +39,22 @@ public class WitchTower : Tower
     public override void SearchTarget()
     {
         lockTarget = null;
-        int num = -1;
-        Collider2D[] colliderlist = Physics2D.OverlapCircleAll(transform.position, AttackRange, (int)TowerData.attackLayer);
+        int targetIndex = -1;
+        Collider2D[] colliderlist = Physics2D.OverlapCircleAll(transform.position, AttackRange, TowerData.attackLayer);
 
         for (int i = 0; i < colliderlist.Length; i++)
         {
             if (CheckHide(transform.position, colliderlist[i].GetComponent<Enemy>().GetPredictedPosition(Vector2.Distance(transform.position, colliderlist[i].transform.position) / BulletSpeed)))
                 continue;
 
-            num = i;
+            targetIndex = i;
 
-            Enemy t = colliderlist[i].GetComponent<Enemy>();
-            if (t is Cloud && (t as Cloud).HasLayerState)
+            Enemy enemy = colliderlist[i].GetComponent<Enemy>();
+            if (enemy is Cloud && (enemy as Cloud).HasLayerState)
                 break;
         }
 
-        lockTarget = num >= 0 ? colliderlist[num].transform : null;
+        lockTarget = targetIndex >= 0 ? colliderlist[targetIndex].transform : null;
 
         if (TargetExsit(lockTarget))
         {
