@@ -10,7 +10,7 @@ public class Bullet : MonoBehaviour
 
     [Header("基础数据")]
     public bool randomRotate = false;
-    protected Tower tower1;
+    protected Tower tower;
     protected int attackPower = 0;
     protected int penetrationTimes = 0;//击穿次数
     protected int bounceTimes = 0; //子弹弹射次数
@@ -99,7 +99,7 @@ public class Bullet : MonoBehaviour
     {
         transform.position = position;
         rigidbody2D.velocity = velocity;
-        tower1 = tower;
+        this.tower = tower;
         this.attackPower = attackPower;
         this.penetrationTimes = penetrationTimes;
         this.bounceTimes = bounceTimes;

@@ -70,7 +70,7 @@ public class MegaCastTowerBullet : Bullet
         int maxNumber = (int)shrapnelNumber;
         foreach (Collider2D enemy in enemies)
         {
-            enemy.GetComponent<Enemy>().GainHp(-(int)tower1.AttackPower,true);
+            enemy.GetComponent<Enemy>().GainHp(-(int)tower.AttackPower,true);
             count++;
             if(count >= maxNumber)
             {

@@ -76,7 +76,7 @@ public class StarTowerBullet : Bullet
         int maxNumber = (int)shrapnelNumber;
         foreach (Collider2D enemy in enemies)
         {
-            enemy.GetComponent<Enemy>().GainHp(-(int)tower1.AttackPower,true);
+            enemy.GetComponent<Enemy>().GainHp(-(int)tower.AttackPower,true);
             count++;
             if(count >= maxNumber)
             {

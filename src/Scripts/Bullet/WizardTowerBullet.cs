@@ -87,12 +87,12 @@ public class WizardTowerBullet : Bullet
         base.OnDeath();
 
         VFXManager.Instance.InitBulletExploseVFX(VFXManager.Instance.VFXData.bulletExplosionDarkSun, transform.position, explosionRadio);
-        Collider2D[] enemies = Physics2D.OverlapCircleAll(transform.position, explosionRadio, tower1.TowerData.attackLayer);
+        Collider2D[] enemies = Physics2D.OverlapCircleAll(transform.position, explosionRadio, tower.TowerData.attackLayer);
         int count = 0;
         int maxNumber = (int)shrapnelNumber;
         foreach (Collider2D enemy in enemies)
         {
-            enemy.GetComponent<Enemy>().GainHp(-(int)tower1.AttackPower,true);
+            enemy.GetComponent<Enemy>().GainHp(-(int)tower.AttackPower,true);
             count++;
             if (count >= maxNumber)
             {
