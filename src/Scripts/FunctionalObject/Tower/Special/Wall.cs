@@ -4,7 +4,7 @@ public class Wall : Tower
 {
     float timeCount = 1f;
     bool upgrade3B;
-    bool flag = true;
+    bool firstUpgrade3B = true;
     bool reviveCD;
 
     protected override void Update()
@@ -49,10 +49,10 @@ public class Wall : Tower
             if (level == 4)
             {
                 upgrade3B = true;
-                if (flag)
+                if (firstUpgrade3B)
                 {
                     reviveCD = true;
-                    flag = false;
+                    firstUpgrade3B = false;
                 }
 
             }
