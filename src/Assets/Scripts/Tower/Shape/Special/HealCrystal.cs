@@ -120,9 +120,6 @@ public class HealCrystal : Tower
             Tower tempTower = dfsList[i].GetComponent<Tower>();
             if (tempTower.Health == tempTower.MaxHealth || !tempTower.TowerData.canBeHeal) continue;
             float hpRate = (float)tempTower.Health / tempTower.MaxHealth;
-            int hp = tempTower.Health;
-            int healPower = (int)GetSpecialElementValue(SpecialElementType.HealPower);
-            int maxHp = tempTower.MaxHealth;
             if (hpRate < minHpRate)
             {
                 lockTarget = dfsList[i].transform;
