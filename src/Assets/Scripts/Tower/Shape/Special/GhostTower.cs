@@ -9,10 +9,8 @@ public class GhostTower : Tower
     {
         base.Awake();
         collider2D.enabled = false;
-        GameObject obj = PoolManager.Instance.GetObject(enemyPrefab);
-        Enemy tempEnemy = obj.GetComponent<Enemy>();
-        tempEnemy.Init(transform.position, 1, new List<TargetPosition>(), 0, false, true);
-        enemy = tempEnemy;
+        enemy = PoolManager.Instance.GetObject(enemyPrefab).GetComponent<Enemy>();
+        enemy.Init(transform.position, 1, new List<TargetPosition>(), 0, false, true);
     }
     protected override void OnDestroy()
     {
