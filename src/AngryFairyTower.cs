@@ -40,7 +40,7 @@ public class AngryFairyTower : Tower
     public override void SearchTarget()
     {
         lockTarget = null;
-        Collider2D[] circleArray = Physics2D.OverlapCircleAll((Vector2)transform.position, AttackRange, TowerData.attackLayer.value);
+        Collider2D[] circleArray = Physics2D.OverlapCircleAll(transform.position, AttackRange, TowerData.attackLayer.value);
         float distance = AttackRange + 0.568f;
         foreach (Collider2D col in circleArray)
         {

@@ -28,7 +28,7 @@ public class AppleTower : Tower
         Singleton<ScreenVFXManager>.Instance.ShakeScreen(1f, 0.05f);
         Singleton<ScreenVFXManager>.Instance.Flash(Singleton<ScreenVFXManager>.Instance.defaultFlashColorLight, 0.06f);
         Singleton<AudioManager>.Instance.PlaySoundEffect(AudioType.SE, Singleton<AudioManager>.Instance.audioData.enemyBouns);
-        Collider2D[] circleArray = Physics2D.OverlapCircleAll((Vector2)transform.position, GetSpecialElementValue(SpecialElementType.ExplotionRadio), TowerData.attackLayer.value);
+        Collider2D[] circleArray = Physics2D.OverlapCircleAll(transform.position, GetSpecialElementValue(SpecialElementType.ExplotionRadio), TowerData.attackLayer.value);
         foreach (Collider2D col in circleArray)
         {
             col.GetComponent<Enemy>().GainHp((int)GetSpecialElementValue(SpecialElementType.HealPower));

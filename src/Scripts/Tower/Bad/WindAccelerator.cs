@@ -17,7 +17,7 @@ public class WindAccelerator : Tower
     {
         Singleton<VFXManager>.Instance.InitBulletExploseVFX(Singleton<VFXManager>.Instance.VFXData.thermalTowerExplose, transform.position, AttackRange);
 
-        foreach (Collider2D collider in Physics2D.OverlapCircleAll(transform.position, AttackRange, (int)TowerData.attackLayer))
+        foreach (Collider2D collider in Physics2D.OverlapCircleAll(transform.position, AttackRange, TowerData.attackLayer))
         {
             int index = Level - 1;
             if (!Singleton<LevelBuffEventManager>.Instance.CurrentBuffList.Contains(BuffType.Windy))

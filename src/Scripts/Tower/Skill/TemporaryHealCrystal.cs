@@ -30,7 +30,7 @@ public class TemporaryHealCrystal : Tower
         foreach (var target in targets)
         {
             Tower tower = target.GetComponent<Tower>();
-            float rate = (float)tower.Health / (float)tower.MaxHealth;
+            float rate = (float)tower.Health / tower.MaxHealth;
             if(rate >= 1)
                 continue;
             if (tower.TowerData.canBeHeal && !CheckHide(node.transform.position, target.transform.position))
@@ -93,7 +93,7 @@ public class TemporaryHealCrystal : Tower
         foreach (var target in targets)
         {
             Tower tower = target.GetComponent<Tower>();
-            float rate = (float)tower.Health / (float)tower.MaxHealth;
+            float rate = (float)tower.Health / tower.MaxHealth;
             if(rate >= 1)
                 continue;
             if (tower.TowerData.canBeHeal && !CheckHide(transform.position, target.transform.position))
@@ -133,7 +133,7 @@ public class TemporaryHealCrystal : Tower
             Tower tower = dfsList[i].GetComponent<Tower>();
             if (tower.Health != tower.MaxHealth && tower.TowerData.canBeHeal)
             {
-                var percent = (float)tower.Health / (float)tower.MaxHealth;
+                var percent = (float)tower.Health / tower.MaxHealth;
                 if (percent < minHealth)
                 {
                     lockTarget = dfsList[i].transform;

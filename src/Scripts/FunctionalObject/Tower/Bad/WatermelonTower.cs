@@ -19,9 +19,9 @@ public class WatermelonTower : Tower
     {
         base.Awake();
 
-        if (Singleton<MapDataManager>.Instance.GetTile((Vector2)transform.position) == TileType.Gold)
+        if (Singleton<MapDataManager>.Instance.GetTile(transform.position) == TileType.Gold)
             gold = true;
-        if (Singleton<MapDataManager>.Instance.GetTile((Vector2)transform.position) == TileType.Crystal)
+        if (Singleton<MapDataManager>.Instance.GetTile(transform.position) == TileType.Crystal)
             crystal = true;
     }
 
@@ -42,8 +42,8 @@ public class WatermelonTower : Tower
                 if (TotalMoneyCost >= 20000)
                 {
                     OnEnterDeath();
-                    Singleton<MapTowerManager>.Instance.DelTower((Vector2)transform.position);
-                    Singleton<MapTowerManager>.Instance.BuildTower(goldenWatermelon, (Vector2)transform.position, false, true).GetComponent<Tower>().SetColor(colorGold);
+                    Singleton<MapTowerManager>.Instance.DelTower(transform.position);
+                    Singleton<MapTowerManager>.Instance.BuildTower(goldenWatermelon, transform.position, false, true).GetComponent<Tower>().SetColor(colorGold);
                 }
                 else
                 {
@@ -57,8 +57,8 @@ public class WatermelonTower : Tower
                 if (totalRocklCost >= 100)
                 {
                     OnEnterDeath();
-                    Singleton<MapTowerManager>.Instance.DelTower((Vector2)transform.position);
-                    Singleton<MapTowerManager>.Instance.BuildTower(crystalWatermelon, (Vector2)transform.position, false, true).GetComponent<Tower>().SetColor(colorCrystal);
+                    Singleton<MapTowerManager>.Instance.DelTower(transform.position);
+                    Singleton<MapTowerManager>.Instance.BuildTower(crystalWatermelon, transform.position, false, true).GetComponent<Tower>().SetColor(colorCrystal);
                     return;
                 }
                 else

@@ -27,8 +27,8 @@ public class WorkingArrowTower : Tower
             if (sleepCount <= 0)
             {
                 OnEnterDeath();
-                Singleton<MapTowerManager>.Instance.DelTower((Vector2)transform.position);
-                Singleton<MapTowerManager>.Instance.BuildTower(sleepingArrowTower, (Vector2)transform.position, false, false).GetComponent<Tower>().Health = this.Health;
+                Singleton<MapTowerManager>.Instance.DelTower(transform.position);
+                Singleton<MapTowerManager>.Instance.BuildTower(sleepingArrowTower, transform.position, false, false).GetComponent<Tower>().Health = this.Health;
                 Destroy(gameObject);
             }
         }
