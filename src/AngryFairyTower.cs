@@ -89,10 +89,8 @@ public class AngryFairyTower : Tower
 
     public override void Shoot(GameObject bulletObject, Vector2 dir)
     {
-        GameObject b = PoolManager.Instance.GetObject(bulletObject);
+        GameObject bullet = PoolManager.Instance.GetObject(bulletObject);
 
-        float damage = AttackPower;
-
-        b.GetComponent<Bullet>().Init(null, transform.position, dir.normalized * BulletSpeed, (int)damage, 0, 0, 10, null, 0f);
+        bullet.GetComponent<Bullet>().Init(null, transform.position, dir.normalized * BulletSpeed, (int)AttackPower, 0, 0, 10, null, 0f);
     }
 }
