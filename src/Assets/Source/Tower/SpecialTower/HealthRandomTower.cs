@@ -19,11 +19,11 @@ public class HealthRandomTower : Tower
     {
         base.OnEnterDeath();
         List<GameObject> towers = new List<GameObject>();
-        foreach (var i in Singleton<ConstManager>.Instance.gameConstConfig.GetAllTowers(true))
+        foreach (var towerPrefab in Singleton<ConstManager>.Instance.gameConstConfig.GetAllTowers(true))
         {
-            if (i.GetComponent<Tower>().TowerData.maxHealth > 200)
+            if (towerPrefab.GetComponent<Tower>().TowerData.maxHealth > 200)
             {
-                towers.Add(i);
+                towers.Add(towerPrefab);
             }
         }
         int index = Random.Range(0, towers.Count);

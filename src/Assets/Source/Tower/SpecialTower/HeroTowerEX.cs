@@ -30,11 +30,11 @@ public class HeroTowerEX : Tower
                     new Vector2(Vector2.Distance(hitPos, transform.position), 1),
                     -Vector2.SignedAngle(dir, Vector2.right));
                 List<Enemy> enemies = new List<Enemy>(); 
-                foreach (var i in attackCollider2Ds)
+                foreach (var attackCollider in attackCollider2Ds)
                 {
-                    if(i.gameObject.GetComponent<Enemy>() != null)
+                    if(attackCollider.gameObject.GetComponent<Enemy>() != null)
                     {
-                        enemies.Add(i.gameObject.GetComponent<Enemy>());
+                        enemies.Add(attackCollider.gameObject.GetComponent<Enemy>());
                     }
                 }
                 enemies.Sort((enemy1, enemy2) =>

@@ -24,9 +24,9 @@ public class IceBomb : Tower
         Singleton<ScreenVFXManager>.Instance.ShakeScreen(1f, 0.05f);
         Singleton<AudioManager>.Instance.PlaySoundEffect(AudioType.SE, Singleton<AudioManager>.Instance.audioData.towerExploseBullet);
         Collider2D[] attackCollider2Ds = Physics2D.OverlapCircleAll(transform.position, GetSpecialElementValue(SpecialElementType.ExplotionRadio), TowerData.attackLayer);
-        foreach (var i in attackCollider2Ds)
+        foreach (var attackCollider in attackCollider2Ds)
         {
-            var enemy = i.GetComponent<Enemy>();
+            var enemy = attackCollider.GetComponent<Enemy>();
             enemy.FlashAnime();
             enemy.AddState(enemyState, GetSpecialElementValue(SpecialElementType.FreezeTime));
             float duration = 0;
