@@ -18,13 +18,13 @@ public class ThermalTower : Tower
         Singleton<VFXManager>.Instance.InitBulletExploseVFX(Singleton<VFXManager>.Instance.VFXData.thermalTowerExplose,
             transform.position,
             AttackRange);
-        var enemies = Physics2D.OverlapCircleAll(transform.position, AttackRange, TowerData.attackLayer);
+        var colliders = Physics2D.OverlapCircleAll(transform.position, AttackRange, TowerData.attackLayer);
 
-        foreach (var enemey in enemies)
+        foreach (var collider in colliders)
         {
             int level = Level - 1;
-            enemey.GetComponent<Tower>().AddState(towerStateData[level],AttackTime+1);
-            enemey.GetComponent<Tower>().AddState(towerWeatherStateData[level],AttackTime+1);
+            collider.GetComponent<Tower>().AddState(towerStateData[level],AttackTime+1);
+            collider.GetComponent<Tower>().AddState(towerWeatherStateData[level],AttackTime+1);
         }
         
         AttackAnime();
