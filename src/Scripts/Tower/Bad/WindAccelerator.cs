@@ -26,8 +26,8 @@ public class WindAccelerator : Tower
             }
             else
             {
-                int index1 = Mathf.Min(index, (int)Singleton<LevelBuffEventManager>.Instance.BuffTypeDict[BuffType.Windy].Peek());
-                collider.GetComponent<Tower>().AddState(towerStateData[index1], AttackTime + 1);
+                int windyIndex = Mathf.Min(index, (int)Singleton<LevelBuffEventManager>.Instance.BuffTypeDict[BuffType.Windy].Peek());
+                collider.GetComponent<Tower>().AddState(towerStateData[windyIndex], AttackTime + 1);
                 collider.GetComponent<Tower>().AddState(towerWeatherStateData[index], AttackTime + 1);
             }
         }

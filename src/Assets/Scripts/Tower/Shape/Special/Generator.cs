@@ -16,8 +16,8 @@ public class Generator : Tower
         Collider2D[] cols = Physics2D.OverlapCircleAll(transform.position, AttackRange, TowerData.attackLayer);
         for (int i = 0; i < cols.Length; i++)
         {
-            int target = Level - 1;
-            cols[i].GetComponent<Tower>().AddState(towerWeatherStateData[target], AttackTime + 1);
+            int level = Level - 1;
+            cols[i].GetComponent<Tower>().AddState(towerWeatherStateData[level], AttackTime + 1);
         }
         AttackAnime();
         yield return null;
