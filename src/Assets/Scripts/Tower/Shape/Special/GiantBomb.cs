@@ -24,8 +24,8 @@ public class GiantBomb : Tower
         int number = BulletNumber;
         for (int i = 0; i < number; i++)
         {
-            Vector2 vec = Quaternion.AngleAxis(BulletIntervalAngle * i, Vector3.forward) * Vector2.up;
-            PoolManager.Instance.GetObject(TowerData.bulletPrefab).GetComponent<Bullet>().Init(this, transform.position, vec.normalized * BulletSpeed, (int)AttackPower, 10, BounceTimes, 10, enemyState, stateTime);
+            Vector2 direction = Quaternion.AngleAxis(BulletIntervalAngle * i, Vector3.forward) * Vector2.up;
+            PoolManager.Instance.GetObject(TowerData.bulletPrefab).GetComponent<Bullet>().Init(this, transform.position, direction.normalized * BulletSpeed, (int)AttackPower, 10, BounceTimes, 10, enemyState, stateTime);
         }
         base.OnEnterDeath();
     }
