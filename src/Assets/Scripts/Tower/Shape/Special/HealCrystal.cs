@@ -51,15 +51,15 @@ public class HealCrystal : Tower
         if (!breakFlag)
         {
             IReadOnlyList<Tower> towers = MapTowerManager.Instance.GetTowerByType("RefractiveCrystal");
-            foreach (Tower temp in towers)
+            foreach (Tower tower in towers)
             {
-                RefractiveCrystal tempN = temp.GetComponent<RefractiveCrystal>();
-                if (tempN.TowerActiveState == TowerActiveState.Death || tempN == null || dfsVisList.Contains(tempN) || Vector2.Distance(tempN.transform.position, node.transform.position) >
-                    (tempN.AttackRange > node.AttackRange ? tempN.AttackRange : node.AttackRange)) continue;
-                if (CheckHide(node.transform.position, tempN.transform.position)) continue;
-                dfsVisList.Add(tempN);
+                RefractiveCrystal crystal = tower.GetComponent<RefractiveCrystal>();
+                if (crystal.TowerActiveState == TowerActiveState.Death || crystal == null || dfsVisList.Contains(crystal) || Vector2.Distance(crystal.transform.position, node.transform.position) >
+                    (crystal.AttackRange > node.AttackRange ? crystal.AttackRange : node.AttackRange)) continue;
+                if (CheckHide(node.transform.position, crystal.transform.position)) continue;
+                dfsVisList.Add(crystal);
                 dfsVisListFromID.Add(id);
-                DFS(tempN, dfsVisList.Count - 1);
+                DFS(crystal, dfsVisList.Count - 1);
                 if (breakFlag) return;
             }
         }
@@ -103,14 +103,14 @@ public class HealCrystal : Tower
         if (!breakFlag)
         {
             IReadOnlyList<Tower> towers = MapTowerManager.Instance.GetTowerByType("RefractiveCrystal");
-            foreach (Tower tempT in towers)
+            foreach (Tower tower in towers)
             {
-                RefractiveCrystal temp = tempT.GetComponent<RefractiveCrystal>();
-                if (temp.TowerActiveState == TowerActiveState.Death || temp == null || dfsVisList.Contains(temp) || Vector2.Distance(temp.transform.position, transform.position) > (temp.AttackRange > AttackRange ? temp.AttackRange : AttackRange)) continue;
-                if (CheckHide(transform.position, temp.transform.position)) continue;
-                dfsVisList.Add(temp);
+                RefractiveCrystal crystal = tower.GetComponent<RefractiveCrystal>();
+                if (crystal.TowerActiveState == TowerActiveState.Death || crystal == null || dfsVisList.Contains(crystal) || Vector2.Distance(crystal.transform.position, transform.position) > (crystal.AttackRange > AttackRange ? crystal.AttackRange : AttackRange)) continue;
+                if (CheckHide(transform.position, crystal.transform.position)) continue;
+                dfsVisList.Add(crystal);
                 dfsVisListFromID.Add(-1);
-                DFS(temp, dfsVisList.Count - 1);
+                DFS(crystal, dfsVisList.Count - 1);
             }
         }
         float minHpRate = 1f;

@@ -77,14 +77,14 @@ public class FireCyrstal : Tower
         if (!breakFlag)
         {
             IReadOnlyList<Tower> towers = MapTowerManager.Instance.GetTowerByType("RefractiveCrystal");
-            foreach (Tower temp in towers)
+            foreach (Tower tower in towers)
             {
-                RefractiveCrystal tempN = temp.GetComponent<RefractiveCrystal>();
-                if (tempN.TowerActiveState == TowerActiveState.Death || tempN == null || dfsVisList.Contains(tempN) || Vector2.Distance(tempN.transform.position, node.transform.position) > Mathf.Max(tempN.AttackRange, node.AttackRange)) continue;
-                if (CheckHide(node.transform.position, tempN.transform.position)) continue;
-                dfsVisList.Add(tempN);
+                RefractiveCrystal crystal = tower.GetComponent<RefractiveCrystal>();
+                if (crystal.TowerActiveState == TowerActiveState.Death || crystal == null || dfsVisList.Contains(crystal) || Vector2.Distance(crystal.transform.position, node.transform.position) > Mathf.Max(crystal.AttackRange, node.AttackRange)) continue;
+                if (CheckHide(node.transform.position, crystal.transform.position)) continue;
+                dfsVisList.Add(crystal);
                 dfsVisListFromID.Add(id);
-                DFS(tempN, dfsVisList.Count - 1);
+                DFS(crystal, dfsVisList.Count - 1);
                 if (breakFlag) return;
             }
         }
@@ -122,14 +122,14 @@ public class FireCyrstal : Tower
         if (!breakFlag)
         {
             IReadOnlyList<Tower> towers = MapTowerManager.Instance.GetTowerByType("RefractiveCrystal");
-            foreach (Tower temp in towers)
+            foreach (Tower tower in towers)
             {
-                RefractiveCrystal tempN = temp.GetComponent<RefractiveCrystal>();
-                if (tempN.TowerActiveState == TowerActiveState.Death || tempN == null || dfsVisList.Contains(tempN) || Vector2.Distance(tempN.transform.position, transform.position) > Mathf.Max(tempN.AttackRange, AttackRange)) continue;
-                if (CheckHide(transform.position, tempN.transform.position)) continue;
-                dfsVisList.Add(tempN);
+                RefractiveCrystal crystal = tower.GetComponent<RefractiveCrystal>();
+                if (crystal.TowerActiveState == TowerActiveState.Death || crystal == null || dfsVisList.Contains(crystal) || Vector2.Distance(crystal.transform.position, transform.position) > Mathf.Max(crystal.AttackRange, AttackRange)) continue;
+                if (CheckHide(transform.position, crystal.transform.position)) continue;
+                dfsVisList.Add(crystal);
                 dfsVisListFromID.Add(-1);
-                DFS(tempN, dfsVisList.Count - 1);
+                DFS(crystal, dfsVisList.Count - 1);
             }
         }
         int index = -1;
