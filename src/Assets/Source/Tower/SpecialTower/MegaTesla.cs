@@ -45,12 +45,12 @@ public class MegaTesla : Tower
             Collider2D[] collider2Ds = Physics2D.OverlapCircleAll(enemy.transform.position, 3.5f, TowerData.attackLayer);
             for (int i = 0; i < collider2Ds.Length; i++)
             {
-                Enemy tmpEnemy = collider2Ds[i].GetComponent<Enemy>();
-                if (tmpEnemy == enemy)
+                Enemy nearbyEnemy = collider2Ds[i].GetComponent<Enemy>();
+                if (nearbyEnemy == enemy)
                     continue;
-                int tmpGainDamage = Mathf.Min(Mathf.Clamp(tmpEnemy.Health, 15, 120), gainDamage);
-                tmpEnemy.GainHp(-tmpGainDamage, true, true);
-                gainDamage -= tmpGainDamage;
+                int nearbyDamage = Mathf.Min(Mathf.Clamp(nearbyEnemy.Health, 15, 120), gainDamage);
+                nearbyEnemy.GainHp(-nearbyDamage, true, true);
+                gainDamage -= nearbyDamage;
                 Singleton<VFXManager>.Instance.InitLineVFX(Singleton<VFXManager>.Instance.VFXData.lineVFX3,
                     collider2Ds[i].transform.position, enemy.transform.position, 0f, 0.3f, 0.05f, 0.3f);
                 if (gainDamage <= 0)
