@@ -43,9 +43,9 @@ public class FireCyrstal : Tower
         {
             if (lockTarget.GetComponent<Enemy>() != null)
             {
-                Enemy tempEnemy = lockTarget.GetComponent<Enemy>();
-                tempEnemy.AddState(enemyState, GetSpecialElementValue(SpecialElementType.BurnTime) + 0.1f);
-                tempEnemy.GainHp(-(int)AttackPower, true);
+                Enemy enemy = lockTarget.GetComponent<Enemy>();
+                enemy.AddState(enemyState, GetSpecialElementValue(SpecialElementType.BurnTime) + 0.1f);
+                enemy.GainHp(-(int)AttackPower, true);
             }
             AttackAnime();
             yield return new WaitForSeconds(ComboTime);
@@ -137,29 +137,29 @@ public class FireCyrstal : Tower
         bool breakFlag2 = false;
         for (int i = 0; i < dfsList.Count; i++)
         {
-            Enemy tempEnemy = dfsList[i].GetComponent<Enemy>();
-            if (!tempEnemy.HasState(enemyState.enemyStateName))
+            Enemy enemy = dfsList[i].GetComponent<Enemy>();
+            if (!enemy.HasState(enemyState.enemyStateName))
             {
                 if (!breakFlag2)
                 {
                     breakFlag2 = true;
-                    healthMinNumber = tempEnemy.Health;
+                    healthMinNumber = enemy.Health;
                     lockTarget = dfsList[i].transform;
                     index = i;
                 }
                 else
                 {
-                    if (tempEnemy.Health > healthMinNumber)
+                    if (enemy.Health > healthMinNumber)
                     {
-                        healthMinNumber = tempEnemy.Health;
+                        healthMinNumber = enemy.Health;
                         lockTarget = dfsList[i].transform;
                         index = i;
                     }
                 }
             }
-            else if (tempEnemy.Health > healthMinNumber && !breakFlag2)
+            else if (enemy.Health > healthMinNumber && !breakFlag2)
             {
-                healthMinNumber = tempEnemy.Health;
+                healthMinNumber = enemy.Health;
                 lockTarget = dfsList[i].transform;
                 index = i;
             }

@@ -38,9 +38,9 @@ public class FreezeCrystal : Tower
         int cnt = ComboCount;
         while (cnt > 0)
         {
-            Enemy tempEnemy = lockTarget.GetComponent<Enemy>();
-            tempEnemy.AddState(enemyState, GetSpecialElementValue(SpecialElementType.FreezeTime) - 0.1f);
-            tempEnemy.GainHp(-(int)AttackPower, true);
+            Enemy enemy = lockTarget.GetComponent<Enemy>();
+            enemy.AddState(enemyState, GetSpecialElementValue(SpecialElementType.FreezeTime) - 0.1f);
+            enemy.GainHp(-(int)AttackPower, true);
             AttackAnime();
             yield return new WaitForSeconds(ComboTime);
             cnt--;
@@ -129,11 +129,11 @@ public class FreezeCrystal : Tower
         int index = -1;
         for (int i = 0; i < dfsList.Count; i++)
         {
-            Enemy tempEnemy = dfsList[i].GetComponent<Enemy>();
+            Enemy enemy = dfsList[i].GetComponent<Enemy>();
             {
                 lockTarget = dfsList[i].transform;
                 index = i;
-                if (!tempEnemy.HasState(enemyState.enemyStateName)) break;
+                if (!enemy.HasState(enemyState.enemyStateName)) break;
             }
         }
         if (TargetExsit(lockTarget))
