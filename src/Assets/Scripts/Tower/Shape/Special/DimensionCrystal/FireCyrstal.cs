@@ -133,33 +133,33 @@ public class FireCyrstal : Tower
             }
         }
         int index = -1;
-        int healthMinNumber = -1;
-        bool breakFlag2 = false;
+        int targetHealth = -1;
+        bool foundWithoutState = false;
         for (int i = 0; i < dfsList.Count; i++)
         {
             Enemy enemy = dfsList[i].GetComponent<Enemy>();
             if (!enemy.HasState(enemyState.enemyStateName))
             {
-                if (!breakFlag2)
+                if (!foundWithoutState)
                 {
-                    breakFlag2 = true;
-                    healthMinNumber = enemy.Health;
+                    foundWithoutState = true;
+                    targetHealth = enemy.Health;
                     lockTarget = dfsList[i].transform;
                     index = i;
                 }
                 else
                 {
-                    if (enemy.Health > healthMinNumber)
+                    if (enemy.Health > targetHealth)
                     {
-                        healthMinNumber = enemy.Health;
+                        targetHealth = enemy.Health;
                         lockTarget = dfsList[i].transform;
                         index = i;
                     }
                 }
             }
-            else if (enemy.Health > healthMinNumber && !breakFlag2)
+            else if (enemy.Health > targetHealth && !foundWithoutState)
             {
-                healthMinNumber = enemy.Health;
+                targetHealth = enemy.Health;
                 lockTarget = dfsList[i].transform;
                 index = i;
             }
