@@ -17,7 +17,7 @@ public class WindAccelerator : Tower
     {
         Singleton<VFXManager>.Instance.InitBulletExploseVFX(Singleton<VFXManager>.Instance.VFXData.thermalTowerExplose, transform.position, AttackRange);
 
-        foreach (Collider2D collider in Physics2D.OverlapCircleAll(transform.position, AttackRange, (int)TowerData.attackLayer))
+        foreach (Collider2D collider in Physics2D.OverlapCircleAll(transform.position, AttackRange, TowerData.attackLayer))
         {
             int index = Level - 1;
             if (!Singleton<LevelBuffEventManager>.Instance.CurrentBuffList.Contains(BuffType.Windy))
@@ -26,8 +26,8 @@ public class WindAccelerator : Tower
             }
             else
             {
-                int index1 = Mathf.Min(index, (int)Singleton<LevelBuffEventManager>.Instance.BuffTypeDict[BuffType.Windy].Peek());
-                collider.GetComponent<Tower>().AddState(towerStateData[index1], AttackTime + 1);
+                int windyIndex = Mathf.Min(index, (int)Singleton<LevelBuffEventManager>.Instance.BuffTypeDict[BuffType.Windy].Peek());
+                collider.GetComponent<Tower>().AddState(towerStateData[windyIndex], AttackTime + 1);
                 collider.GetComponent<Tower>().AddState(towerWeatherStateData[index], AttackTime + 1);
             }
         }

@@ -43,9 +43,9 @@ public class FireCyrstal : Tower
         {
             if (lockTarget.GetComponent<Enemy>() != null)
             {
-                Enemy tempEnemy = lockTarget.GetComponent<Enemy>();
-                tempEnemy.AddState(enemyState, GetSpecialElementValue(SpecialElementType.BurnTime) + 0.1f);
-                tempEnemy.GainHp(-(int)AttackPower, true);
+                Enemy enemy = lockTarget.GetComponent<Enemy>();
+                enemy.AddState(enemyState, GetSpecialElementValue(SpecialElementType.BurnTime) + 0.1f);
+                enemy.GainHp(-(int)AttackPower, true);
             }
             AttackAnime();
             yield return new WaitForSeconds(ComboTime);
@@ -77,14 +77,14 @@ public class FireCyrstal : Tower
         if (!breakFlag)
         {
             IReadOnlyList<Tower> towers = MapTowerManager.Instance.GetTowerByType("RefractiveCrystal");
-            foreach (Tower temp in towers)
+            foreach (Tower tower in towers)
             {
-                RefractiveCrystal tempN = temp.GetComponent<RefractiveCrystal>();
-                if (tempN.TowerActiveState == TowerActiveState.Death || tempN == null || dfsVisList.Contains(tempN) || Vector2.Distance(tempN.transform.position, node.transform.position) > Mathf.Max(tempN.AttackRange, node.AttackRange)) continue;
-                if (CheckHide(node.transform.position, tempN.transform.position)) continue;
-                dfsVisList.Add(tempN);
+                RefractiveCrystal crystal = tower.GetComponent<RefractiveCrystal>();
+                if (crystal.TowerActiveState == TowerActiveState.Death || crystal == null || dfsVisList.Contains(crystal) || Vector2.Distance(crystal.transform.position, node.transform.position) > Mathf.Max(crystal.AttackRange, node.AttackRange)) continue;
+                if (CheckHide(node.transform.position, crystal.transform.position)) continue;
+                dfsVisList.Add(crystal);
                 dfsVisListFromID.Add(id);
-                DFS(tempN, dfsVisList.Count - 1);
+                DFS(crystal, dfsVisList.Count - 1);
                 if (breakFlag) return;
             }
         }
@@ -122,44 +122,44 @@ public class FireCyrstal : Tower
         if (!breakFlag)
         {
             IReadOnlyList<Tower> towers = MapTowerManager.Instance.GetTowerByType("RefractiveCrystal");
-            foreach (Tower temp in towers)
+            foreach (Tower tower in towers)
             {
-                RefractiveCrystal tempN = temp.GetComponent<RefractiveCrystal>();
-                if (tempN.TowerActiveState == TowerActiveState.Death || tempN == null || dfsVisList.Contains(tempN) || Vector2.Distance(tempN.transform.position, transform.position) > Mathf.Max(tempN.AttackRange, AttackRange)) continue;
-                if (CheckHide(transform.position, tempN.transform.position)) continue;
-                dfsVisList.Add(tempN);
+                RefractiveCrystal crystal = tower.GetComponent<RefractiveCrystal>();
+                if (crystal.TowerActiveState == TowerActiveState.Death || crystal == null || dfsVisList.Contains(crystal) || Vector2.Distance(crystal.transform.position, transform.position) > Mathf.Max(crystal.AttackRange, AttackRange)) continue;
+                if (CheckHide(transform.position, crystal.transform.position)) continue;
+                dfsVisList.Add(crystal);
                 dfsVisListFromID.Add(-1);
-                DFS(tempN, dfsVisList.Count - 1);
+                DFS(crystal, dfsVisList.Count - 1);
             }
         }
         int index = -1;
-        int healthMinNumber = -1;
-        bool breakFlag2 = false;
+        int targetHealth = -1;
+        bool foundWithoutState = false;
         for (int i = 0; i < dfsList.Count; i++)
         {
-            Enemy tempEnemy = dfsList[i].GetComponent<Enemy>();
-            if (!tempEnemy.HasState(enemyState.enemyStateName))
+            Enemy enemy = dfsList[i].GetComponent<Enemy>();
+            if (!enemy.HasState(enemyState.enemyStateName))
             {
-                if (!breakFlag2)
+                if (!foundWithoutState)
                 {
-                    breakFlag2 = true;
-                    healthMinNumber = tempEnemy.Health;
+                    foundWithoutState = true;
+                    targetHealth = enemy.Health;
                     lockTarget = dfsList[i].transform;
                     index = i;
                 }
                 else
                 {
-                    if (tempEnemy.Health > healthMinNumber)
+                    if (enemy.Health > targetHealth)
                     {
-                        healthMinNumber = tempEnemy.Health;
+                        targetHealth = enemy.Health;
                         lockTarget = dfsList[i].transform;
                         index = i;
                     }
                 }
             }
-            else if (tempEnemy.Health > healthMinNumber && !breakFlag2)
+            else if (enemy.Health > targetHealth && !foundWithoutState)
             {
-                healthMinNumber = tempEnemy.Health;
+                targetHealth = enemy.Health;
                 lockTarget = dfsList[i].transform;
                 index = i;
             }

@@ -38,9 +38,9 @@ public class FreezeCrystal : Tower
         int cnt = ComboCount;
         while (cnt > 0)
         {
-            Enemy tempEnemy = lockTarget.GetComponent<Enemy>();
-            tempEnemy.AddState(enemyState, GetSpecialElementValue(SpecialElementType.FreezeTime) - 0.1f);
-            tempEnemy.GainHp(-(int)AttackPower, true);
+            Enemy enemy = lockTarget.GetComponent<Enemy>();
+            enemy.AddState(enemyState, GetSpecialElementValue(SpecialElementType.FreezeTime) - 0.1f);
+            enemy.GainHp(-(int)AttackPower, true);
             AttackAnime();
             yield return new WaitForSeconds(ComboTime);
             cnt--;
@@ -71,14 +71,14 @@ public class FreezeCrystal : Tower
         if (!breakFlag)
         {
             IReadOnlyList<Tower> towers = MapTowerManager.Instance.GetTowerByType("RefractiveCrystal");
-            foreach (Tower temp in towers)
+            foreach (Tower tower in towers)
             {
-                RefractiveCrystal tempN = temp.GetComponent<RefractiveCrystal>();
-                if (tempN.TowerActiveState == TowerActiveState.Death || tempN == null || dfsVisList.Contains(tempN) || Vector2.Distance(tempN.transform.position, node.transform.position) > Mathf.Max(tempN.AttackRange, node.AttackRange)) continue;
-                if (CheckHide(node.transform.position, tempN.transform.position)) continue;
-                dfsVisList.Add(tempN);
+                RefractiveCrystal crystal = tower.GetComponent<RefractiveCrystal>();
+                if (crystal.TowerActiveState == TowerActiveState.Death || crystal == null || dfsVisList.Contains(crystal) || Vector2.Distance(crystal.transform.position, node.transform.position) > Mathf.Max(crystal.AttackRange, node.AttackRange)) continue;
+                if (CheckHide(node.transform.position, crystal.transform.position)) continue;
+                dfsVisList.Add(crystal);
                 dfsVisListFromID.Add(id);
-                DFS(tempN, dfsVisList.Count - 1);
+                DFS(crystal, dfsVisList.Count - 1);
                 if (breakFlag) return;
             }
         }
@@ -116,24 +116,24 @@ public class FreezeCrystal : Tower
         if (!breakFlag)
         {
             IReadOnlyList<Tower> towers = MapTowerManager.Instance.GetTowerByType("RefractiveCrystal");
-            foreach (Tower temp in towers)
+            foreach (Tower tower in towers)
             {
-                RefractiveCrystal tempN = temp.GetComponent<RefractiveCrystal>();
-                if (tempN.TowerActiveState == TowerActiveState.Death || tempN == null || dfsVisList.Contains(tempN) || Vector2.Distance(tempN.transform.position, transform.position) > Mathf.Max(tempN.AttackRange, AttackRange)) continue;
-                if (CheckHide(transform.position, tempN.transform.position)) continue;
-                dfsVisList.Add(tempN);
+                RefractiveCrystal crystal = tower.GetComponent<RefractiveCrystal>();
+                if (crystal.TowerActiveState == TowerActiveState.Death || crystal == null || dfsVisList.Contains(crystal) || Vector2.Distance(crystal.transform.position, transform.position) > Mathf.Max(crystal.AttackRange, AttackRange)) continue;
+                if (CheckHide(transform.position, crystal.transform.position)) continue;
+                dfsVisList.Add(crystal);
                 dfsVisListFromID.Add(-1);
-                DFS(tempN, dfsVisList.Count - 1);
+                DFS(crystal, dfsVisList.Count - 1);
             }
         }
         int index = -1;
         for (int i = 0; i < dfsList.Count; i++)
         {
-            Enemy tempEnemy = dfsList[i].GetComponent<Enemy>();
+            Enemy enemy = dfsList[i].GetComponent<Enemy>();
             {
                 lockTarget = dfsList[i].transform;
                 index = i;
-                if (!tempEnemy.HasState(enemyState.enemyStateName)) break;
+                if (!enemy.HasState(enemyState.enemyStateName)) break;
             }
         }
         if (TargetExsit(lockTarget))
