@@ -9,17 +9,17 @@ public class TargetPosition : MonoBehaviour
 		Vector3 res = Vector3.zero;
 		if (circal)
 		{
-			float r2 = Random.Range(0f, 360f);
-			float d2 = radio * Random.Range(0f, 1f);
-			res = transform.position + new Vector3(d2 * Mathf.Cos(r2), d2 * Mathf.Sin(r2), 0f);
+			float angle = Random.Range(0f, 360f);
+			float distance = radio * Random.Range(0f, 1f);
+			res = transform.position + new Vector3(distance * Mathf.Cos(angle), distance * Mathf.Sin(angle), 0f);
 		}
 		else
 		{
-			float x2 = Random.Range(0f, 1f);
-			int num = ((Random.Range(0, 2) % 2 == 0) ? 1 : (-1));
-			float y2 = Random.Range(0f, 1f);
-			int num2 = ((Random.Range(0, 2) % 2 == 0) ? 1 : (-1));
-			res = transform.position + new Vector3(transform.localScale.x / 2f * x2 * (float)num, transform.localScale.y / 2f * y2 * (float)num2, 0f);
+			float xRate = Random.Range(0f, 1f);
+			int xSign = ((Random.Range(0, 2) % 2 == 0) ? 1 : (-1));
+			float yRate = Random.Range(0f, 1f);
+			int ySign = ((Random.Range(0, 2) % 2 == 0) ? 1 : (-1));
+			res = transform.position + new Vector3(transform.localScale.x / 2f * xRate * xSign, transform.localScale.y / 2f * yRate * ySign, 0f);
 		}
 		return res;
 	}

@@ -57,9 +57,9 @@ public class TruthSquare : Enemy
 		if (currentCount + 1 != targetList.Count)
 		{
 			currentCount++;
-			float r2 = Random.Range(0f, 360f);
-			float d2 = targetList[currentCount].radio * Random.Range(0f, 0.3f);
-			targetPosition = targetList[currentCount].transform.position + new Vector3(d2 * Mathf.Cos(r2), d2 * Mathf.Sin(r2), 0f);
+			float angle = Random.Range(0f, 360f);
+			float offsetRadio = targetList[currentCount].radio * Random.Range(0f, 0.3f);
+			targetPosition = targetList[currentCount].transform.position + new Vector3(offsetRadio * Mathf.Cos(angle), offsetRadio * Mathf.Sin(angle), 0f);
 		}
 	}
 
