@@ -12,11 +12,11 @@ public class DayData
 
 	public int TotalSecond => MorningSecond + AfternoonSecond + EveningSecond;
 
-	public int MorningSecond => (int)((float)daySecond * ((morningSecondRate > 0f) ? (morningSecondRate + Singleton<ConstManager>.Instance.gameConstConfig.GetDifficultyConfig(Singleton<GameDataManager>.Instance.LevelDifficulty).extraMorningSecondRate) : morningSecondRate));
+	public int MorningSecond => (int)(daySecond * ((morningSecondRate > 0f) ? (morningSecondRate + Singleton<ConstManager>.Instance.gameConstConfig.GetDifficultyConfig(Singleton<GameDataManager>.Instance.LevelDifficulty).extraMorningSecondRate) : morningSecondRate));
 
-	public int AfternoonSecond => (int)(float)((float)daySecond * afternoonSecondRate);
+	public int AfternoonSecond => (int)(daySecond * afternoonSecondRate);
 
-	public int EveningSecond => (int)(float)((float)daySecond * eveningSecondRate);
+	public int EveningSecond => (int)(daySecond * eveningSecondRate);
 
 	[Header("持续时间")]
 	public float morningSecondRate = 0.3f;
