@@ -85,11 +85,11 @@ public class LevelBuffManager : Singleton<LevelBuffManager>
 			List<Tower> allTowerList = new List<Tower>();
 			foreach (KeyValuePair<string, List<Tower>> mapTower in Singleton<MapTowerManager>.Instance.MapTowers)
 			{
-				foreach (Tower item in mapTower.Value)
+				foreach (Tower tower in mapTower.Value)
 				{
-					if (Singleton<MapDataManager>.Instance.CheckIsInMap(Singleton<MapDataManager>.Instance.WorldToArrayPos(item.transform.position).y, Singleton<MapDataManager>.Instance.WorldToArrayPos(item.transform.position).x, true))
+					if (Singleton<MapDataManager>.Instance.CheckIsInMap(Singleton<MapDataManager>.Instance.WorldToArrayPos(tower.transform.position).y, Singleton<MapDataManager>.Instance.WorldToArrayPos(tower.transform.position).x, true))
 					{
-						allTowerList.Add(item);
+						allTowerList.Add(tower);
 					}
 				}
 			}
@@ -124,11 +124,11 @@ public class LevelBuffManager : Singleton<LevelBuffManager>
 			Singleton<ScreenVFXManager>.Instance.ShakeScreen(0.5f, 0.03f);
 			foreach (Tower bombTower in Singleton<MapTowerManager>.Instance.GetTowersBySquare(setPos, 1))
 			{
-				List<Tower> list = Singleton<MapTowerManager>.Instance.GetTowersBySquare(bombTower.transform.position, 2);
+				List<Tower> nearTowers = Singleton<MapTowerManager>.Instance.GetTowersBySquare(bombTower.transform.position, 2);
 				bool canDamage = false;
-				foreach (Tower item2 in list)
+				foreach (Tower nearTower in nearTowers)
 				{
-					if ((item2.TowerData.towerName == "LightningRod" || item2.TowerData.towerName == "EarthTower") && item2.TowerActiveState != TowerActiveState.Death)
+					if ((nearTower.TowerData.towerName == "LightningRod" || nearTower.TowerData.towerName == "EarthTower") && nearTower.TowerActiveState != TowerActiveState.Death)
 					{
 						canDamage = true;
 						break;
@@ -169,11 +169,10 @@ public class LevelBuffManager : Singleton<LevelBuffManager>
 
 	public void AddTowerState(TowerStateData_SO towerState)
 	{
-		if (!(towerState == null))
+		if (towerState != null)
 		{
 			TowerEnvironmentStateList.Add(towerState);
-			Tower[] array = Object.FindObjectsOfType<Tower>();
-			foreach (Tower tower in array)
+			foreach (Tower tower in Object.FindObjectsOfType<Tower>())
 			{
 				if (Singleton<MapDataManager>.Instance.CheckIsInMap(Singleton<MapDataManager>.Instance.WorldToArrayPos(tower.transform.position).y, Singleton<MapDataManager>.Instance.WorldToArrayPos(tower.transform.position).x, true))
 				{
@@ -185,11 +184,10 @@ public class LevelBuffManager : Singleton<LevelBuffManager>
 
 	public void RemoveTowerState(TowerStateData_SO towerState)
 	{
-		if (!(towerState == null) && TowerEnvironmentStateList.Contains(towerState))
+		if (towerState != null && TowerEnvironmentStateList.Contains(towerState))
 		{
 			TowerEnvironmentStateList.Remove(towerState);
-			Tower[] array = Object.FindObjectsOfType<Tower>();
-			foreach (Tower tower in array)
+			foreach (Tower tower in Object.FindObjectsOfType<Tower>())
 			{
 				tower.RemoveState(towerState);
 			}
@@ -198,26 +196,26 @@ public class LevelBuffManager : Singleton<LevelBuffManager>
 
 	public void AddEnemyState(EnemyStateData_SO enemyState)
 	{
-		if (!(enemyState == null))
+		if (enemyState != null)
 		{
 			EnemyEnvironmentStateList.Add(enemyState);
-			Enemy[] array = Object.FindObjectsOfType<Enemy>();
-			for (int i = 0; i < array.Length; i++)
+			Enemy[] enemies = Object.FindObjectsOfType<Enemy>();
+			for (int i = 0; i < enemies.Length; i++)
 			{
-				array[i].AddState(enemyState, -1f);
+				enemies[i].AddState(enemyState, -1f);
 			}
 		}
 	}
 
 	public void RemoveEnemyState(EnemyStateData_SO enemyState)
 	{
-		if (!(enemyState == null) && EnemyEnvironmentStateList.Contains(enemyState))
+		if (enemyState != null && EnemyEnvironmentStateList.Contains(enemyState))
 		{
 			EnemyEnvironmentStateList.Remove(enemyState);
-			Enemy[] array = Object.FindObjectsOfType<Enemy>();
-			for (int i = 0; i < array.Length; i++)
+			Enemy[] enemies = Object.FindObjectsOfType<Enemy>();
+			for (int i = 0; i < enemies.Length; i++)
 			{
-				array[i].RemoveState(enemyState);
+				enemies[i].RemoveState(enemyState);
 			}
 		}
 	}
