@@ -138,15 +138,13 @@ public class LevelDataManager : Singleton<LevelDataManager>
 	public void RegisterSunnyTower()
 	{
 		sunnyTowerList.Clear();
-		SunTower[] array = UnityEngine.Object.FindObjectsOfType<SunTower>();
-		foreach (SunTower item in array)
+		foreach (SunTower sunTower in UnityEngine.Object.FindObjectsOfType<SunTower>())
 		{
-			sunnyTowerList.Add(item);
+			sunnyTowerList.Add(sunTower);
 		}
-		MiniSunTower[] array2 = UnityEngine.Object.FindObjectsOfType<MiniSunTower>();
-		foreach (MiniSunTower item2 in array2)
+		foreach (MiniSunTower miniSunTower in UnityEngine.Object.FindObjectsOfType<MiniSunTower>())
 		{
-			sunnyTowerList.Add(item2);
+			sunnyTowerList.Add(miniSunTower);
 		}
 	}
 
