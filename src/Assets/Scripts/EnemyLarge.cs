@@ -399,18 +399,18 @@ public class LargeQuadrangle : Enemy
 
         foreach (var item in enemyData.initOnDeath)
         {
-            int num = item.iniNumber;
+            int spawnNumber = item.iniNumber;
 
             if (Singleton<GameDataManager>.Instance.LevelDifficulty == Difficulty.Hard)
             {
-                num -= spawnDecreaseHard;
+                spawnNumber -= spawnDecreaseHard;
             }
             if (Singleton<GameDataManager>.Instance.LevelDifficulty == Difficulty.Normal)
             {
-                num -= spawnDecreaseNormal;
+                spawnNumber -= spawnDecreaseNormal;
             }
 
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < spawnNumber; i++)
             {
                 Singleton<PoolManager>.Instance.GetObject(item.initPrefab).GetComponent<Enemy>().Init(transform.position, strengthMulRate, targetList, currentCount, true);
             }
