@@ -18,7 +18,7 @@ public class BossCircal : Enemy
             enemyWalls.Add(Singleton<PoolManager>.Instance.GetObject(enemyWallPrefabs[i]).GetComponent<EnemyWall>());
             wallExsit.Add(true);
             enemyWalls[enemyWalls.Count-1].InitWall(transform.position, (int)(MaxHealth*enemyWallHpRate[i]),
-                (EnemyBodyType)(int)(enemyData.enemyBodyType - 1),transform, DeathCallBack,ColliderCallBack);
+                enemyData.enemyBodyType - 1,transform, DeathCallBack,ColliderCallBack);
         }
     }
 
