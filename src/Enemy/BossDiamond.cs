@@ -44,10 +44,10 @@ public class BossDiamond : Enemy
                 yield break;
             }
 
-            var obs = Physics2D.OverlapCircleAll(transform.position, 5, enemyLayer);
-            foreach (var ob in obs)
+            var nearEnemies = Physics2D.OverlapCircleAll(transform.position, 5, enemyLayer);
+            foreach (var nearEnemy in nearEnemies)
             {
-                var enemy = ob.GetComponent<Enemy>();
+                var enemy = nearEnemy.GetComponent<Enemy>();
                 if (enemy.enemyData.enemyBodyType != EnemyBodyType.Boss && enemy != this &&
                     !enemy.HasState(enemyStateData.enemyStateName))
                 {
