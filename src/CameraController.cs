@@ -62,7 +62,6 @@ public class CameraController : Singleton<CameraController>
 
     public void ResetCameraScale()
     {
-        var resolution = Screen.currentResolution;
         int width = Screen.width, height = Screen.height;
         Debug.Log($"CurrentResolution: {width}x{height}");
         if (9f / 16f <= (float)height / width)
