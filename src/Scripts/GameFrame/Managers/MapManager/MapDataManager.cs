@@ -86,9 +86,9 @@ public class MapDataManager : Singleton<MapDataManager>
     public void Init(Tilemap[] tilemaps)
     {
         // 先遍历寻找是否有关卡数据
-        foreach (Tilemap t in tilemaps)
+        foreach (Tilemap tilemap in tilemaps)
         {
-            levelTilemap = t;
+            levelTilemap = tilemap;
         }
 
         //生成边界图
@@ -145,7 +145,7 @@ public class MapDataManager : Singleton<MapDataManager>
     public Vector2 StartMapMidPos()
     {
         //计算中心位置(通过左右下上的坐标)
-        return new Vector2((float)(leftBound + rightBound) / 2f, (float)(upBound + downBound) / 2f);
+        return new Vector2((leftBound + rightBound) / 2f, (upBound + downBound) / 2f);
     }
 
     /// <summary>
