@@ -269,7 +269,7 @@ public class MapTowerManager : Singleton<MapTowerManager>
 
     public void SellTower(Tower tower)
     {
-        LevelDataManager.Instance.GainMoney(Mathf.CeilToInt((float)tower.TotalMoneyCost *
+        LevelDataManager.Instance.GainMoney(Mathf.CeilToInt(tower.TotalMoneyCost *
             (LevelStateManager.Instance.IsFirstPrepare() ? 1.0f : ConstManager.Instance.towerConstConfig.sellFundsRate) / 10) * 10);
 
         LevelDataManager.Instance.GainRock(tower.TotalRockCost);
