@@ -130,7 +130,7 @@ public class StageSC_10Controller : MonoBehaviour
             yield return new WaitForSecondsRealtime(1f);
             Singleton<ScreenVFXManager>.Instance.FadeOut(1);
             yield return new WaitForSecondsRealtime(1f);
-            Singleton<UIManager>.Instance.timeScaleController.OnClickButton(1);
+            Singleton<UIManager>.Instance.timeScaleController.OnClickButton(Singleton<UIManager>.Instance.timeScaleController.indexOfNormal);
         }
 
     }
