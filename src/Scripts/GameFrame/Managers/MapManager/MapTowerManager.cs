@@ -68,9 +68,9 @@ public class MapTowerManager : Singleton<MapTowerManager>
         }
 
         //提取已经有的塔
-        foreach (Tower t in towers)
+        foreach (Tower tower in towers)
         {
-            AddTower(t.transform.position, t);       //中心位置处添加塔
+            AddTower(tower.transform.position, tower);       //中心位置处添加塔
         }
     }
 
@@ -119,12 +119,12 @@ public class MapTowerManager : Singleton<MapTowerManager>
         {
             for (int j = -lenght; j <= lenght; ++j)
             {
-                Tower t = GetTower(Ui + i, Uj + j);
+                Tower tower = GetTower(Ui + i, Uj + j);
 
-                if (t == null)
+                if (tower == null)
                     continue;
 
-                towers.Add(t);
+                towers.Add(tower);
             }
         }
 
@@ -147,17 +147,17 @@ public class MapTowerManager : Singleton<MapTowerManager>
         {
             for (int j = -lenght; j <= lenght; ++j)
             {
-                Tower t = GetTower(Ui + i, Uj + j);
+                Tower tower = GetTower(Ui + i, Uj + j);
 
-                if (t == null)
+                if (tower == null)
                     continue;
 
-                if (!towers.ContainsKey(t.TowerData.towerName))
+                if (!towers.ContainsKey(tower.TowerData.towerName))
                 {
-                    towers.Add(t.TowerData.towerName, 0);
+                    towers.Add(tower.TowerData.towerName, 0);
                 }
 
-                towers[t.TowerData.towerName]++;
+                towers[tower.TowerData.towerName]++;
             }
         }
 
@@ -178,12 +178,12 @@ public class MapTowerManager : Singleton<MapTowerManager>
 
         for (int i = 0; i < 4; ++i)
         {
-            Tower t = GetTower(Ui + towerOffsets[i, 0], Uj + towerOffsets[i, 1]);
+            Tower tower = GetTower(Ui + towerOffsets[i, 0], Uj + towerOffsets[i, 1]);
 
-            if (t == null)
+            if (tower == null)
                 continue;
 
-            towers.Add(t);
+            towers.Add(tower);
         }
 
         return towers;
