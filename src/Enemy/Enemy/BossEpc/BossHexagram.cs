@@ -55,14 +55,14 @@ public class BossHexagram : Enemy
             if (enemyState == EnemyState.Death) { yield break; }
             for (int j = 0; j < bulletNumberSkill; j++)
             {
-                int h = bulletNumberSkill / 2;
+                int mid = bulletNumberSkill / 2;
                 if (bulletNumberSkill % 2 == 1)
                 {
-                    Shoot(bulletPrefab, Quaternion.AngleAxis(bulletIntervalAngleSkill * (j - h), Vector3.forward) * Quaternion.AngleAxis(i * 10, Vector3.forward) * transform.right);
+                    Shoot(bulletPrefab, Quaternion.AngleAxis(bulletIntervalAngleSkill * (j - mid), Vector3.forward) * Quaternion.AngleAxis(i * 10, Vector3.forward) * transform.right);
                 }
                 else
                 {
-                    Shoot(bulletPrefab, Quaternion.AngleAxis(bulletIntervalAngleSkill * (j - h) + bulletIntervalAngleSkill / 2, Vector3.forward) * Quaternion.AngleAxis(i * 10, Vector3.forward) * transform.right);
+                    Shoot(bulletPrefab, Quaternion.AngleAxis(bulletIntervalAngleSkill * (j - mid) + bulletIntervalAngleSkill / 2, Vector3.forward) * Quaternion.AngleAxis(i * 10, Vector3.forward) * transform.right);
                 }
             }
 
@@ -114,14 +114,14 @@ public class BossHexagram : Enemy
     {
         for (int i = 0; i < bulletNumber; i++)
         {
-            int h = bulletNumber / 2;
+            int mid = bulletNumber / 2;
             if (bulletNumber % 2 == 1)
             {
-                Shoot(bulletPrefab, Quaternion.AngleAxis(bulletIntervalAngle * (i - h), Vector3.forward) * transform.right);
+                Shoot(bulletPrefab, Quaternion.AngleAxis(bulletIntervalAngle * (i - mid), Vector3.forward) * transform.right);
             }
             else
             {
-                Shoot(bulletPrefab, Quaternion.AngleAxis(bulletIntervalAngle * (i - h) + bulletIntervalAngle / 2, Vector3.forward) * transform.right);
+                Shoot(bulletPrefab, Quaternion.AngleAxis(bulletIntervalAngle * (i - mid) + bulletIntervalAngle / 2, Vector3.forward) * transform.right);
             }
 
         }
