@@ -68,72 +68,72 @@ public class GameConstConfig : ScriptableObject
     {
         get
         {
-            List<RecipeData> list = new List<RecipeData>();
-            foreach (RecipeData d in Singleton<ConstManager>.Instance.gameConstConfig.arrowTowerUpgrade)
+            List<RecipeData> recipeDatas = new List<RecipeData>();
+            foreach (RecipeData recipeData in Singleton<ConstManager>.Instance.gameConstConfig.arrowTowerUpgrade)
             {
-                list.Add(d);
+                recipeDatas.Add(recipeData);
             }
-            foreach (RecipeData d in Singleton<ConstManager>.Instance.gameConstConfig.arrowTowerDegrade)
+            foreach (RecipeData recipeData in Singleton<ConstManager>.Instance.gameConstConfig.arrowTowerDegrade)
             {
-                list.Add(d);
+                recipeDatas.Add(recipeData);
             }
-            foreach (RecipeData d in Singleton<ConstManager>.Instance.gameConstConfig.crystalTowerUpgrade)
+            foreach (RecipeData recipeData in Singleton<ConstManager>.Instance.gameConstConfig.crystalTowerUpgrade)
             {
-                list.Add(d);
+                recipeDatas.Add(recipeData);
             }
-            foreach (RecipeData d in Singleton<ConstManager>.Instance.gameConstConfig.crystalTowerDegrade)
+            foreach (RecipeData recipeData in Singleton<ConstManager>.Instance.gameConstConfig.crystalTowerDegrade)
             {
-                list.Add(d);
+                recipeDatas.Add(recipeData);
             }
-            foreach (RecipeData d in Singleton<ConstManager>.Instance.gameConstConfig.wallUpgrade)
+            foreach (RecipeData recipeData in Singleton<ConstManager>.Instance.gameConstConfig.wallUpgrade)
             {
-                list.Add(d);
+                recipeDatas.Add(recipeData);
             }
-            foreach (RecipeData d in Singleton<ConstManager>.Instance.gameConstConfig.wallDegrade)
+            foreach (RecipeData recipeData in Singleton<ConstManager>.Instance.gameConstConfig.wallDegrade)
             {
-                list.Add(d);
+                recipeDatas.Add(recipeData);
             }
-            foreach (RecipeData d in Singleton<ConstManager>.Instance.gameConstConfig.goldMineUpgrade)
+            foreach (RecipeData recipeData in Singleton<ConstManager>.Instance.gameConstConfig.goldMineUpgrade)
             {
-                list.Add(d);
+                recipeDatas.Add(recipeData);
             }
-            foreach (RecipeData d in Singleton<ConstManager>.Instance.gameConstConfig.goldMineDegrade)
+            foreach (RecipeData recipeData in Singleton<ConstManager>.Instance.gameConstConfig.goldMineDegrade)
             {
-                list.Add(d);
+                recipeDatas.Add(recipeData);
             }
-            foreach (RecipeData d in Singleton<ConstManager>.Instance.gameConstConfig.castTowers)
+            foreach (RecipeData recipeData in Singleton<ConstManager>.Instance.gameConstConfig.castTowers)
             {
-                list.Add(d);
+                recipeDatas.Add(recipeData);
             }
-            foreach (RecipeData d in Singleton<ConstManager>.Instance.gameConstConfig.zapTowers)
+            foreach (RecipeData recipeData in Singleton<ConstManager>.Instance.gameConstConfig.zapTowers)
             {
-                list.Add(d);
+                recipeDatas.Add(recipeData);
             }
-            foreach (RecipeData d in Singleton<ConstManager>.Instance.gameConstConfig.heroTowers)
+            foreach (RecipeData recipeData in Singleton<ConstManager>.Instance.gameConstConfig.heroTowers)
             {
-                list.Add(d);
+                recipeDatas.Add(recipeData);
             }
-            foreach (RecipeData d in Singleton<ConstManager>.Instance.gameConstConfig.cannonTowers)
+            foreach (RecipeData recipeData in Singleton<ConstManager>.Instance.gameConstConfig.cannonTowers)
             {
-                list.Add(d);
+                recipeDatas.Add(recipeData);
             }
-            foreach (RecipeData d in Singleton<ConstManager>.Instance.gameConstConfig.weatherTowers)
+            foreach (RecipeData recipeData in Singleton<ConstManager>.Instance.gameConstConfig.weatherTowers)
             {
-                list.Add(d);
+                recipeDatas.Add(recipeData);
             }
-            foreach (RecipeData d in Singleton<ConstManager>.Instance.gameConstConfig.otherTowerRecipe)
+            foreach (RecipeData recipeData in Singleton<ConstManager>.Instance.gameConstConfig.otherTowerRecipe)
             {
-                list.Add(d);
+                recipeDatas.Add(recipeData);
             }
-            foreach (RecipeData d in Singleton<ConstManager>.Instance.gameConstConfig.supportTowerRecipe)
+            foreach (RecipeData recipeData in Singleton<ConstManager>.Instance.gameConstConfig.supportTowerRecipe)
             {
-                list.Add(d);
+                recipeDatas.Add(recipeData);
             }
-            foreach (RecipeData d in Singleton<ConstManager>.Instance.gameConstConfig.exchangeTower)
+            foreach (RecipeData recipeData in Singleton<ConstManager>.Instance.gameConstConfig.exchangeTower)
             {
-                list.Add(d);
+                recipeDatas.Add(recipeData);
             }
-            return list;
+            return recipeDatas;
         }
     }
 
