@@ -77,7 +77,6 @@ public class FadeUI: MonoBehaviour
         }
         FadeOut(1f);
         fairyGroup.gameObject.SetActive(false);
-        yield break;
     }
     
 }
