@@ -100,7 +100,7 @@ public class UpgradePanelController : MonoBehaviour
             foreach (var item in upgradeButtonList)
             {
                 //判断条件是否成功
-                item.CheckConditions((int)Singleton<LevelDataManager>.Instance.Money, (int)Singleton<LevelDataManager>.Instance.Rock, level, true);
+                item.CheckConditions(Singleton<LevelDataManager>.Instance.Money, Singleton<LevelDataManager>.Instance.Rock, level, true);
             }
         }
     }
@@ -117,7 +117,7 @@ public class UpgradePanelController : MonoBehaviour
             foreach (var item in upgradeButtonList)
             {
                 //判断条件是否成功
-                item.CheckConditions(number, (int)Singleton<LevelDataManager>.Instance.Rock, Singleton<LevelDataManager>.Instance.TechLevel, true);
+                item.CheckConditions(number, Singleton<LevelDataManager>.Instance.Rock, Singleton<LevelDataManager>.Instance.TechLevel, true);
             }
         }
     }
@@ -135,7 +135,7 @@ public class UpgradePanelController : MonoBehaviour
             foreach (var item in upgradeButtonList)
             {
                 //判断条件是否成功
-                item.CheckConditions((int)Singleton<LevelDataManager>.Instance.Money, number, Singleton<LevelDataManager>.Instance.TechLevel, true);
+                item.CheckConditions(Singleton<LevelDataManager>.Instance.Money, number, Singleton<LevelDataManager>.Instance.TechLevel, true);
             }
         }
     }

@@ -45,7 +45,7 @@ public class DegradeButton : MonoBehaviour, IPointerClickHandler
         else
         {
             var data = currentTower.HistoryUpgradeList[currentTower.HistoryUpgradeList.Count - 1];
-            money = Mathf.CeilToInt((float)Singleton<ConstManager>.Instance.GetUpgradeCost(currentTower.TowerData.buildCost, data.upgradeCostRate) *
+            money = Mathf.CeilToInt(Singleton<ConstManager>.Instance.GetUpgradeCost(currentTower.TowerData.buildCost, data.upgradeCostRate) *
                 (Singleton<LevelStateManager>.Instance.IsFirstPrepare() ? 1.0f : Singleton<ConstManager>.Instance.towerConstConfig.sellFundsRate) / 10) * 10;
             rock = (int)(data.upgradeCostRock * Singleton<LevelBuffManager>.Instance.rockCostRate);
             button.interactable = true;

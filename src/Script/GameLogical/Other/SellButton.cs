@@ -34,7 +34,7 @@ public class SellButton : MonoBehaviour, IPointerClickHandler
     {
         if (currentTower == null)
             return;
-        moneyTMP.text = "+" + Mathf.CeilToInt((float)currentTower.TotalMoneyCost *
+        moneyTMP.text = "+" + Mathf.CeilToInt(currentTower.TotalMoneyCost *
             (Singleton<LevelStateManager>.Instance.IsFirstPrepare() ? 1.0f : Singleton<ConstManager>.Instance.towerConstConfig.sellFundsRate) / 10) * 10;
         rockTMP.text = "+" + currentTower.TotalRockCost;
         button.interactable = true;

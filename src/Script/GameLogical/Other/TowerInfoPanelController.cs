@@ -183,7 +183,7 @@ public class TowerInfoPanelController : MonoBehaviour
 
     public void UpdateHealth()
     {
-        towerFillImage.fillAmount = (float)currentTower.Health / (float)currentTower.MaxHealth;
+        towerFillImage.fillAmount = (float)currentTower.Health / currentTower.MaxHealth;
         healthTMP.text = "<color=#" + ColorUtility.ToHtmlStringRGBA(towerFillImage.fillAmount >= 0.3f ? (towerFillImage.fillAmount >= 0.6f ? highHealthColor : normalHealthColor) : lowHealthColor) + "> " + ((int)(towerFillImage.fillAmount * 100f)).ToString() + "%</color>";
     }
 

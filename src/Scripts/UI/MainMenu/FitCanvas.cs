@@ -10,7 +10,7 @@ public class FitCanvas : MonoBehaviour
 
     public void AutoFitCanvas(CanvasScaler canvasScaler)
     {
-        float standardRatio = (float)canvasScaler.referenceResolution.x / canvasScaler.referenceResolution.y;
+        float standardRatio = canvasScaler.referenceResolution.x / canvasScaler.referenceResolution.y;
         float screenRatio = (float)Screen.width / Screen.height;
         if (standardRatio <= screenRatio) // 如果参照物的横纵比不大于屏幕的横纵比，依照高度对齐
         {
