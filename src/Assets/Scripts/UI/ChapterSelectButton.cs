@@ -11,7 +11,7 @@ public class ChapterSelectButton : MonoBehaviour
     public UnlockCondition unlockCondition;   
 
     public TextMeshProUGUI textTMP;
-    bool flag = false;
+    bool autoSelect = false;
 
     public void Awake()
     {
@@ -19,7 +19,7 @@ public class ChapterSelectButton : MonoBehaviour
         Refresh();
         if(chapterNameText == GameDataManager.Instance.lastExitChapterPageNameText)
         {
-            flag = true;
+            autoSelect = true;
             button.isOn = true;
         }
     }
@@ -33,9 +33,9 @@ public class ChapterSelectButton : MonoBehaviour
     {
         if(button.isOn)
         {
-            if(flag)
+            if(autoSelect)
             {
-                flag = false;
+                autoSelect = false;
                 MapEventHander.CallClickChapterButtonEvent(chapterNameText, true);
                 return;
             }
