@@ -236,10 +236,10 @@ public class TowerInfoPanelController : MonoBehaviour
         currentUpgrade.Add(playerGift);
         foreach (var upgrade in currentTower.HistoryUpgradeList)
         {
-            var tmp = Instantiate(upgradePrefab, upgradeParent);
-            tmp.GetComponent<HistoryUpgradeInfo>().Init(upgrade.iconImage, upgrade.GetNameText(),
+            var upgradeInfo = Instantiate(upgradePrefab, upgradeParent);
+            upgradeInfo.GetComponent<HistoryUpgradeInfo>().Init(upgrade.iconImage, upgrade.GetNameText(),
                 upgrade.CreateNoRateDescribeString());
-            currentUpgrade.Add(tmp);
+            currentUpgrade.Add(upgradeInfo);
         }
     }
 
