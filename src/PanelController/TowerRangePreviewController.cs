@@ -103,13 +103,13 @@ public class TowerRangePreviewController : MonoBehaviour
         startMinRangeLocalScale = minRangePreview.transform.localScale;
         if (tower is MegaCastTower)
         {
-            var newTower = tower as MegaCastTower;
-            minRangePreview.transform.localScale = new Vector3(newTower.minRange / 0.5f, newTower.minRange / 0.5f);
+            var megaCastTower = tower as MegaCastTower;
+            minRangePreview.transform.localScale = new Vector3(megaCastTower.minRange / 0.5f, megaCastTower.minRange / 0.5f);
         }
         else if (tower is CastTower)
         {
-            var newTower = tower as CastTower;
-            minRangePreview.transform.localScale = new Vector3(newTower.minRange / 0.5f, newTower.minRange / 0.5f);
+            var castTower = tower as CastTower;
+            minRangePreview.transform.localScale = new Vector3(castTower.minRange / 0.5f, castTower.minRange / 0.5f);
         }
     }
     public void OnEnableUIEvent(LevelData_SO levelData)
