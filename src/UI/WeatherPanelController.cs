@@ -78,8 +78,7 @@ public class WeatherPanelController : MonoBehaviour
         {
             if (Singleton<ConstManager>.Instance.levelBuffConstConfig.GetLevelBuffInfo(buffType).showIcon)
             {
-                var obj = Instantiate(infoPrefab, parent);
-                var eventInfo = obj.GetComponent<EventInfo>();
+                var eventInfo = Instantiate(infoPrefab, parent).GetComponent<EventInfo>();
                 weatherInfos.Add(eventInfo);
                 var buff = Singleton<ConstManager>.Instance.levelBuffConstConfig.GetLevelBuffInfo(buffType);
                 eventInfo.Init(
