@@ -65,9 +65,9 @@ public class MapUIManager : MonoBehaviour
     {
         if (chapterSelectButtonDatas.Find(n => n.chapterNameText == levelChapterName) != null)
         {
-            foreach (var i in chapterSelectButtonDatas)
+            foreach (var chapterData in chapterSelectButtonDatas)
             {
-                i.mapContent.SetActive(false);
+                chapterData.mapContent.SetActive(false);
             }
             currentChapterName = levelChapterName;
             chapterSelectButtonDatas.Find(n => n.chapterNameText == levelChapterName).mapContent.SetActive(true);
@@ -89,19 +89,18 @@ public class MapUIManager : MonoBehaviour
     }
     public void RefreshLevelButton()
     {
-        LevelSelectButton[] ts = FindObjectsOfType<LevelSelectButton>();
-        foreach (var i in ts)
+        foreach (var levelButton in FindObjectsOfType<LevelSelectButton>())
         {
-            i.Refresh();
+            levelButton.Refresh();
         }
     }
     public Vector2 FindPosition(string name)
     {
-        foreach (var i in FindObjectsOfType<LevelSelectButton>())
+        foreach (var levelButton in FindObjectsOfType<LevelSelectButton>())
         {
-            if (i.LevelDatas.levelNameText == name)
+            if (levelButton.LevelDatas.levelNameText == name)
             {
-                return i.transform.position;
+                return levelButton.transform.position;
             }
         }
         return new Vector2(0, 0);
@@ -110,10 +109,10 @@ public class MapUIManager : MonoBehaviour
     {
         if (b == new Vector2(0, 0)) return null;
         var child = Instantiate(drawImagePrefab).GetComponent<Image>();
-        float l = Vector2.Distance(a, b);
+        float distance = Vector2.Distance(a, b);
         float angle = Vector2.SignedAngle(a - b, Vector2.left);
         child.GetComponent<RectTransform>().anchoredPosition = (a + b) / 2f;
-        child.GetComponent<RectTransform>().sizeDelta = new Vector2(l, 5f);
+        child.GetComponent<RectTransform>().sizeDelta = new Vector2(distance, 5f);
         child.transform.localRotation = Quaternion.AngleAxis(-angle, Vector3.forward);
         child.transform.SetParent(parent);
         return child;
