@@ -28,8 +28,7 @@ public class TechMapUIManager : MonoBehaviour
     {
         for (int i = lineParent.childCount - 1; i >= 0; i--)
             Destroy(lineParent.GetChild(i).gameObject);
-        ItemSelectButton[] cs = FindObjectsOfType<ItemSelectButton>();
-        foreach (var item in cs)
+        foreach (var item in FindObjectsOfType<ItemSelectButton>())
         {
             item.Refresh();
         }
@@ -37,8 +36,7 @@ public class TechMapUIManager : MonoBehaviour
 
     public Vector2 FindPosition(Items itemType)
     {
-        ItemSelectButton[] cs = FindObjectsOfType<ItemSelectButton>();
-        foreach (var item in cs)
+        foreach (var item in FindObjectsOfType<ItemSelectButton>())
         {
             if (item.Items == itemType)
             {
