@@ -16,11 +16,11 @@ public class ModPanelController : Singleton<ModPanelController>
             Destroy(modInfoButtons[i].gameObject);
         }
         modInfoButtons.Clear();
-        foreach(var i in Singleton<ModManager>.Instance.ModList)
+        foreach(var mod in Singleton<ModManager>.Instance.ModList)
         {
-            var t = Instantiate(modInfoButtonPrefab, modInfoButtonParent).GetComponent<ModInfoButton>();
-            t.Init(i.GetModNameID(),i.GetModNameText(I2.Loc.LocalizationManager.CurrentLanguage), i.GetModDescText(I2.Loc.LocalizationManager.CurrentLanguage), i.GetModAuthorText(), i.GetModVersionText(), i.GetModIcon(), Singleton<ModManager>.Instance.CurSaveData.activeModList.Contains(i.GetModNameID()));
-            modInfoButtons.Add(t);
+            var modInfoButton = Instantiate(modInfoButtonPrefab, modInfoButtonParent).GetComponent<ModInfoButton>();
+            modInfoButton.Init(mod.GetModNameID(),mod.GetModNameText(I2.Loc.LocalizationManager.CurrentLanguage), mod.GetModDescText(I2.Loc.LocalizationManager.CurrentLanguage), mod.GetModAuthorText(), mod.GetModVersionText(), mod.GetModIcon(), Singleton<ModManager>.Instance.CurSaveData.activeModList.Contains(mod.GetModNameID()));
+            modInfoButtons.Add(modInfoButton);
         }
         
     }
