@@ -240,7 +240,7 @@ public class LevelInfoPanel : MonoBehaviour
         RefreshDifficultyButton((int)Singleton<GameDataManager>.Instance.LevelDifficulty, index);
         // レベル選択する時 前記hpレートを戻す
         Singleton<LevelSpawnManager>.Instance.HpExtraMulRate = 1.0f;
-        if (Singleton<GameDataManager>.Instance.GetChallengeClearedDifficulty(levelDataGroup.levelNameText, index) == 3)
+        if (Singleton<GameDataManager>.Instance.GetChallengeClearedDifficulty(levelDataGroup.levelNameText, index) == (int)Difficulty.Impossible)
         {
             hpRateButtonRect.gameObject.SetActive(true);
         }
@@ -252,13 +252,13 @@ public class LevelInfoPanel : MonoBehaviour
         hpRateButtonTMP.text = ((string)(LocalizedString)"UI_Map_LevelInfoPanel_HpRateButtonTMP").Replace("{x}", Singleton<LevelSpawnManager>.Instance.HpExtraMulRate.ToString("F1"));
     }
 
-    public string CreateTimeText(int day, TimeState timeState, string pre = "", string fenge = " ", string sub = "")
+    public string CreateTimeText(int day, TimeState timeState, string pre = "", string separator = " ", string sub = "")
     {
         string times = string.Empty;
         times += pre;
         times += (string)(LocalizedString)dayTextKey;
         times += (day + 1).ToString();
-        times += fenge;
+        times += separator;
         if (timeState == TimeState.Morning)
         {
             times += (string)(LocalizedString)morningTextKey;
@@ -293,7 +293,6 @@ public class LevelInfoPanel : MonoBehaviour
 
     public void ClickHpRateButton()
     {
-        float res = Singleton<LevelSpawnManager>.Instance.HpExtraMulRate;
         Singleton<LevelSpawnManager>.Instance.HpExtraMulRate += 0.1f;
         if (Input.GetKey(KeyCode.LeftShift))
         {
@@ -309,13 +308,13 @@ public class LevelInfoPanel : MonoBehaviour
 
     public void RefreshDifficultyButton(int difficulty, int currentChallengeIndex)
     {
-        int difficultyage = difficulty;
-        if (!CheckDifficultyUnlocked() && difficultyage == 3)
+        int unlockedDifficulty = difficulty;
+        if (!CheckDifficultyUnlocked() && unlockedDifficulty == (int)Difficulty.Impossible)
         {
-            difficultyage--;
+            unlockedDifficulty--;
         }
-        difficultyButtonTMP.text = (string)(LocalizedString)Singleton<ConstManager>.Instance.gameConstConfig.GetDifficultyConfig(difficultyage).nameKey;
-        Singleton<GameDataManager>.Instance.LevelDifficulty = (Difficulty)difficultyage;
+        difficultyButtonTMP.text = (string)(LocalizedString)Singleton<ConstManager>.Instance.gameConstConfig.GetDifficultyConfig(unlockedDifficulty).nameKey;
+        Singleton<GameDataManager>.Instance.LevelDifficulty = (Difficulty)unlockedDifficulty;
     }
 
     public void ResetInfos()
