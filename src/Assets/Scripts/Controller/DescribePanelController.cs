@@ -116,10 +116,8 @@ public class DescribePanelController : MonoBehaviour
 
         describePanel.SetActive(true);
         currentGameObject = callGameObject; //谁触发的都可以
-        var titleKeyLocalize = onlyText ? titleKey : (string)(LocalizedString)titleKey;
-        var describeKeyLocalize = onlyText ? describeKey : (string)(LocalizedString)describeKey;
-        titleText.text = titleKeyLocalize;
-        describeText.text = describeKeyLocalize;
+        titleText.text = onlyText ? titleKey : (string)(LocalizedString)titleKey;
+        describeText.text = onlyText ? describeKey : (string)(LocalizedString)describeKey;
         describePanel.GetComponent<CanvasGroup>().DOFade(1f, fadeDuration).SetUpdate(true);
     }
 
