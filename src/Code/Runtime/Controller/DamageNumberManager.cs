@@ -62,7 +62,7 @@ public class DamageNumberManager : Singleton<DamageNumberManager>
         if (Singleton<OpinionManager>.Instance.UseDamageNumber == false)
             return;
 
-        DamageNumber number = towerDamageNumber.Spawn(pos, damage);
+        towerDamageNumber.Spawn(pos, damage);
     }
 
     public void CreateTowerHealNumber(Vector3 pos,int damage)
@@ -70,7 +70,7 @@ public class DamageNumberManager : Singleton<DamageNumberManager>
         if (Singleton<OpinionManager>.Instance.UseDamageNumber == false)
             return;
 
-        DamageNumber number = towerHealNumber.Spawn(pos, damage);
+        towerHealNumber.Spawn(pos, damage);
     }
 
     public void CreateTowerChargeNumber(Vector3 pos,int damage)
@@ -78,19 +78,19 @@ public class DamageNumberManager : Singleton<DamageNumberManager>
         if (Singleton<OpinionManager>.Instance.UseDamageNumber == false)
             return;
 
-        DamageNumber number = towerChargeNumber.Spawn(pos, damage);
+        towerChargeNumber.Spawn(pos, damage);
     }
     
     public void CreateMoneyProduceNumber(Vector3 pos, int value)
     {
 
-        DamageNumber number = moneyProduceNumber.Spawn(pos, value);
+        moneyProduceNumber.Spawn(pos, value);
     }
 
     public void CreateRockProduceNumber(Vector3 pos, int value)
     {
 
-        DamageNumber number = rockProduceNumber.Spawn(pos, value);
+        rockProduceNumber.Spawn(pos, value);
     }
 
     
