@@ -172,7 +172,7 @@ public class BuildPanelController : MonoBehaviour
     public void CreateButtons(List<GameObject> towerPrefabs)
     {
         buttonExsit = true;
-        var i = 0;
+        var keyIndex = 0;
         for (var j = 0; j < towerPrefabs.Count; j++)
         {
             if (towerPrefabs[j].GetComponent<Tower>().TowerData.towerName == "SecretTower")
@@ -186,11 +186,10 @@ public class BuildPanelController : MonoBehaviour
                     towerPrefabs[j] = Singleton<GameDataManager>.Instance.playerTowers[
                         UnityEngine.Random.Range(0, Singleton<GameDataManager>.Instance.playerTowers.Count)];
                 }
-                towerPrefabs[j].GetComponent<Tower>();
             }
             var btn = Instantiate(buildButton, transform);
             btn.GetComponent<BuildButton>()
-                .Init(towerPrefabs[j], i < shortcutKeyList.Count ? shortcutKeyList[i++] : "");
+                .Init(towerPrefabs[j], keyIndex < shortcutKeyList.Count ? shortcutKeyList[keyIndex++] : "");
             buildButtonList.Add(btn.GetComponent<BuildButton>());
         }
     }
