@@ -23,7 +23,6 @@ public class AchievementPanel : MonoBehaviour
             if(AchievementManager.Instance.GetAchievementData(item.name)!=null)
             {
                 AchievementInfoButton infoButton = Instantiate(achievementInfoButton, buttonParent).GetComponent<AchievementInfoButton>();
-                AchievementManager.Instance.GetAchievementData(item.name);
                 infoButton.Init(AchievementManager.Instance.GetAchievementIcon(item.difficultyLevel,
                     GameDataManager.Instance.HasAchievement(item.name)), GameDataManager.Instance.HasAchievement(item.name) ? item.GetAchievementName() : "???",
                     !GameDataManager.Instance.HasAchievement(item.name) && 
