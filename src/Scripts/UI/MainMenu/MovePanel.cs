@@ -57,7 +57,7 @@ public class MovePanel : MonoBehaviour
     {
         MoveOut();
     }
-    public void MoveIn(float duration = -1, float duration2 = -1, Action onFadeComplete = null)
+    public void MoveIn(float duration = -1, float fadeTime = -1, Action onFadeComplete = null)
     {
         rectTransform.DOKill();
         rectTransform.localPosition = new Vector3(startLocalPosX + deltaX, startLocalPosY + deltaY, rectTransform.localPosition.z);
@@ -67,14 +67,14 @@ public class MovePanel : MonoBehaviour
         {
             canvasGroup.DOKill();
             canvasGroup.alpha = 0;
-            canvasGroup.DOFade(startFade, duration2 == -1 ? fadeDuration : duration2).SetEase(fadeEase).SetUpdate(true).OnComplete(()=>
+            canvasGroup.DOFade(startFade, fadeTime == -1 ? fadeDuration : fadeTime).SetEase(fadeEase).SetUpdate(true).OnComplete(()=>
             {
                 onFadeComplete?.Invoke();
             });
         }
         
     }
-    public void MoveOut(float duration = -1, float duration2 = -1, Action onFadeComplete = null)
+    public void MoveOut(float duration = -1, float fadeTime = -1, Action onFadeComplete = null)
     {
         rectTransform.DOKill();
         rectTransform.DOLocalMoveX(startLocalPosX + deltaX, duration == -1 ? moveDuration : duration).SetEase(moveEase).SetUpdate(true);
@@ -82,7 +82,7 @@ public class MovePanel : MonoBehaviour
         if (useFade)
         {
             canvasGroup.DOKill();
-            canvasGroup.DOFade(0, duration2 == -1 ? fadeDuration : duration2).SetEase(fadeEase).SetUpdate(true).OnComplete(() =>
+            canvasGroup.DOFade(0, fadeTime == -1 ? fadeDuration : fadeTime).SetEase(fadeEase).SetUpdate(true).OnComplete(() =>
             {
                 onFadeComplete?.Invoke();
             });
