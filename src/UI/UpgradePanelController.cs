@@ -59,10 +59,10 @@ public class UpgradePanelController : MonoBehaviour
         //按按钮按键时触发按钮效果
         if (buttonIsExsit && upgradeButtonList != null)
         {
-            var temp = upgradeButtonList;
+            var startButtonList = upgradeButtonList;
             for (int i = 0; i < upgradeButtonList.Count; i++)
             {
-                if (upgradeButtonList != temp)
+                if (upgradeButtonList != startButtonList)
                     break;
                 upgradeButtonList[i].OnKeyPressedEvent(keyName);
             }
