@@ -28,23 +28,23 @@ public class StarPanelController : MonoBehaviour
         {
             return "0";
         }
-        string tmp = string.Empty;
+        string reversedText = string.Empty;
         int index = 0;
         while (number != 0)
         {
-            tmp += (number % 10).ToString();
+            reversedText += (number % 10).ToString();
             number /= 10;
             index++;
             if (index % 3 == 0 && number != 0)
             {
-                tmp += ",";
+                reversedText += ",";
             }
 
         }
         string res = string.Empty;
-        for (int i = tmp.Length - 1; i >= 0; --i)
+        for (int i = reversedText.Length - 1; i >= 0; --i)
         {
-            res += tmp[i].ToString();
+            res += reversedText[i].ToString();
         }
         return res;
     }
