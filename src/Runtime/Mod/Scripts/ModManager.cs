@@ -62,7 +62,7 @@ public class ModManager : Singleton<ModManager>
     /// <param name="modNameID">模组的名称（即modNameID）</param>
     public void SetModActive(string modNameID, bool active)
     {
-        // 0. 如果是活动状态就将这个mod加入启用列表
+        // 如果是活动状态就将这个mod加入启用列表
         if (active)
         {
             if (!curSaveData.activeModList.Contains(modNameID))
@@ -86,12 +86,12 @@ public class ModManager : Singleton<ModManager>
 
     public void SaveSettings()
     {
-        // 1. 存储最新的模组是否生效的设置
+        // 存储最新的模组是否生效的设置
         Singleton<SaveLoadManager>.Instance.Save<ModSaveData>(CurSaveData, "Mods");
     }
     public void Update()
     {
-        // 1. 执行所有生效的模组的update
+        // 执行所有生效的模组的update
         foreach (var modbase in activeModList)
         {
             modbase.Update();
