@@ -49,7 +49,7 @@ public class TowerHoldButton : MonoBehaviour,IPointerClickHandler
         }
         if(index + 1 == 10)
         {
-            shortCutTMP.text = (0).ToString();
+            shortCutTMP.text = "0";
         }
         if(index + 1 == 11)
         {
