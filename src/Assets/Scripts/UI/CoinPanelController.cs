@@ -49,13 +49,13 @@ public class CoinPanelController : MonoBehaviour
             return "0";
         }
         string backText = string.Empty;
-        int k = 0;
+        int digitCount = 0;
         while(number!=0)
         {
             backText += (number % 10).ToString();
             number /= 10;
-            k++;
-            if(k%3==0&&number!=0)
+            digitCount++;
+            if(digitCount%3==0&&number!=0)
             {
                 backText += ",";
             }
