@@ -183,7 +183,7 @@ public class TowerInfoPanelController : MonoBehaviour
 
     public void UpdateHealth()
     {
-        towerFillImage.fillAmount = (float)currentTower.Health / (float)currentTower.MaxHealth;
+        towerFillImage.fillAmount = (float)currentTower.Health / currentTower.MaxHealth;
         healthTMP.text = "<color=#" + ColorUtility.ToHtmlStringRGBA(towerFillImage.fillAmount >= 0.3f ? (towerFillImage.fillAmount >= 0.6f ? highHealthColor : normalHealthColor) : lowHealthColor) + "> " + ((int)(towerFillImage.fillAmount * 100f)).ToString() + "%</color>";
     }
 
@@ -236,10 +236,10 @@ public class TowerInfoPanelController : MonoBehaviour
         currentUpgrade.Add(playerGift);
         foreach (var upgrade in currentTower.HistoryUpgradeList)
         {
-            var tmp = Instantiate(upgradePrefab, upgradeParent);
-            tmp.GetComponent<HistoryUpgradeInfo>().Init(upgrade.iconImage, upgrade.GetNameText(),
+            var upgradeInfo = Instantiate(upgradePrefab, upgradeParent);
+            upgradeInfo.GetComponent<HistoryUpgradeInfo>().Init(upgrade.iconImage, upgrade.GetNameText(),
                 upgrade.CreateNoRateDescribeString());
-            currentUpgrade.Add(tmp);
+            currentUpgrade.Add(upgradeInfo);
         }
     }
 
