@@ -38,18 +38,11 @@ namespace UnityEngine
         public static void Quit() { quitRequested = true; }
     }
 
-    public struct Resolution
-    {
-        public int width, height;
-        public override string ToString() => $"{width} x {height}";
-    }
-
     public static class Screen
     {
         public static int width = 1920;
         public static int height = 1080;
         public static bool fullScreen = true;
-        public static Resolution currentResolution => new Resolution { width = width, height = height };
         public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
     }
 
