@@ -4,9 +4,9 @@ using UnityEngine;
 using Xunit;
 using static TestGame;
 
-public class Towers1Tests
+public class TowersAngryFairyToEarthTests
 {
-    static readonly string[] Part1 = { "AngryFairyTower", "AppleTower", "ArmedGoldMine", "ArrowTowerEX", "ArrowTowerTower",
+    static readonly string[] Towers = { "AngryFairyTower", "AppleTower", "ArmedGoldMine", "ArrowTowerEX", "ArrowTowerTower",
         "AttackRandomTower", "BabyArrowTower", "BakaArrowTower", "BarbedWall", "Bomb", "BoobyTrap", "BookTower", "BottleTower",
         "BugTower", "BullerProofWall", "CandyTowerA", "CandyTowerB", "Cannon", "CannonEX", "CastTower", "CheeseTower", "CoffeeTower",
         "Congealer", "Crossbow", "CrystalApple", "CrystalMine", "CrystalWatermelonTower", "CycloneTower", "DamageAmplifier",
@@ -41,14 +41,14 @@ public class Towers1Tests
     }
 
     [Fact]
-    public void EveryPart1TowerIsInTheListsAllTowerModGivesTheModApiFindsItAndTheSaveNamesItTheSupporterOnesStayBehindTheDlc()
+    public void EveryTowerFromAngryFairyToEarthIsInTheListsAllTowerModGivesTheModApiFindsItAndTheSaveNamesItTheSupporterOnesStayBehindTheDlc()
     {
         StartGame(null);
 
         List<string> all = ConstManager.Instance.gameConstConfig.GetAllTowers(true).ConvertAll(t => t.GetComponent<Tower>().TowerData.towerName);
-        Assert.All(Part1, name => Assert.Single(all, name));
-        Assert.All(Part1, name => Assert.Equal(name, ModTowerAPI.Instance.GetTowerPrefab(name).GetComponent<Tower>().TowerData.towerName));
-        Assert.Equal(Part1, new GameSaveData().GetTowerObject(Part1.ToList()).ConvertAll(t => t.GetComponent<Tower>().TowerData.towerName));
+        Assert.All(Towers, name => Assert.Single(all, name));
+        Assert.All(Towers, name => Assert.Equal(name, ModTowerAPI.Instance.GetTowerPrefab(name).GetComponent<Tower>().TowerData.towerName));
+        Assert.Equal(Towers, new GameSaveData().GetTowerObject(Towers.ToList()).ConvertAll(t => t.GetComponent<Tower>().TowerData.towerName));
         List<GameObject> withoutDlc = ConstManager.Instance.gameConstConfig.GetAllTowers();
         Assert.Contains(Resources.Load<GameObject>("Towers/Cannon"), withoutDlc);
         Assert.DoesNotContain(Resources.Load<GameObject>("Towers/BugTower"), withoutDlc);

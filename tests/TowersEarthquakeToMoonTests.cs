@@ -7,10 +7,10 @@ using Xunit;
 using Object = UnityEngine.Object;
 using static TestGame;
 
-// Part 2's towers, EarthquakeTower to MoonTower, on the shared map of level 1-4 in its morning (no wave yet).
-public class Towers2Tests
+// The towers EarthquakeTower to MoonTower, on the shared map of level 1-4 in its morning (no wave yet).
+public class TowersEarthquakeToMoonTests
 {
-    static readonly string[] Part2 =
+    static readonly string[] Towers =
     {
         "EarthquakeTower", "ElectricWall", "FairyTower", "FireBomb", "FireCyrstal", "FirecrackerTower", "FreezeCrystal", "Generator",
         "GhostTower", "GiantBomb", "GoldApple", "GoldMine", "GoldenWatermelonTower", "HappyFairyTower", "HealCrystal", "HealCrystalEX",
@@ -90,10 +90,10 @@ public class Towers2Tests
     {
         Battle(true);
         List<string> owned = GameDataManager.Instance.playerTowers.ConvertAll(t => t.GetComponent<Tower>().TowerData.towerName);
-        Assert.Empty(Part2.Except(owned));
-        Assert.Equal(Part2.Length, new GameSaveData().GetTowerObject(Part2.ToList()).Count);
+        Assert.Empty(Towers.Except(owned));
+        Assert.Equal(Towers.Length, new GameSaveData().GetTowerObject(Towers.ToList()).Count);
 
-        foreach (string name in Part2)
+        foreach (string name in Towers)
         {
             GameObject prefab = ModTowerAPI.Instance.GetTowerPrefab(name);
             Assert.Same(Resources.Load<GameObject>("Towers/" + name), prefab);

@@ -6,9 +6,9 @@ using Xunit;
 using Object = UnityEngine.Object;
 using static TestGame;
 
-public class Towers3Tests
+public class TowersMultipleArrowToZapTrapTests
 {
-    static readonly string[] Part3 = { "MultipleArrowTower", "PauseFairyTower", "PowerBomb", "Rampart", "RefractiveCrystal",
+    static readonly string[] Towers = { "MultipleArrowTower", "PauseFairyTower", "PowerBomb", "Rampart", "RefractiveCrystal",
         "ResourceConvertor", "ResourceRandomTower", "ReviveCrystal", "ReviveCrystalEX", "SacredBomb", "SalaryTower", "SecretTower",
         "SignTower", "SleepingArrowTower", "SpotlightCrystal", "StarTower", "StrengthArrowTower", "SuperSecretTower", "TempDeepGoldMine",
         "TemperatureSensor", "TemporaryArrowTower", "TemporaryFireCyrstal", "TemporaryHealCrystal", "ThermalTower", "WallEX", "WarmTower",
@@ -47,14 +47,14 @@ public class Towers3Tests
     }
 
     [Fact]
-    public void AllTowerModGivesEveryPart3TowerEachBuildsOnlyOnItsTilesTheDLCListsStayLockedAndTheHiddenOnesHide()
+    public void AllTowerModGivesEveryTowerFromMultipleArrowToZapTrapEachBuildsOnlyOnItsTilesTheDLCListsStayLockedAndTheHiddenOnesHide()
     {
         string dataDir = StartGame(null);
         ModManager.Instance.SetModActive("Zenmetix_AllTower", true);
         StartLevel(dataDir, "Rampart", "SecretTower");
 
-        Assert.All(Part3, name => Assert.Contains(GameDataManager.Instance.playerTowers, t => t.GetComponent<Tower>().TowerData.towerName == name));
-        Assert.All(Part3, name => Assert.Equal(name, ModTowerAPI.Instance.GetTowerPrefab(name).GetComponent<Tower>().GetType().Name));
+        Assert.All(Towers, name => Assert.Contains(GameDataManager.Instance.playerTowers, t => t.GetComponent<Tower>().TowerData.towerName == name));
+        Assert.All(Towers, name => Assert.Equal(name, ModTowerAPI.Instance.GetTowerPrefab(name).GetComponent<Tower>().GetType().Name));
         List<GameObject> owned = ConstManager.Instance.gameConstConfig.GetAllTowers();
         Assert.Contains(owned, t => t.name == "StarTower");
         Assert.DoesNotContain(owned, t => t.name == "SalaryTower" || t.name == "ZapTrap" || t.name == "SuperSecretTower");
