@@ -78,7 +78,7 @@ public class BookTower : Tower
     public override void SearchTarget()
     {
         lockTarget = null;
-        var colliders = Physics2D.OverlapCircleAll(transform.position, AttackRange, (int)TowerData.attackLayer);
+        var colliders = Physics2D.OverlapCircleAll(transform.position, AttackRange, TowerData.attackLayer);
         if (colliders.Length > 0)
             lockTarget = colliders[Random.Range(0, colliders.Length)].transform;
 

@@ -6,7 +6,7 @@ public class CastTower : Tower
     public override void SearchTarget()
     {
         lockTarget = null;
-        var colliders = Physics2D.OverlapCircleAll(transform.position, AttackRange, (int)TowerData.attackLayer);
+        var colliders = Physics2D.OverlapCircleAll(transform.position, AttackRange, TowerData.attackLayer);
         float distance = AttackRange + 0.568f;
         foreach (var collider in colliders)
         {

@@ -49,8 +49,8 @@ public class CheeseTower : Tower
             if (attackCD < 0)
             {
                 attackCD = 0.1f;
-                var allBullet=Physics2D.OverlapCircleAll(transform.position, AttackRange,(int)bulletLayer);
-                var allEnemy=Physics2D.OverlapCircleAll(transform.position, AttackRange, (int)enemyLayer);
+                var allBullet=Physics2D.OverlapCircleAll(transform.position, AttackRange,bulletLayer);
+                var allEnemy=Physics2D.OverlapCircleAll(transform.position, AttackRange, enemyLayer);
                 foreach (var bullet in allBullet)
                 {
                     var caughtBullet = bullet.GetComponent<Bullet>();

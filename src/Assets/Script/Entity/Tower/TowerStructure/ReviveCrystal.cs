@@ -34,7 +34,7 @@ public class ReviveCrystal : Tower
         // 使用OverlapCircle检查节点周围
         Collider2D[] colliders =
             Physics2D.OverlapCircleAll(node.transform.position,
-            node.AttackRange, (int)TowerData.attackLayer);
+            node.AttackRange, TowerData.attackLayer);
 
         foreach (var collider in colliders)
         {
@@ -95,7 +95,7 @@ public class ReviveCrystal : Tower
 
         Collider2D[] collider2Ds =
             Physics2D.OverlapCircleAll(transform.position,
-            AttackRange, (int)TowerData.attackLayer);
+            AttackRange, TowerData.attackLayer);
         dfsVisList.Clear();
         dfsVisListFromID.Clear();
 

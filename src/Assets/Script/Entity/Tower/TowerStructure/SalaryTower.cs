@@ -27,7 +27,7 @@ public class SalaryTower : Tower
         ScreenVFXManager.Instance.Flash(ScreenVFXManager.Instance.defaultFlashColorLight, 0.06f);
         AudioManager.Instance.PlaySoundEffect(AudioType.SE, AudioManager.Instance.audioData.enemyBouns);
         var towers = Physics2D.OverlapCircleAll(transform.position, GetSpecialElementValue(SpecialElementType.ExplotionRadio),
-            (int)TowerData.attackLayer);
+            TowerData.attackLayer);
         foreach (var item in towers)
         {
             item.GetComponent<Tower>().GainHp((int)GetSpecialElementValue(SpecialElementType.HealPower), TowerDamageType.Heal);
